@@ -1,0 +1,87 @@
+using Brasatra.RMS.App.Lib.CodeScanner.Interfaces;
+using Brasatra.RMS.App.Lib.DevicePlatformService.Interfaces;
+
+namespace Brasatra.RMS.App.Lib.CodeScanner;
+
+internal abstract class CodeScanner : ICodeScanner
+{
+    private readonly IBackPressInterceptor _backPressInterceptor;
+
+    protected CodeScanner(IBackPressInterceptor backPressInterceptor)
+    {
+        _backPressInterceptor = backPressInterceptor;
+    }
+
+    public abstract bool IsCodeScanningSupported { get; }
+    protected bool IsCameraPermissionGranted { get; private set; }
+
+    /// <summary>
+    /// Only reads the current status and never prompts. Any status other than Granted, such as
+    /// Denied or Limited, leaves the flag false.
+    /// </summary>
+    public async Task CheckPermissions()
+    {
+        var cameraPermissionStatus = await Permissions.CheckStatusAsync<Permissions.Camera>();
+        IsCameraPermissionGranted = cameraPermissionStatus == PermissionStatus.Granted;
+    }
+
+    protected abstract BarcodeScanning.CameraFacing GetCameraLocation();
+    protected abstract Page GetScannerPage();
+
+    public async Task<string> Scan()
+    {
+        var scannerPage = GetScannerPage();
+        // Subclasses must return a page that implements ICodeScannerPage, because the handlers
+        // below are attached through this cast.
+        var scannerPageInterface = scannerPage as ICodeScannerPage;
+
+        // Four events can end the scan. TrySetResult lets only the first one set the result, and
+        // later ones are ignored.
+        var resultWaiter = new TaskCompletionSource<string>();
+
+        // Back presses now raise OnIgnoredBackpress instead of navigating, so going back ends the
+        // scan through the handler below.
+        _backPressInterceptor.ShouldIgnoreBackpress = true;
+
+        _backPressInterceptor.OnIgnoredBackpress += async (sender, eventArgs) =>
+        {
+            await TyingToPop();  
+            resultWaiter.TrySetResult(null);   
+        };
+
+        scannerPageInterface.OnCloseButtonClick += async (sender, eventArgs) =>
+        {
+            await TyingToPop(); 
+            resultWaiter.TrySetResult(null);   
+        };
+
+        scannerPage.NavigatedFrom += async (_, _) =>
+        {
+            await TyingToPop(); 
+            resultWaiter.TrySetResult(null);
+        };
+
+        scannerPageInterface.OnBarcodesDetect += async (_, scannedTexts) =>
+        {
+            await TyingToPop();
+            resultWaiter.TrySetResult(scannedTexts.First());
+        };
+
+        // Waits, checking every 10 ms, until the interceptor finishes handling a back press, then
+        // pops the modal on the main thread.
+        async Task TyingToPop()
+        {
+            while(_backPressInterceptor.IgnoringBackpress == true)
+            {
+                await Task.Delay(10);
+            }
+            await MainThread.InvokeOnMainThreadAsync(async () => await Application.Current.Windows[0].Page.Navigation.PopModalAsync());
+        }
+
+        await MainThread.InvokeOnMainThreadAsync(async () => await Application.Current.Windows[0].Page.Navigation.PushModalAsync(scannerPage));
+
+        // Completes with null when the user cancels, presses back or leaves the page. Otherwise it
+        // holds the first code read.
+        return await resultWaiter.Task;
+    }
+}

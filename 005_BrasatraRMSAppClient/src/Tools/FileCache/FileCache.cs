@@ -1,0 +1,56 @@
+using System.Runtime.CompilerServices;
+using Brasatra.RMS.App.Client.Interfaces.Tools.FileCache;
+using Brasatra.RMS.App.Lib.DevicePlatformService.Interfaces;
+
+[assembly: InternalsVisibleTo("Brasatra.RMS.App.Client.Tests.UnitTests")]
+
+
+
+namespace Brasatra.RMS.App.Client.Tools.FileCache;
+
+public class FileCache : IFileCache
+{
+    private readonly IDevicePlatformService _devicePlatformService;
+    private readonly HttpClient _httpClient;
+
+    public FileCache(IDevicePlatformService devicePlatformService, HttpClient httpClient)
+    {
+        _devicePlatformService = devicePlatformService;
+        _httpClient = httpClient;
+    }
+
+    public bool FileExists(string fileName)
+    {
+        var fullFileName = Path.Combine(_devicePlatformService.GetCacheDirectory(), fileName);
+        return File.Exists(fullFileName);
+    }
+
+    public Stream OpenFile(string fileName)
+    {
+        var fullFileName = Path.Combine(_devicePlatformService.GetCacheDirectory(), fileName);
+        return File.OpenRead(fullFileName);
+    }
+
+    public async Task WriteFile(string fileName, Stream data)
+    {
+        var fullFileName = Path.Combine(_devicePlatformService.GetCacheDirectory(), fileName);
+        var directory = Path.GetDirectoryName(fullFileName);
+        if (!Directory.Exists(directory))
+        {
+            Directory.CreateDirectory(directory!);
+        }
+
+        await using var stream = File.Open(fullFileName, FileMode.Create);
+        await data.CopyToAsync(stream);
+    }
+
+    public async Task DownloadFileToCache(string sourceUrl, string fileName)
+    {
+        using HttpResponseMessage response =
+            await _httpClient.GetAsync(sourceUrl, HttpCompletionOption.ResponseHeadersRead);
+        response.EnsureSuccessStatusCode();
+
+        await using var contentStream = await response.Content.ReadAsStreamAsync();
+        await WriteFile(fileName, contentStream);
+    }
+}

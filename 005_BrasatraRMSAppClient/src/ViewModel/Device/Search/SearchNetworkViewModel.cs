@@ -1,0 +1,42 @@
+using System.Threading.Tasks;
+using Brasatra.RMS.App.Client.ViewModel.Device.MeasureHistory;
+using Brasatra.RMS.App.Client.ViewModel.Device.Search.Base;
+using Brasatra.RMS.App.Lib.DeviceDriver.Interfaces;
+using wDevicePortable.Driver;
+using wDeviceWin.PortDrivers;
+using MudBlazor;
+
+
+namespace Brasatra.RMS.App.Client.ViewModel.Device.Search
+{
+	/// <summary>
+	/// Network search: each device that answers discovery is reported with its discovery answer and
+	/// no hotspot settings.
+	/// </summary>
+	public class SearchNetworkViewModel : BaseSearchViewModel<string>
+	{
+		private readonly IDeviceDiscovery _discoveryDiscovery;
+		public SearchNetworkViewModel(
+			DevicesViewModel devicesViewModel,
+			DevicesMeasureHistoryViewModel measureHistory,
+			IDialogService dialogService,
+			IDeviceDiscovery discoveryDiscovery
+		) : base(devicesViewModel, measureHistory, dialogService)
+		{
+			_discoveryDiscovery = discoveryDiscovery;
+		}
+
+
+		public override async Task StartSearch(string? parameter = null)
+		{
+			// The callback may run once per device found, before the await completes.
+			await _discoveryDiscovery.DiscoverRmsDevice(typeof(TCPAsync_AutoClose), parameter,
+				(dev, updDiscoveryAnswer) =>
+				{
+					RaiseDeviceFound(new DeviceViewModel(dev, MeasureHistory,
+						softApSettings: null,
+						updDiscoveryAnswer: updDiscoveryAnswer));
+				});
+		}
+	}
+}

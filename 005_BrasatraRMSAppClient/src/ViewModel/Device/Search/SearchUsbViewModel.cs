@@ -1,0 +1,34 @@
+using MudBlazor;
+using Brasatra.RMS.App.Client.ViewModel.Device.MeasureHistory;
+using Brasatra.RMS.App.Client.ViewModel.Device.Search.Base;
+using Brasatra.RMS.App.Lib.DeviceDriver.Interfaces;
+using Brasatra.RMS.App.Lib.DeviceDriver.Rms;
+using wDeviceWin.PortDrivers;
+using wDevicePortable.Driver;
+using wDevicePortable.Driver.USBInterface;
+
+namespace Brasatra.RMS.App.Client.ViewModel.Device.Search;
+
+/// <summary>
+/// Searches for loggers attached over USB through the FTDI port driver; the parameter is ignored.
+/// </summary>
+public class SearchUsbViewModel : BaseSearchViewModel<string>
+{
+    private readonly IDeviceDiscovery _discoveryDiscovery;
+
+    public SearchUsbViewModel(DevicesViewModel devicesViewModel, DevicesMeasureHistoryViewModel measureHistory, IDialogService dialogService, IDeviceDiscovery discoveryDiscovery) 
+        : base(devicesViewModel, measureHistory, dialogService)
+    {
+        _discoveryDiscovery = discoveryDiscovery;
+    }
+
+    public override async Task StartSearch(string? parameter = null)
+    {
+        // A null target leaves the choice of ports to the discovery service, and each answer
+        // becomes a view model that keeps the discovery answer for later network configuration.
+        await _discoveryDiscovery.DiscoverRmsDevice(typeof(USB_FTDIAsync_AutoClose), null, (dev, updDiscoveryAnswer) =>
+        {
+            RaiseDeviceFound(new DeviceViewModel(dev, MeasureHistory, null, updDiscoveryAnswer));
+        });
+    }
+}

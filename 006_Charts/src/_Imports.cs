@@ -1,0 +1,13 @@
+global using System.Net.Http;
+global using System.Net.Http.Json;
+global using System.Threading.Tasks;
+global using Microsoft.AspNetCore.Components;
+global using Microsoft.AspNetCore.Components.Forms;
+global using Microsoft.AspNetCore.Components.Routing;
+global using Microsoft.AspNetCore.Components.Web;
+global using Microsoft.JSInterop;
+global using Brasatra.RMS.App.Lib.Charts;
+global using Microsoft.AspNetCore.Components.Web.Virtualization;
+global using MudBlazor;
+global using MudBlazor.Interfaces;
+global using MudBlazor.Services;

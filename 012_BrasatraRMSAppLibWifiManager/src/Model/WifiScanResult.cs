@@ -1,0 +1,28 @@
+namespace Brasatra.RMS.App.Lib.WifiManager.Model;
+
+/// <summary>
+/// Reasons returned instead of scan results when a scan yields nothing usable.
+/// </summary>
+public enum WifiScanFailedReason
+{
+  WifiDisabled,
+  NoAdapterAvailable,
+  ThrottledOrScanNotPossible,
+  Unknown
+}
+
+
+public class WifiScanResult
+{
+	public String  SSID { set; get; }
+	public Int32       FrequencyKhz { set; get; }
+	public SignalBar SignalBars { set; get; }
+
+	/// <summary>
+	/// Values are cast straight from the platform's bar count, so 0 to 4 map in order.
+	/// </summary>
+	public enum SignalBar : byte
+	{
+		Bar0, Bar1, Bar2, Bar3, Bar4,
+	}
+}

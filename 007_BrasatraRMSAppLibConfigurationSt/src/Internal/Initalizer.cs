@@ -33,7 +33,7 @@ namespace Brasatra.RMS.App.Lib.ConfigurationStore.Internal
             {
                 // A file that is not a database is deleted and created again once, which loses all
                 // stored settings. Other errors are swallowed, so the table may be missing.
-                if (e.Result == SQLite3.Result.NotADatabase && DeleteDbFile())
+                if (e.Result == SQLite3.Result.NonDBFile && DeleteDbFile())
                 {
                     // We try one time more in case the database has to be fetched from source again if the file was corrupted.
                     InitDb();

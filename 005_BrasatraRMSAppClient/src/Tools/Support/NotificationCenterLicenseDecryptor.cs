@@ -1,4 +1,5 @@
 using System.Runtime.Versioning;
+using Brasatra.RMS.Utilities.Extensions;
 
 namespace Brasatra.RMS.App.Client.Tools.Support
 {

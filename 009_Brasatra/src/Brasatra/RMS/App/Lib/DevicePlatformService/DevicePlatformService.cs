@@ -60,12 +60,12 @@ internal class DevicePlatformService : IDevicePlatformService
         return Task.CompletedTask;
     }
 
-    public virtual async Task<(bool? success, string devName, string message)> SaveFile(string defaultName, Stream content)
+    public virtual async Task<(bool? IsCompleted, string? FilePath, string? Exception)> SaveFile(string defaultName, Stream content)
     {
         return await _browserService.SaveFile(defaultName, content);
     }
 
-    public virtual async Task<(string fileName, byte[] content)> OpenFile(ICollection<string> acceptTypes = null)
+    public virtual async Task<(string? FileName, byte[]? FileData)> OpenFile(ICollection<string>? acceptTypes = null)
     {
         return await _browserService.OpenFile(acceptTypes);
     }

@@ -1,5 +1,7 @@
 using Brasatra.RMS.App.Lib.DevicePlatformService.Interfaces;
+#if WINDOWS
 using Brasatra.RMS.App.Lib.DevicePlatformService.Platforms.Windows;
+#endif
 using Microsoft.Extensions.DependencyInjection;
 
 namespace Brasatra.RMS.App.Lib.DevicePlatformService.Extensions
@@ -9,7 +11,11 @@ namespace Brasatra.RMS.App.Lib.DevicePlatformService.Extensions
         public static void AddPlatformService(this IServiceCollection serviceCollection)
         {
             // Transient, so every resolution gets a new platform service instance.
+#if WINDOWS
             serviceCollection.AddTransient<IDevicePlatformService, WinPlatformService>();
+#else
+            serviceCollection.AddTransient<IDevicePlatformService, DevicePlatformService>();
+#endif
             // Singletons, so all consumers share one interceptor state and one USB change event
             // source.
             serviceCollection.AddSingleton<IBackPressInterceptor, BackPressInterceptor>();

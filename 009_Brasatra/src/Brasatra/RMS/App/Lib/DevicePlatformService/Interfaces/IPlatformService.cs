@@ -1,5 +1,4 @@
 using Microsoft.Maui.Storage;
-using CommunityToolkit.Maui.Storage;
 
 namespace Brasatra.RMS.App.Lib.DevicePlatformService.Interfaces
 {

@@ -24,6 +24,8 @@ public static class ServiceCollectionExtensions
 	public static void AddWifiManager(this IServiceCollection serviceCollection)
 	{
 		serviceCollection.AddWifiManagerCommon();
+#if ANDROID || IOS || MACCATALYST || WINDOWS
 		serviceCollection.AddSingleton<IWifiManager, PLATFORM>();
+#endif
 	}
 }

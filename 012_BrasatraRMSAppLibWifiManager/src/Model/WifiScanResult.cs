@@ -1,17 +1,5 @@
 namespace Brasatra.RMS.App.Lib.WifiManager.Model;
 
-/// <summary>
-/// Reasons returned instead of scan results when a scan yields nothing usable.
-/// </summary>
-public enum WifiScanFailedReason
-{
-  WifiDisabled,
-  NoAdapterAvailable,
-  ThrottledOrScanNotPossible,
-  Unknown
-}
-
-
 public class WifiScanResult
 {
 	public String  SSID { set; get; }

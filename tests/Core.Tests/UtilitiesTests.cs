@@ -9,16 +9,21 @@ public class UtilitiesTests
     {
         var ticks = 0;
         await using var task = new PeriodicTask(TimeSpan.FromMilliseconds(20), _ => { Interlocked.Increment(ref ticks); return Task.CompletedTask; });
+        async Task WaitForTicks(int count)
+        {
+            for (var i = 0; i < 250 && Volatile.Read(ref ticks) < count; i++)
+                await Task.Delay(20);
+            Assert.True(ticks >= count);
+        }
+
         await task.Start(true);
-        await Task.Delay(200);
+        await WaitForTicks(3);
         await task.Stop();
         var stopped = ticks;
-        Assert.True(stopped >= 2);
         await Task.Delay(100);
         Assert.Equal(stopped, ticks);
         await task.Start(true);
-        await Task.Delay(100);
-        Assert.True(ticks > stopped);
+        await WaitForTicks(stopped + 2);
     }
 
     [Fact]

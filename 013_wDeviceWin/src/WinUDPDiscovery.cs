@@ -28,9 +28,13 @@ namespace wDeviceWin
         private static readonly int MCPORT = 502;                                           // Multicast port
         /// <summary>
         /// Group joined on each socket, although the requests themselves go to the limited
-        /// broadcast address, not to this group.
+        /// broadcast address, not to this group. WDEVICE_UDP_MULTICAST=127.0.0.1 joins no group (runs and tests).
         /// </summary>
-        private static readonly IPAddress MCIP = IPAddress.Parse("224.0.5.128");            // Multicast ip-adesse
+        private static readonly IPAddress MCIP = IPAddress.Parse(Environment.GetEnvironmentVariable("WDEVICE_UDP_MULTICAST") ?? "224.0.5.128");            // Multicast ip-adesse
+        /// <summary>
+        /// Destination of every request; WDEVICE_UDP_BROADCAST=127.0.0.1 keeps discovery on the loopback interface.
+        /// </summary>
+        private static readonly IPAddress BCIP = IPAddress.Parse(Environment.GetEnvironmentVariable("WDEVICE_UDP_BROADCAST") ?? "255.255.255.255");
 
         public List<UdpDiscoveryAnswer> Discover(bool bindClient = true)
         { 
@@ -50,7 +54,7 @@ namespace wDeviceWin
             List<UdpDiscoveryAnswer> result = new List<UdpDiscoveryAnswer>();
 
             // Preset Ethernet, WLAN and unknown interfaces only
-            NetworkInterfaceType[] allowInterfaceTypes = new[] { NetworkInterfaceType.Ethernet, NetworkInterfaceType.Wireless80211,  NetworkInterfaceType.Unknown };
+            NetworkInterfaceType[] allowInterfaceTypes = IPAddress.IsLoopback(BCIP) ? new[] { NetworkInterfaceType.Loopback } : new[] { NetworkInterfaceType.Ethernet, NetworkInterfaceType.Wireless80211,  NetworkInterfaceType.Unknown };
 
             // Interfaces are probed in parallel, so the whole call takes about one receive timeout
             // rather than one per interface. A device reachable through two interfaces appears
@@ -94,7 +98,7 @@ namespace wDeviceWin
                         if (sendTimeout > 0) sender.Client.SendTimeout = sendTimeout;
 
                         // Send broadcast package on port 502
-                        sender.Send(data, data.Length, new IPEndPoint(IPAddress.Broadcast, MCPORT));
+                        sender.Send(data, data.Length, new IPEndPoint(BCIP, MCPORT));
 
                         // Set the receive timeput and receive all discoverd clients
                         sender.Client.ReceiveTimeout = receiveTimeout;
@@ -123,7 +127,7 @@ namespace wDeviceWin
 
             // Joins the group on this interface's address, so traffic sent to that group is
             // received here too.
-            sender.JoinMulticastGroup(MCIP, ip.Address);
+            if (!IPAddress.IsLoopback(MCIP)) sender.JoinMulticastGroup(MCIP, ip.Address);
 
             // Bind to a port to receive answer
             if (bindClient)
@@ -214,7 +218,7 @@ namespace wDeviceWin
 
             // Search for the interface with the specified IP address
             var iface = NetworkInterface.GetAllNetworkInterfaces()
-                .Where(i => (i.NetworkInterfaceType == NetworkInterfaceType.Ethernet || i.NetworkInterfaceType == NetworkInterfaceType.Wireless80211))
+                .Where(i => IPAddress.IsLoopback(BCIP) ? i.NetworkInterfaceType == NetworkInterfaceType.Loopback : (i.NetworkInterfaceType == NetworkInterfaceType.Ethernet || i.NetworkInterfaceType == NetworkInterfaceType.Wireless80211))
                 .Where(i => i.OperationalStatus == OperationalStatus.Up)
                 .Where(i => i.GetIPProperties().GetIPv4Properties() != null)
                 .Where(i => i.GetIPProperties().UnicastAddresses.Any(ua => object.Equals(ua.Address, new System.Net.IPAddress(interfaceAddr.GetAddressBytes())))) // Filter by specific IP address
@@ -242,7 +246,7 @@ namespace wDeviceWin
                     new RoModbusProtocoll().WriteMessageToStream(true, (byte)(int)ModbusFunc.DISCOVER, new byte[0], ms);
                     data = ms.ToArray();
                 }
-                sender.Send(data, data.Length, new IPEndPoint(IPAddress.Broadcast, MCPORT));
+                sender.Send(data, data.Length, new IPEndPoint(BCIP, MCPORT));
 
                 // Set the receive timeput and receive all discovered clients
                 sender.Client.ReceiveTimeout = 2000;
@@ -290,7 +294,7 @@ namespace wDeviceWin
         public void WriteConfig(UdpDiscoveryAnswer cfg, bool bindClient = true)
         {
             var iface = NetworkInterface.GetAllNetworkInterfaces()
-              .Where(i => (i.NetworkInterfaceType == NetworkInterfaceType.Ethernet || i.NetworkInterfaceType == NetworkInterfaceType.Wireless80211))
+              .Where(i => IPAddress.IsLoopback(BCIP) ? i.NetworkInterfaceType == NetworkInterfaceType.Loopback : (i.NetworkInterfaceType == NetworkInterfaceType.Ethernet || i.NetworkInterfaceType == NetworkInterfaceType.Wireless80211))
               .Where(i => i.OperationalStatus == OperationalStatus.Up)
               .Where(i => i.GetIPProperties().GetIPv4Properties() != null)
               .Where(i => i.GetIPProperties().UnicastAddresses.Any(ua => object.Equals(ua.Address, new System.Net.IPAddress(cfg.LocalInterfaceAddres.GetAddressBytes()))))
@@ -304,7 +308,7 @@ namespace wDeviceWin
 
                 // Select current interface to make multicastening
                 sender.Client.SetSocketOption(SocketOptionLevel.IP, SocketOptionName.MulticastInterface, IPAddress.HostToNetworkOrder(iface.GetIPProperties().GetIPv4Properties().Index));
-                sender.JoinMulticastGroup(MCIP, new System.Net.IPAddress(cfg.LocalInterfaceAddres.GetAddressBytes()));
+                if (!IPAddress.IsLoopback(MCIP)) sender.JoinMulticastGroup(MCIP, new System.Net.IPAddress(cfg.LocalInterfaceAddres.GetAddressBytes()));
 
                 if (bindClient)
                 {
@@ -328,7 +332,7 @@ namespace wDeviceWin
                 }
 
                 // Send broadcast package
-                sender.Send(data, data.Length, new IPEndPoint(IPAddress.Broadcast, MCPORT));                
+                sender.Send(data, data.Length, new IPEndPoint(BCIP, MCPORT));                
                 sender.Close();
             }
         }

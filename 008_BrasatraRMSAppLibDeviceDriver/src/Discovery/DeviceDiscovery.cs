@@ -4,6 +4,7 @@ using Brasatra.RMS.App.Lib.DeviceDriver.Rms;
 using System.Net;
 using wDevicePortable.Driver;
 using wDevicePortable.Driver.Enums;
+using DeviceType = wDevicePortable.Driver.Enums.DeviceType; // not Microsoft.Maui.Devices.DeviceType
 using wDeviceWin;
 using wDeviceWin.PortDrivers;
 

@@ -2,7 +2,7 @@ using wDevicePortable.Driver;
 using wDevicePortable.Driver.AdjustInfo;
 using wDevicePortable.Driver.Enums;
 using wDevicePortable.Driver.Log;
-using wDevicePortable.PortDriver.RoModbusProtocoll;
+using static wDevicePortable.PortDriver.RoModbusProtocoll;
 
 namespace Brasatra.RMS.App.Lib.DeviceDriver.Interfaces
 {
@@ -43,8 +43,8 @@ namespace Brasatra.RMS.App.Lib.DeviceDriver.Interfaces
         /// Fills the given instance and returns it with the read status; progress is reported in
         /// percent.
         /// </summary>
-        Task<(Status status, T instance)> Read<T>(T instance, CancellationToken cancellationToken = default, Action<decimal> progressPercentCallback = null) where T : class;
-        Task<(Status status, LogData logData)> ReadLogData(DateTime fromUtc, DateTime toUtc, CancellationToken cancellationToken, Action<decimal> progressPercentCallback);
+        Task<(Status Status, T Data)> Read<T>(T instance, CancellationToken cancellationToken = default, Action<decimal> progressPercentCallback = null) where T : class;
+        Task<(Status Status, LogData Data)> ReadLogData(DateTime fromUtc, DateTime toUtc, CancellationToken cancellationToken, Action<decimal> progressPercentCallback);
 
         Task<Status> Write<T>(T data, CancellationToken cancellationToken = default) where T : class;
 
@@ -60,7 +60,7 @@ namespace Brasatra.RMS.App.Lib.DeviceDriver.Interfaces
         /// </summary>
         void RestoreIdentify(Rms.RmsDeviceIdentify identify);
 
-        Task<(Status status, AdjustInfoData adjustInfo)> ReadAdjustInfo(int index, MeasurePointType measureType, CancellationToken cancellationToken = default);
+        Task<(Status Status, AdjustInfoData Result)> ReadAdjustInfo(int index, MeasurePointType measureType, CancellationToken cancellationToken = default);
         Task<Status> Acquire(int index, MeasurePointType measureType, float value, float reference, float temperature, CancellationToken cancellationToken = default);
         Task<Status> Adjust(int index, MeasurePointType measureType, CancellationToken cancellationToken = default);
         Task<Status> ResetAdjust(int index, MeasurePointType measureType, CancellationToken cancellationToken = default);

@@ -23,7 +23,7 @@ using wDevicePortable.Driver.ResetAdjustUser;
 using wDevicePortable.Driver.Status;
 using wDevicePortable.Driver.Test;
 using wDevicePortable.Model;
-using wDevicePortable.PortDriver.RoModbusProtocoll;
+using static wDevicePortable.PortDriver.RoModbusProtocoll;
 using ModbusStatus = wDevicePortable.PortDriver.RoModbusProtocoll.Status;
 
 namespace Brasatra.RMS.App.Lib.DeviceDriver.Rms

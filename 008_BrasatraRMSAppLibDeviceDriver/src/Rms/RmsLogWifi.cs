@@ -3,7 +3,7 @@ using wDevicePortable;
 using wDevicePortable.Driver.Properties;
 using wDevicePortable.Driver.View;
 using wDevicePortable.Driver.WifiConfiguration;
-using wDevicePortable.PortDriver.RoModbusProtocoll.RoModbus;
+using static wDevicePortable.PortDriver.RoModbusProtocoll.RoModbus;
 
 namespace Brasatra.RMS.App.Lib.DeviceDriver.Rms;
 
@@ -53,9 +53,9 @@ public class RmsLogWifi : RmsDevice
     }
 
     /// <summary>
-    /// The IP of the gateway of the internal wifi hotspot
+    /// The IP of the gateway of the internal wifi hotspot (RMS_SOFTAP_GATEWAY=127.0.0.1 points it at this machine)
     /// </summary>
-    public static string GatewayIp => @"10.0.0.1";
+    public static string GatewayIp => Environment.GetEnvironmentVariable("RMS_SOFTAP_GATEWAY") ?? @"10.0.0.1";
 
     /// <summary>
     /// The password of the internal wifi hotspot

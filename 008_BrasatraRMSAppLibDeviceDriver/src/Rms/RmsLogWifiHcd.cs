@@ -3,7 +3,7 @@ using wDevicePortable;
 using wDevicePortable.Driver.Properties;
 using wDevicePortable.Driver.View;
 using wDevicePortable.Driver.WifiConfiguration;
-using wDevicePortable.PortDriver.RoModbusProtocoll.RoModbus;
+using static wDevicePortable.PortDriver.RoModbusProtocoll.RoModbus;
 
 namespace Brasatra.RMS.App.Lib.DeviceDriver.Rms;
 

@@ -2,7 +2,7 @@ using System;
 using System.Threading.Tasks;
 using wDevicePortable;
 using wDevicePortable.Driver.View;
-using wDevicePortable.PortDriver.RoModbusProtocoll;
+using static wDevicePortable.PortDriver.RoModbusProtocoll;
 
 namespace Brasatra.RMS.App.Lib.DeviceDriver.Rms;
 

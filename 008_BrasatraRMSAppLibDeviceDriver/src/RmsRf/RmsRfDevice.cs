@@ -25,7 +25,7 @@ using wDevicePortable.Driver.ResetAdjustUser;
 using wDevicePortable.Driver.RfUnpair;
 using wDevicePortable.Driver.Status;
 using wDevicePortable.Driver.Test;
-using wDevicePortable.PortDriver.RoModbusProtocoll;
+using static wDevicePortable.PortDriver.RoModbusProtocoll;
 using wDevicePortable.Wireless.Driver;
 
 namespace Brasatra.RMS.App.Lib.DeviceDriver.RmsRf;
@@ -52,7 +52,8 @@ public class RmsRfDevice : IRmsDevice
     public string PortAddress => $"{BaseDevice.Address}";
 
     public RmsDeviceIdentify Identify { get; private set; }
-    public RmsDeviceStatus Status { get; private set; }
+    RmsDeviceStatus IRmsDevice.Status => DeviceStatus; // explicit, so that Status below names the result enum
+    public RmsDeviceStatus DeviceStatus { get; private set; }
     public bool IdentifyRestored { get; private set; }
     public virtual bool HasMeasurement => true;
 
@@ -89,7 +90,7 @@ public class RmsRfDevice : IRmsDevice
     /// MeasurementUpdated event the driver raises, so it skips the communication lock and only
     /// fails with Timeout when no update arrives within Timeout milliseconds.
     /// </summary>
-    public async Task<(Status status, T result)> Read<T>(T instance, CancellationToken cancellationToken = default,
+    public async Task<(Status Status, T Data)> Read<T>(T instance, CancellationToken cancellationToken = default,
         Action<decimal> progressPercentCallback = null) where T : class
     {
         if (instance is MeasurementData measureData)
@@ -245,13 +246,13 @@ public class RmsRfDevice : IRmsDevice
     /// that starts at dataTemp.From. The next window starts one second after the last timestamp
     /// received, and the loop stops when a chunk brings nothing new or the window passes toUtc.
     /// </summary>
-    public async Task<(Status status, LogData logData)> ReadLogData(DateTime fromUtc, DateTime toUtc,
+    public async Task<(Status Status, LogData Data)> ReadLogData(DateTime fromUtc, DateTime toUtc,
         CancellationToken cancellationToken, Action<decimal> progressPercentCallback)
     {
         // An end in the future is clamped to the current time, rounded to the nearest second, so
         // the last-entry check below can be met.
         if (toUtc > DateTime.UtcNow)
-            toUtc = DateTimeExtensions.RoundToNearest(DateTime.UtcNow, TimeSpan.FromSeconds(1));
+            toUtc = Brasatra.RMS.Utilities.Extensions.DateTimeExtensions.RoundToNearest(DateTime.UtcNow, TimeSpan.FromSeconds(1));
 
         var data = this.BaseDevice.CreateSpecific<LogData>();
         var dataTemp = this.BaseDevice.CreateSpecific<LogData>();
@@ -571,7 +572,7 @@ public class RmsRfDevice : IRmsDevice
         }
     }
 
-    public async Task<(Status status, AdjustInfoData adjustInfoData)> ReadAdjustInfo(int index,
+    public async Task<(Status Status, AdjustInfoData Result)> ReadAdjustInfo(int index,
         MeasurePointType measureType, CancellationToken cancellationToken = default)
     {
         if (GetAdjustInfoDataForType(measureType) is { } adjustInfoData)
@@ -638,7 +639,7 @@ public class RmsRfDevice : IRmsDevice
 
     private void ApplyStatus(StatusData statusData)
     {
-        Status = new RmsDeviceStatus()
+        DeviceStatus = new RmsDeviceStatus()
         {
             ConnectedWifiSsid = (statusData as IStatusData_ConnectedWifi)?.ConnectedWifiSsid,
             RmsOnline = (statusData as IStatusData_OnlineMode)?.OnlineMode,

@@ -204,7 +204,7 @@ internal class RmsRfDeviceController : IRmsRfDeviceController, IAsyncDisposable
             {
                 DevicePairingFailed?.Invoke(this, EventArgs.Empty);
 
-                wrapper.UnpairDevice().ContinueWith(taskResult2 =>
+                wrapper.UnpairDevice(CancellationToken.None).ContinueWith(taskResult2 =>
                 {
                     _rf.RemoveSerialFromPairedDevices(e);
                 });

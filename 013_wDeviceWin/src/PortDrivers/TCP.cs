@@ -232,7 +232,7 @@ namespace wDeviceWin.PortDrivers
                     // A short receive timeout lets the loop recheck the overall deadline about
                     // every 100 ms; each timeout throws and is ignored.
                     s.ReceiveTimeout = 100;
-                    EndPoint targetEndPoint = new IPEndPoint(IPAddress.Parse("224.0.5.128"), 2362);
+                    EndPoint targetEndPoint = new IPEndPoint(IPAddress.Parse(Environment.GetEnvironmentVariable("WDEVICE_UDP_MULTICAST") ?? "224.0.5.128"), 2362);
                     s.SendTo(multicastPayload, multicastPayload.Length, SocketFlags.None, targetEndPoint);
 
                     byte[] buffer = new byte[125];

@@ -1,7 +1,7 @@
 using System;
 using System.Threading;
 using System.Threading.Tasks;
-using wDevicePortable.PortDriver.Port;
+using static wDevicePortable.PortDriver.Port;
 using wDeviceWin.Core;
 
 namespace wDeviceWin.PortDrivers

@@ -1,6 +1,6 @@
 using System;
 using System.Threading;
-using wDevicePortable.PortDriver.Port;
+using static wDevicePortable.PortDriver.Port;
 using wDeviceWin.Core;
 
 namespace wDeviceWin.PortDrivers

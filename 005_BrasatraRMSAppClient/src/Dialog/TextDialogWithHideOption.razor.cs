@@ -179,9 +179,9 @@ public class TextDialogWithHideOption : ComponentBase
 
         public required bool ShowDoNotDisplayAnymore { get; init; }
 
-        public Func<SettingsData, bool>? DoNotDisplayAnymoreGet { get; init; }
+        public Func<Model.SettingsData, bool>? DoNotDisplayAnymoreGet { get; init; }
 
-        public Action<SettingsData>? DoNotDisplayAnymoreSet { get; init; }
+        public Action<Model.SettingsData>? DoNotDisplayAnymoreSet { get; init; }
     }
 
     /// <summary>

@@ -93,6 +93,7 @@ namespace Brasatra.RMS.App.Client.Extensions
         {
             // Add a Http client to access the web.
             serviceCollection.AddHttpClient();
+            serviceCollection.AddTransient(sp => sp.GetRequiredService<IHttpClientFactory>().CreateClient());
 
             // Add helper classes for permissions on Windows/Android platforms
             serviceCollection.AddScoped<PermissionChecker>();
@@ -127,11 +128,11 @@ namespace Brasatra.RMS.App.Client.Extensions
             // Load support settings from json file and store globally
             serviceCollection.AddSingleton(sp =>
             {
-                // No explicit settings object is passed here; the support settings are loaded from
+                // No explicit HTTP client is passed here; the support settings are loaded from
                 // the store using the remote URLs.
                 return SupportSettings.LoadSupportSettings(sp.GetRequiredService<IConfigurationStore>(),
-                                                           urls: sp.GetRequiredService<RemoteSettingsUrls>(),
-                                                           settings: null);
+                                                           remoteSettingsUrls: sp.GetRequiredService<RemoteSettingsUrls>(),
+                                                           httpClient: null);
             });
             // All information about firmware and file names for Brasatra devices.
             // Additionally set values from config file if available.
@@ -140,8 +141,8 @@ namespace Brasatra.RMS.App.Client.Extensions
                 // The loader receives the root provider, so anything it resolves from it comes
                 // from the root scope.
                 return DeviceInfoFileLoader.LoadDeviceInfoFile(sp.GetRequiredService<IConfigurationStore>(),
-                                                               urls: sp.GetRequiredService<RemoteSettingsUrls>(),
-                                                               services: sp.GetRequiredService<IServiceProvider>());
+                                                               remoteSettingsUrls: sp.GetRequiredService<RemoteSettingsUrls>(),
+                                                               serviceProvider: sp.GetRequiredService<IServiceProvider>());
             });
             // MeasureHistory exporter can export all MeasureHistory Csv
             // If any other csv supporting data type should be available we can wrap it using our existing csv export service.

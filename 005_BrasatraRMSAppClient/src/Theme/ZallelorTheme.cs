@@ -35,11 +35,11 @@ internal class ZallelorTheme : MudTheme
         };
     }
 
-    public static MudColor ZallelorDarkBlue => new MudColor(0, 52, 102); // #003466	rgb(0, 52, 102)	hsla(210, 100%, 20%, 1)
-    public static MudColor ZallelorDarkBlueLighten => new MudColor(142, 154, 189); // #8E9ABD rgb(142, 154, 189)	hsla(227, 29%, 68%, 1)
-    public static MudColor ZallelorDarkBlueDarken => new MudColor(1, 41, 82); // #012952 	rgb(1, 41, 82)	hsla(211, 98%, 16%, 1)
+    public static MudColor ZallelorDarkBlue => new MudColor(0, 52, 102, 255); // #003466	rgb(0, 52, 102)	hsla(210, 100%, 20%, 1)
+    public static MudColor ZallelorDarkBlueLighten => new MudColor(142, 154, 189, 255); // #8E9ABD rgb(142, 154, 189)	hsla(227, 29%, 68%, 1)
+    public static MudColor ZallelorDarkBlueDarken => new MudColor(1, 41, 82, 255); // #012952 	rgb(1, 41, 82)	hsla(211, 98%, 16%, 1)
 
-    public static MudColor ZallelorLightBlueBackground => new MudColor(245, 248, 255); // 	#F5F8FF	rgb(245, 248, 255)	hsla(221, 100%, 98%, 1)
+    public static MudColor ZallelorLightBlueBackground => new MudColor(245, 248, 255, 255); // 	#F5F8FF	rgb(245, 248, 255)	hsla(221, 100%, 98%, 1)
 
-    public static MudColor ZallelorBrasatraRed => new MudColor(226, 0, 26); // 	#E2001A	rgb(226, 0, 26)
+    public static MudColor ZallelorBrasatraRed => new MudColor(226, 0, 26, 255); // 	#E2001A	rgb(226, 0, 26)
 }

@@ -6,7 +6,6 @@ using Brasatra.RMS.App.Client.Theme;
 using Brasatra.RMS.App.Client.Tools.Firmware;
 using Brasatra.RMS.App.Client.ViewModel.Device;
 using Brasatra.RMS.App.Client.ViewModel.Extras;
-using Brasatra.RMS.App.Client.ViewModel.FileNotice;
 using Brasatra.RMS.App.Client.Interfaces.Tools.Dialog;
 using Brasatra.RMS.App.Client.Tools.Permissions;
 using Brasatra.RMS.App.Lib.CodeScanner.Interfaces;
@@ -14,9 +13,6 @@ using Brasatra.RMS.App.Lib.DevicePlatformService.Interfaces;
 using Brasatra.RMS.App.Lib.Resources;
 using System;
 using System.Threading.Tasks;
-using Brasatra.RMS.App.Client.Components.QrCodeScanning;
-using Brasatra.RMS.App.Lib.DeviceDriver.RdLive;
-using Brasatra.RMS.App.Lib.Logger;
 using Microsoft.Extensions.Configuration;
 using Microsoft.Extensions.Localization;
 using Microsoft.AspNetCore.Components;
@@ -65,7 +61,7 @@ public class MainLayout : LayoutComponentBase, IAsyncDisposable
     DeviceInfoFile DeviceInfoFile { get; set; } = null;
 
     [Inject]
-    SettingsData Settings { get; set; } = null;
+    Model.SettingsData Settings { get; set; } = null;
 
     [Inject]
     DevicesViewModel DevicesViewModel { get; set; } = null;

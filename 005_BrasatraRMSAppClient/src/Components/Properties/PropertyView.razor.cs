@@ -2,7 +2,6 @@ using Microsoft.AspNetCore.Components;
 using Microsoft.AspNetCore.Components.Rendering;
 using Microsoft.AspNetCore.Components.Web;
 using MudBlazor;
-using Brasatra.RMS.App.Client.Components.Common;
 using Brasatra.RMS.App.Client.ViewModel.Properties;
 using System.Collections.Generic;
 

@@ -15,7 +15,7 @@ public abstract class BaseCategoryMenuViewModelPage<TViewModel> : BaseViewModelC
     where TViewModel : BaseViewModel
 {
     [Inject] public required NavigationManager Navigation { get; set; }
-    [Inject] public required IStringLocalizer<App> Localize { get; set; }
+    [Inject] public required IStringLocalizer<Brasatra.RMS.App.Lib.Resources.App> Localize { get; set; }
 
     [SupplyParameterFromQuery(Name = "selectedCategory")]
     public required string? SelectedCategoryName { get; set; }

@@ -21,7 +21,7 @@ public class AboutPage : ComponentBase
     private NavigationManager Navigation { get; set; }
 
     [Inject]
-    private IStringLocalizer<App> Localize { get; set; }
+    private IStringLocalizer<Brasatra.RMS.App.Lib.Resources.App> Localize { get; set; }
 
     private CategoryMenuData CategoryMenuData;
 

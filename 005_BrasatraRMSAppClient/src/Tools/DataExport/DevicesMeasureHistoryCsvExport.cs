@@ -5,19 +5,18 @@ using Brasatra.RMS.App.Client.ViewModel.Device.MeasureHistory;
 using Brasatra.RMS.App.Lib.DevicePlatformService.Interfaces;
 using Brasatra.RMS.App.Lib.Resources;
 using Brasatra.RMS.App.Client.Interfaces.Tools;
-using Brasatra.RMS.App.Client.Interfaces.Tools.DataExport;
 using wDevicePortable.Driver.Enums;
 
 namespace Brasatra.RMS.App.Client.Tools.DataExport
 {
     internal class DevicesMeasureHistoryCsvExport
     {
-        private readonly IStringLocalizer<App> _appLocalizer;
+        private readonly IStringLocalizer<Brasatra.RMS.App.Lib.Resources.App> _appLocalizer;
         private readonly UnitConverter.UnitConverter _unitConverter;
         private readonly IDevicePlatformService _platformService;
         private readonly DevicesMeasureHistoryViewModel _history;
 
-        public DevicesMeasureHistoryCsvExport(IStringLocalizer<App> appLocalizer,
+        public DevicesMeasureHistoryCsvExport(IStringLocalizer<Brasatra.RMS.App.Lib.Resources.App> appLocalizer,
             UnitConverter.UnitConverter unitConverter, IDevicePlatformService platformService,
             DevicesMeasureHistoryViewModel history)
         {

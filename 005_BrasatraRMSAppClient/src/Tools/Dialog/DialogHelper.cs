@@ -1,9 +1,8 @@
 using MudBlazor;
-using Brasatra.RMS.App.Client.Dialog.TextDialogWithHideOption;
+using static Brasatra.RMS.App.Client.Dialog.TextDialogWithHideOption;
 using Brasatra.RMS.App.Client.Interfaces.Tools.Dialog;
 using Brasatra.RMS.App.Lib.ConfigurationStore.Interfaces;
 using Brasatra.RMS.App.Client.Model;
-using Brasatra.RMS.App.Client.Dialog.Crud;
 
 namespace Brasatra.RMS.App.Client.Tools.Dialog;
 

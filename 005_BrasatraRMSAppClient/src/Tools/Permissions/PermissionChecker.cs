@@ -1,22 +1,23 @@
 using Microsoft.Extensions.Localization;
 using Microsoft.Maui.ApplicationModel;
 using Microsoft.Maui.Devices;
-using Brasatra.RMS.App.Client.Dialog.TextDialogWithHideOption;
+using static Brasatra.RMS.App.Client.Dialog.TextDialogWithHideOption;
 using Brasatra.RMS.App.Client.Interfaces.Tools;
 using Brasatra.RMS.App.Client.Interfaces.Tools.Dialog;
 using Brasatra.RMS.App.Lib.DevicePlatformService.Interfaces;
 using Brasatra.RMS.App.Lib.Resources;
 
 namespace Brasatra.RMS.App.Client.Tools.Permissions;
+using Permissions = Microsoft.Maui.ApplicationModel.Permissions;
 
 public class PermissionChecker
 {
-    private readonly IStringLocalizer<App> _localizer;
+    private readonly IStringLocalizer<Brasatra.RMS.App.Lib.Resources.App> _localizer;
     private readonly IDevicePlatformService _devicePlatformService;
 
     private static bool _checked = false;
 
-    public PermissionChecker(IStringLocalizer<App> localizer, IDevicePlatformService devicePlatformService)
+    public PermissionChecker(IStringLocalizer<Brasatra.RMS.App.Lib.Resources.App> localizer, IDevicePlatformService devicePlatformService)
     {
         _localizer = localizer;
         _devicePlatformService = devicePlatformService;

@@ -1,8 +1,7 @@
-using CommunityToolkit.Maui.Core.Extensions;
 using Microsoft.Extensions.Localization;
 using Microsoft.AspNetCore.Components;
 using MudBlazor;
-using Brasatra.RMS.App.Client.Dialog.TextDialogWithHideOption;
+using static Brasatra.RMS.App.Client.Dialog.TextDialogWithHideOption;
 using Brasatra.RMS.App.Client.Extensions;
 using Brasatra.RMS.App.Client.Interfaces.Tools.Dialog;
 using Brasatra.RMS.App.Client.ViewModel.Base;
@@ -26,7 +25,7 @@ using wDevicePortable.Driver.Enums;
 using wDevicePortable.Driver.Measurement;
 using wDevicePortable.Driver.Test;
 using wDevicePortable.Driver.WifiConfiguration;
-using wDevicePortable.PortDriver.RoModbusProtocoll;
+using static wDevicePortable.PortDriver.RoModbusProtocoll;
 
 namespace Brasatra.RMS.App.Client.ViewModel.Connection;
 
@@ -41,7 +40,7 @@ public class ConnectionViewModel : BaseViewModelConnected, IDisposable
     private readonly IConfigurationStore _configurationStore;
     private readonly IRmsClientFactory _rmsClientFactory;
     private readonly DevicesViewModel _devicesViewModel;
-    private readonly IStringLocalizer<App> _localizer;
+    private readonly IStringLocalizer<Brasatra.RMS.App.Lib.Resources.App> _localizer;
     private readonly IDialogHelper _dialogHelper;
     private readonly NavigationManager _navigationManager;
     private IRmsApiClient _rmsApi;
@@ -127,7 +126,7 @@ public class ConnectionViewModel : BaseViewModelConnected, IDisposable
     }
 
     public ConnectionViewModel(IConfigurationStore configurationStore, IRmsClientFactory rmsClientFactory, DevicesViewModel devicesViewModel,
-        Device.Connection.ConnectionIndicatorViewModel connectionController, IStringLocalizer<App> localizer, IDialogHelper dialogHelper, NavigationManager navigationManager) : base(connectionController)
+        Device.Connection.ConnectionIndicatorViewModel connectionController, IStringLocalizer<Brasatra.RMS.App.Lib.Resources.App> localizer, IDialogHelper dialogHelper, NavigationManager navigationManager) : base(connectionController)
     {
         _configurationStore = configurationStore;
         _rmsClientFactory = rmsClientFactory;

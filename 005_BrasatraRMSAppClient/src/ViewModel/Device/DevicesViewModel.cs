@@ -1,6 +1,5 @@
 using System.Collections.ObjectModel;
 using System.Diagnostics;
-using System.Device.Wifi.RMS;
 using System.Text.Json.Serialization;
 using Brasatra.RMS.App.Client.ViewModel.Base;
 using Brasatra.RMS.App.Client.ViewModel.Device.MeasureHistory;

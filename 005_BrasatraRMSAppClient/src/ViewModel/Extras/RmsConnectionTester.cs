@@ -13,14 +13,14 @@ namespace Brasatra.RMS.App.Client.ViewModel.Extras
     /// <summary>Provides RMS connectivity testing and group loading (without Bluetooth).</summary>
     public class RmsConnectionTester : BaseViewModel
     {
-        private readonly IStringLocalizer<App> _localizer;
+        private readonly IStringLocalizer<Brasatra.RMS.App.Lib.Resources.App> _localizer;
         private readonly IRmsClientFactory _rmsClientFactory;
 
         private IRmsApiClient? _rmsApi;
         private IRmsDeviceServiceClient? _deviceService;
 
         /// <summary>Initialises the RMS connection tester.</summary>
-        public RmsConnectionTester(IRmsClientFactory rmsClientFactory, IStringLocalizer<App> localizer)
+        public RmsConnectionTester(IRmsClientFactory rmsClientFactory, IStringLocalizer<Brasatra.RMS.App.Lib.Resources.App> localizer)
         {
             _rmsClientFactory = rmsClientFactory;
             _localizer = localizer;

@@ -15,7 +15,7 @@ namespace Brasatra.RMS.App.Client.ViewModel.Extras
         public List<RmsConnectionData> RmsConfigurations { get; set; } = [];
 
         /// <summary>Initialises the RMS setup view model.</summary>
-        public RmsSetupViewModel(IConfigurationStore configurationStore, IStringLocalizer<App> localizer)
+        public RmsSetupViewModel(IConfigurationStore configurationStore, IStringLocalizer<Brasatra.RMS.App.Lib.Resources.App> localizer)
         {
             _configurationStore = configurationStore;
             _rmsDefaultName = localizer["RmsSetup.DefaultName"];

@@ -11,7 +11,7 @@ namespace Brasatra.RMS.App.Client.ViewModel.Extras
     /// <summary>Manages the support request form: validation and email sending.</summary>
     public class SupportViewModel
     {
-        private readonly IStringLocalizer<App> _localizer;
+        private readonly IStringLocalizer<Brasatra.RMS.App.Lib.Resources.App> _localizer;
         private readonly SupportSettings _settings;
         private readonly IDevicePlatformService _plattformService;
         private readonly INotificationCenterClientFactory _notificationCenterClientFactory;
@@ -23,7 +23,7 @@ namespace Brasatra.RMS.App.Client.ViewModel.Extras
         /// <summary>Status or error message displayed after a send attempt.</summary>
         public string StatusMessage { get; set; } = string.Empty;
         /// <summary>Initialises the support view model.</summary>
-        public SupportViewModel(IStringLocalizer<App> localizer, SupportSettings settings, IDevicePlatformService plattformService, INotificationCenterClientFactory notificationCenterClientFactory)
+        public SupportViewModel(IStringLocalizer<Brasatra.RMS.App.Lib.Resources.App> localizer, SupportSettings settings, IDevicePlatformService plattformService, INotificationCenterClientFactory notificationCenterClientFactory)
         {
             _localizer = localizer;
             _settings = settings;

@@ -34,7 +34,7 @@ public class DeviceManager : BaseViewModelComponent<DeviceManagerViewModel>, IAs
                 card.AddAttribute(4, "CardHeaderContent", (RenderFragment)(header =>
                 {
                     AddText(header, 5, "devicename", Typo.h4, null, "color:var(--mud-palette-primary)", device.Name);
-                    AddText(header, 6, "deviceserial", Typo.input, null, "color:var(--mud-palette-primary)", device.Serial);
+                    AddText(header, 6, "deviceserial", Typo.body1, null, "color:var(--mud-palette-primary)", device.Serial);
                 }));
                 card.CloseComponent();
 
@@ -368,7 +368,7 @@ public class DeviceManager : BaseViewModelComponent<DeviceManagerViewModel>, IAs
 
             // A change in the soft-AP connection state also re-renders, because the buttons read
             // IsConnectable.
-            case nameof(ViewModel.IsConnectedToSoftApSsid):
+            case nameof(ViewModel.ConnectionController.IsConnectedToSoftApSsid):
                 InvokeAsync(StateHasChanged);
                 break;
         }

@@ -2,7 +2,6 @@ using Microsoft.AspNetCore.Components;
 using Microsoft.Extensions.Localization;
 using MudBlazor;
 using Brasatra.RMS.App.Client.Components.Base;
-using Brasatra.RMS.App.Client.Services;
 using Brasatra.RMS.App.Client.ViewModel.Device.Logfile;
 using Brasatra.RMS.App.Client.ViewModel.Extras;
 using Brasatra.RMS.App.Lib.Resources;
@@ -80,7 +79,7 @@ public partial class Logfile : BaseViewModelComponent<LogfileViewModel>
             {
                 this.StateHasChanged();
             },
-            clientContext: null,
+            options: null,
             fireImmediately: true
             );
         }

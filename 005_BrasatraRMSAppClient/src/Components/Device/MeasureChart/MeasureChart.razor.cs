@@ -21,7 +21,7 @@ public class MeasureChart : BaseViewModelComponent<MeasureChartViewModel>, IAsyn
     [Inject] private ISnackbar Snackbar { get; set; } = default!;
     [Inject] private DevicesMeasureHistoryCsvExport DevicesMeasureHistoryCsvExport { get; set; } = default!;
     [Inject] private SwipeAreaViewModel SwipeAreaViewModel { get; set; } = null!;
-    [Inject] private IStringLocalizer<App> Localize { get; set; } = null!;
+    [Inject] private IStringLocalizer<Brasatra.RMS.App.Lib.Resources.App> Localize { get; set; } = null!;
     [Inject] private IBrowserViewportService BrowserViewportService { get; set; } = null!;
     private Guid SubscriberId = Guid.NewGuid();
 
@@ -127,7 +127,7 @@ public class MeasureChart : BaseViewModelComponent<MeasureChartViewModel>, IAsyn
 
         builder.OpenComponent<MudText>(6);
         builder.AddAttribute(7, "data-testid", "device-serial");
-        builder.AddComponentParameter(8, "Typo", Typo.input);
+        builder.AddComponentParameter(8, "Typo", Typo.body1);
         builder.AddComponentParameter(9, "Style", "color:var(--mud-palette-primary)");
         builder.AddAttribute(10, "ChildContent", (RenderFragment)(text => text.AddContent(11, (object)ViewModel.DeviceSerial)));
         builder.CloseComponent();

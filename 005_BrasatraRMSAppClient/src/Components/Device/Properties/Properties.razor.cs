@@ -87,7 +87,7 @@ namespace Brasatra.RMS.App.Client.Components.Device.Properties {
 
                         header.OpenComponent<MudText>( 26 );
                         header.AddComponentParameter( 27, "data-testid", "device-serial" );
-                        header.AddComponentParameter( 28, "Typo", Typo.input );
+                        header.AddComponentParameter( 28, "Typo", Typo.body1 );
                         header.AddComponentParameter( 29, "Style", "color:var(--mud-palette-primary)" );
                         header.AddAttribute( 30, "ChildContent", (RenderFragment)( text => text.AddContent( 31, ViewModel.DeviceSerial ) ) );
                         header.CloseComponent();

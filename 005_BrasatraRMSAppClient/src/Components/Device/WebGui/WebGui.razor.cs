@@ -1,4 +1,3 @@
-using Brasatra.RMS.App.Client.Components.Device.DataList;
 using Brasatra.RMS.App.Client.ViewModel.Device;
 using Brasatra.RMS.App.Lib.DevicePlatformService.Interfaces;
 using Brasatra.RMS.App.Lib.Resources;

@@ -1,4 +1,4 @@
-using Brasatra.RMS.App.Client.Dialog.TextDialogWithHideOption;
+using static Brasatra.RMS.App.Client.Dialog.TextDialogWithHideOption;
 using System.Threading.Tasks;
 
 namespace Brasatra.RMS.App.Client.Interfaces.Tools.Dialog

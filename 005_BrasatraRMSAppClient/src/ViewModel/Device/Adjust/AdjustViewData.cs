@@ -1,6 +1,6 @@
 using Microsoft.Extensions.Localization;
 using MudBlazor;
-using Brasatra.RMS.App.Client.Model.ClientEnums;
+using static Brasatra.RMS.App.Client.Model.ClientEnums;
 using Brasatra.RMS.App.Client.Tools.UnitConverter;
 using Brasatra.RMS.App.Lib.Resources;
 using wDevicePortable.Driver.AdjustInfo;
@@ -11,10 +11,10 @@ namespace Brasatra.RMS.App.Client.ViewModel.Device.Adjust;
 /// Display data for one measure point during adjustment, including formatted factory, user and
 /// acquired reference values.
 /// </summary>
-public class AdjustViewData(UnitConverter unitConverter, IStringLocalizer<App> appLocalizer)
+public class AdjustViewData(UnitConverter unitConverter, IStringLocalizer<Brasatra.RMS.App.Lib.Resources.App> appLocalizer)
 {
 	private readonly UnitConverter _unitConverter = unitConverter;
-	private readonly IStringLocalizer<App> _appLocalizer = appLocalizer;
+	private readonly IStringLocalizer<Brasatra.RMS.App.Lib.Resources.App> _appLocalizer = appLocalizer;
 
 	public int Serial { get; set; }
 	public MeasurePointType Type { get; set; }

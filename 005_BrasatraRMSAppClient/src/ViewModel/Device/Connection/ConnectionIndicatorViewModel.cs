@@ -1,6 +1,6 @@
 using Microsoft.Extensions.Localization;
 using MudBlazor;
-using Brasatra.RMS.App.Client.Dialog.TextDialogWithHideOption;
+using static Brasatra.RMS.App.Client.Dialog.TextDialogWithHideOption;
 using Brasatra.RMS.App.Client.Interfaces.Tools.Dialog;
 using Brasatra.RMS.App.Client.ViewModel.Base;
 using Brasatra.RMS.App.Lib.Resources;
@@ -16,7 +16,7 @@ public class ConnectionIndicatorViewModel : BaseViewModel, IAsyncDisposable
 {
 	private readonly IWifiManager _wifiManager;
 	private readonly IDialogHelper _dialogHelper;
-	private readonly IStringLocalizer<App> _appLocalizer;
+	private readonly IStringLocalizer<Brasatra.RMS.App.Lib.Resources.App> _appLocalizer;
 	private readonly DevicesViewModel _devicesViewModel;
 
 	private readonly PeriodicTask _wifiMonitoringPeriodTask;
@@ -28,7 +28,7 @@ public class ConnectionIndicatorViewModel : BaseViewModel, IAsyncDisposable
 
 	public ConnectionIndicatorViewModel(IWifiManager wifiManager,
 		IDialogHelper dialogHelper,
-		IStringLocalizer<App> appLocalizer,
+		IStringLocalizer<Brasatra.RMS.App.Lib.Resources.App> appLocalizer,
 		DevicesViewModel devicesViewModel)
 	{
 		_wifiManager = wifiManager;

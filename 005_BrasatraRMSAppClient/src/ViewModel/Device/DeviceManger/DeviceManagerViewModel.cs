@@ -8,7 +8,7 @@ using System.Threading;
 using System.Threading.Tasks;
 using MudBlazor;
 using Brasatra.RMS.App.Client.Dialog;
-using Brasatra.RMS.App.Client.Dialog.TextDialogWithHideOption;
+using static Brasatra.RMS.App.Client.Dialog.TextDialogWithHideOption;
 using Brasatra.RMS.App.Client.Extensions;
 using Brasatra.RMS.App.Client.Interfaces.Tools.Dialog;
 using Brasatra.RMS.App.Client.Interfaces.Tools.FileCache;
@@ -21,7 +21,7 @@ using Brasatra.RMS.App.Lib.Resources;
 using Brasatra.RMS.Utilities.File;
 using Brasatra.RMS.Utilities.TPL;
 using wDevicePortable.Driver.Measurement;
-using wDevicePortable.PortDriver.RoModbusProtocoll;
+using static wDevicePortable.PortDriver.RoModbusProtocoll;
 
 namespace Brasatra.RMS.App.Client.ViewModel.Device.DeviceManger
 {
@@ -218,7 +218,7 @@ namespace Brasatra.RMS.App.Client.ViewModel.Device.DeviceManger
             var fileInfo = await _devicePlatformService.OpenFile([expectedFileExtension]);
             // Both name and bytes being null means the file picker was cancelled, reported like a
             // dialog cancel.
-            if (fileInfo.FileName == null && fileInfo.FileBytes == null)
+            if (fileInfo.FileName == null && fileInfo.FileData == null)
                 return (null, null);
 
             // The file name must carry the expected extension, a version and either an id or a
@@ -226,11 +226,11 @@ namespace Brasatra.RMS.App.Client.ViewModel.Device.DeviceManger
             var fileInfos = FirmwareUpdateInfo.ParseFileInfos(fileInfo.FileName!);
             // ReSharper disable once InvertIf
             if (!fileInfo.FileName!.EndsWith(expectedFileExtension.FormatFileExtensions() ?? "?", StringComparison.OrdinalIgnoreCase) ||
-                fileInfos.Id == null && fileInfos.DisplayVersion == null ||
-                fileInfos.Version == null)
+                fileInfos.firmwareId == null && fileInfos.displayVersion == null ||
+                fileInfos.version == null)
                 return (false, _appLocalizer["Common.InvalidFirmwareFileName"]);
 
-            if (fileInfos.Id != device.FirmwareId)
+            if (fileInfos.firmwareId != device.FirmwareId)
                 return (false, _appLocalizer["Common.InvalidFirmwareFileId"]);
 
             // The local file replaces the update info only for this dialog; the finally block
@@ -241,11 +241,11 @@ namespace Brasatra.RMS.App.Client.ViewModel.Device.DeviceManger
                 {
                     device.FirmwareUpdateInfo = new FirmwareUpdateInfoLocal
                     {
-                        FirmwareId = fileInfos.Id.Value,
-                        Version = fileInfos.Version.Value,
-                        DisplayVersion = fileInfos.DisplayVersion,
+                        FirmwareId = fileInfos.firmwareId.Value,
+                        Version = fileInfos.version.Value,
+                        DisplayVersion = fileInfos.displayVersion,
                         FileName = fileInfo.FileName,
-                        FileData = fileInfo.FileBytes
+                        FileData = fileInfo.FileData
                     };
                 }
 

@@ -18,7 +18,7 @@ using wDevicePortable.Driver;
 using wDevicePortable.Driver.Test;
 using wDevicePortable.Driver.DeleteLogData;
 using Microsoft.Maui.Platform;
-using wDevicePortable.PortDriver.RoModbusProtocoll;
+using static wDevicePortable.PortDriver.RoModbusProtocoll;
 
 namespace Brasatra.RMS.App.Client.ViewModel.Device.Logfile;
 
@@ -26,7 +26,7 @@ public class LogfileViewModel : BaseViewModelConnected
 {
     private readonly DevicesViewModel _devicesViewModel;
     private readonly IDevicePlatformService _platformService;
-    private readonly IStringLocalizer<App> _appLocalizer;
+    private readonly IStringLocalizer<Brasatra.RMS.App.Lib.Resources.App> _appLocalizer;
     private readonly UnitConverter _unitConverter;
     private readonly IDialogHelper _dialogHelper;
 
@@ -35,7 +35,7 @@ public class LogfileViewModel : BaseViewModelConnected
 
     private CancellationTokenSource? _readCancellationTokenSource;
 
-    public LogfileViewModel(DevicesViewModel devicesViewModel, IStringLocalizer<App> appLocalizer,
+    public LogfileViewModel(DevicesViewModel devicesViewModel, IStringLocalizer<Brasatra.RMS.App.Lib.Resources.App> appLocalizer,
         IDevicePlatformService platformService, UnitConverter unitConverter,
         ConnectionIndicatorViewModel connectionController, IDialogHelper dialogHelper) : base(connectionController)
     {
@@ -253,7 +253,7 @@ public class LogfileViewModel : BaseViewModelConnected
                 Title = _appLocalizer["Logfile.DeleteLoggData"],
                 ShowDoNotDisplayAnymore = false
             };
-            TextDialogWithHideOption.TextDialogWithHideOptions dialogResult = await _dialogHelper.ShowTextDialogWithHideOption(vm);
+            TextDialogWithHideOption.TextDialogWithHideResult dialogResult = await _dialogHelper.ShowTextDialogWithHideOption(vm);
             if (!dialogResult.ButtonYesClicked)
             {
                 return (false, string.Empty);

@@ -20,12 +20,12 @@ public class MeasureChartViewModel : BaseViewModel, IAsyncDisposable
     private readonly DevicesViewModel _devicesViewModel;
     private readonly UnitConverter _unitConverter;
     private readonly DevicesMeasureHistoryViewModel _measureHistory;
-    private readonly IStringLocalizer<App> _appLocalizer;
+    private readonly IStringLocalizer<Brasatra.RMS.App.Lib.Resources.App> _appLocalizer;
     private PeriodicTask? _readMeasurementPeriodicTask;
 
     public MeasureChartViewModel(
         DevicesViewModel devicesViewModel,
-        IStringLocalizer<App> appLocalizer,
+        IStringLocalizer<Brasatra.RMS.App.Lib.Resources.App> appLocalizer,
         DevicesMeasureHistoryViewModel measureHistory,
         UnitConverter unitConverter)
     {

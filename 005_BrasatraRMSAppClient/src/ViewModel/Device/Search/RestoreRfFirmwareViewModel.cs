@@ -9,7 +9,7 @@ using Brasatra.RMS.App.Client.ViewModel.Device.DeviceManger;
 using Brasatra.RMS.App.Lib.DeviceDriver.Interfaces;
 using Brasatra.RMS.App.Lib.DevicePlatformService.Interfaces;
 using Brasatra.RMS.Utilities.File;
-using wDevicePortable.Wireless.Driver.wRfDeviceControllerAsync;
+using static wDevicePortable.Wireless.Driver.wRfDeviceControllerAsync;
 using Brasatra.RMS.App.Lib.DeviceDriver.Rms;
 using Brasatra.RMS.App.Lib.DeviceDriver.RmsRf;
 

@@ -5,7 +5,6 @@ using Brasatra.RMS.App.Client.Dialog;
 using Brasatra.RMS.App.Client.Interfaces.Tools.Dialog;
 using Brasatra.RMS.App.Client.ViewModel.Device.MeasureHistory;
 using Brasatra.RMS.App.Client.ViewModel.Device.Search.Base;
-using Brasatra.RMS.App.Client.ViewModel.Interfaces;
 using Brasatra.RMS.App.Lib.DeviceDriver.Interfaces;
 using Brasatra.RMS.App.Lib.DeviceDriver.Rms;
 using Brasatra.RMS.App.Lib.Resources;

@@ -1,6 +1,5 @@
 using System;
 using System.Linq.Expressions;
-using Brasatra.RMS.App.Client.ViewModel.Properties.PropertyInfoMapper.Mapper;
 
 namespace Brasatra.RMS.App.Client.ViewModel.Properties.PropertyInfoMapper.Builder
 {

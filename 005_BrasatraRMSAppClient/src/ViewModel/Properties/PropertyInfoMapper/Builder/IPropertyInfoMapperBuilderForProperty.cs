@@ -1,4 +1,3 @@
-using Brasatra.RMS.App.Client.ViewModel.Properties.PropertyInfoMapper.Mapper;
 
 namespace Brasatra.RMS.App.Client.ViewModel.Properties.PropertyInfoMapper.Builder
 {

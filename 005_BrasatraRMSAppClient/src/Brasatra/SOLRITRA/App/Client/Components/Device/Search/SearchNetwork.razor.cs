@@ -2,10 +2,10 @@ using Microsoft.AspNetCore.Components;
 using Microsoft.AspNetCore.Components.Rendering;
 using Microsoft.Extensions.Localization;
 using MudBlazor;
-using Brasatra.SOLRITRA.App.Client.Components.Device.Search.Base;
-using Brasatra.SOLRITRA.App.Client.ViewModel.Device.Search;
+using Brasatra.RMS.App.Client.Components.Device.Search.Base;
+using Brasatra.RMS.App.Client.ViewModel.Device.Search;
 
-namespace Brasatra.SOLRITRA.App.Client.Components.Device.Search
+namespace Brasatra.RMS.App.Client.Components.Device.Search
 {
     public class SearchNetwork : ComponentBase
     {
@@ -18,7 +18,7 @@ namespace Brasatra.SOLRITRA.App.Client.Components.Device.Search
         #endregion
 
         [Inject]
-        private IStringLocalizer<Brasatra.SOLRITRA.App.Lib.Resources.App> Localize { get; set; } = default!;
+        private IStringLocalizer<Brasatra.RMS.App.Lib.Resources.App> Localize { get; set; } = default!;
 
         protected override void BuildRenderTree(RenderTreeBuilder builder)
         {

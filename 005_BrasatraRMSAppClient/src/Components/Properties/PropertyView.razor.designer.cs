@@ -95,8 +95,8 @@ namespace Brasatra.RMS.App.Client.Components.Properties {
                                             __builder5.AddComponentParameter(49, "Variant", Variant.Outlined);
                                             __builder5.AddComponentParameter(50, "Margin", Margin.Dense);
                                             __builder5.AddComponentParameter(51, "Style", "background-color:white");
-                                            __builder5.AddComponentParameter(52, "Text", (global::System.TimeSpan)(property.TimeSpanValue));
-                                            __builder5.AddComponentParameter(53, "TextChanged", Microsoft.AspNetCore.Components.EventCallback.Factory.Create<global::System.TimeSpan>(this, Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.CreateInferredEventCallback<global::System.TimeSpan>(this, __value => property.TimeSpanValue = __value, property.TimeSpanValue)));
+                                            __builder5.AddComponentParameter(52, "Value", (global::System.TimeSpan)(property.TimeSpanValue));
+                                            __builder5.AddComponentParameter(53, "ValueChanged", Microsoft.AspNetCore.Components.EventCallback.Factory.Create<global::System.TimeSpan>(this, Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.CreateInferredEventCallback<global::System.TimeSpan>(this, __value => property.TimeSpanValue = __value, property.TimeSpanValue)));
                                             __builder5.CloseComponent();
                                         }
                                         else if (property.PropertyType == typeof(System.Drawing.Color))
@@ -147,8 +147,8 @@ namespace Brasatra.RMS.App.Client.Components.Properties {
                                             __builder5.AddComponentParameter(83, "Variant", Variant.Outlined);
                                             __builder5.AddComponentParameter(84, "Margin", Margin.Dense);
                                             __builder5.AddComponentParameter(85, "Style", "background-color:white");
-                                            __builder5.AddComponentParameter(86, "Text", (global::System.Int32)(property.IntValue));
-                                            __builder5.AddComponentParameter(87, "TextChanged", Microsoft.AspNetCore.Components.EventCallback.Factory.Create<global::System.Int32>(this, Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.CreateInferredEventCallback<global::System.Int32>(this, __value => property.IntValue = __value, property.IntValue)));
+                                            __builder5.AddComponentParameter(86, "Value", (global::System.Int32)(property.IntValue));
+                                            __builder5.AddComponentParameter(87, "ValueChanged", Microsoft.AspNetCore.Components.EventCallback.Factory.Create<global::System.Int32>(this, Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.CreateInferredEventCallback<global::System.Int32>(this, __value => property.IntValue = __value, property.IntValue)));
                                             __builder5.CloseComponent();
                                         }
                                         else if (property.PropertyType == typeof(short))
@@ -159,8 +159,8 @@ namespace Brasatra.RMS.App.Client.Components.Properties {
                                             __builder5.AddComponentParameter(91, "Variant", Variant.Outlined);
                                             __builder5.AddComponentParameter(92, "Margin", Margin.Dense);
                                             __builder5.AddComponentParameter(93, "Style", "background-color:white");
-                                            __builder5.AddComponentParameter(94, "Text", (global::System.Int16)(property.ShortValue));
-                                            __builder5.AddComponentParameter(95, "TextChanged", Microsoft.AspNetCore.Components.EventCallback.Factory.Create<global::System.Int16>(this, Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.CreateInferredEventCallback<global::System.Int16>(this, __value => property.ShortValue = __value, property.ShortValue)));
+                                            __builder5.AddComponentParameter(94, "Value", (global::System.Int16)(property.ShortValue));
+                                            __builder5.AddComponentParameter(95, "ValueChanged", Microsoft.AspNetCore.Components.EventCallback.Factory.Create<global::System.Int16>(this, Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.CreateInferredEventCallback<global::System.Int16>(this, __value => property.ShortValue = __value, property.ShortValue)));
                                             __builder5.CloseComponent();
                                         }
                                         else if (property.PropertyType == typeof(ushort))
@@ -171,8 +171,8 @@ namespace Brasatra.RMS.App.Client.Components.Properties {
                                             __builder5.AddComponentParameter(99, "Variant", Variant.Outlined);
                                             __builder5.AddComponentParameter(100, "Margin", Margin.Dense);
                                             __builder5.AddComponentParameter(101, "Style", "background-color:white");
-                                            __builder5.AddComponentParameter(102, "Text", (global::System.UInt16)(property.UShortValue));
-                                            __builder5.AddComponentParameter(103, "TextChanged", Microsoft.AspNetCore.Components.EventCallback.Factory.Create<global::System.UInt16>(this, Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.CreateInferredEventCallback<global::System.UInt16>(this, __value => property.UShortValue = __value, property.UShortValue)));
+                                            __builder5.AddComponentParameter(102, "Value", (global::System.UInt16)(property.UShortValue));
+                                            __builder5.AddComponentParameter(103, "ValueChanged", Microsoft.AspNetCore.Components.EventCallback.Factory.Create<global::System.UInt16>(this, Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.CreateInferredEventCallback<global::System.UInt16>(this, __value => property.UShortValue = __value, property.UShortValue)));
                                             __builder5.CloseComponent();
                                         }
                                         else if (property.PropertyType == typeof(byte))
@@ -183,8 +183,8 @@ namespace Brasatra.RMS.App.Client.Components.Properties {
                                             __builder5.AddComponentParameter(107, "Variant", Variant.Outlined);
                                             __builder5.AddComponentParameter(108, "Margin", Margin.Dense);
                                             __builder5.AddComponentParameter(109, "Style", "background-color:white");
-                                            __builder5.AddComponentParameter(110, "Text", (global::System.Byte)(property.ByteValue));
-                                            __builder5.AddComponentParameter(111, "TextChanged", Microsoft.AspNetCore.Components.EventCallback.Factory.Create<global::System.Byte>(this, Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.CreateInferredEventCallback<global::System.Byte>(this, __value => property.ByteValue = __value, property.ByteValue)));
+                                            __builder5.AddComponentParameter(110, "Value", (global::System.Byte)(property.ByteValue));
+                                            __builder5.AddComponentParameter(111, "ValueChanged", Microsoft.AspNetCore.Components.EventCallback.Factory.Create<global::System.Byte>(this, Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.CreateInferredEventCallback<global::System.Byte>(this, __value => property.ByteValue = __value, property.ByteValue)));
                                             __builder5.CloseComponent();
                                         }
                                         else if (property.Password)

@@ -23,9 +23,9 @@ namespace wDeviceWin
 
         /// <summary>
         /// Destination port of every request; replies arrive at the client's own local port, not at
-        /// 502.
+        /// 502. WDEVICE_UDP_PORT gives another one (tests on a free port).
         /// </summary>
-        private static readonly int MCPORT = 502;                                           // Multicast port
+        private static readonly int MCPORT = int.TryParse(Environment.GetEnvironmentVariable("WDEVICE_UDP_PORT"), out var port) ? port : 502;                                           // Multicast port
         /// <summary>
         /// Group joined on each socket, although the requests themselves go to the limited
         /// broadcast address, not to this group. WDEVICE_UDP_MULTICAST=127.0.0.1 joins no group (runs and tests).

@@ -12,15 +12,16 @@ using wDevicePortable.Driver.Status;
 using wDevicePortable.Driver.Test;
 using wDevicePortable.Driver.DeleteLogData;
 using wDevicePortable.Driver.SensorData;
+using wDevicePortable.Driver.WifiConfiguration;
 
 namespace wDevicePortable.Driver
 {
     /// <summary>Maps an identified firmware id to the device's own data classes (CreateSpecific).</summary>
     public static class DeviceModels
     {
-        private static readonly Type[] Lan = [typeof(StatusData_Lan), typeof(FactoryData_Lan), typeof(FirmwareUpdateData), typeof(TestDataReset), typeof(EventData)];
+        private static readonly Type[] Lan = [typeof(StatusData_Lan), typeof(FactoryData_Lan), typeof(FirmwareUpdateData), typeof(TestDataReset), typeof(TestDataReset_LanDevices), typeof(EventData)];
         private static readonly Type[] LanLog = [.. Lan, typeof(LogData), typeof(DeleteLogDataData)];
-        private static readonly Type[] Wifi = [typeof(StatusData_WifiLogger), typeof(FactoryData_Lan), typeof(FirmwareUpdateData), typeof(TestDataReset), typeof(EventData2), typeof(LogData), typeof(TestDataClearDataLog)];
+        private static readonly Type[] Wifi = [typeof(StatusData_WifiLogger), typeof(FactoryData_Lan), typeof(FirmwareUpdateData), typeof(TestDataReset), typeof(TestDataReset_LanDevices), typeof(EventData2), typeof(LogData), typeof(TestDataClearDataLog), typeof(WifiConnectionData_WifiLogger)];
         private static readonly Type[] Probe = [typeof(StatusData), typeof(FactoryData), typeof(FirmwareUpdateData), typeof(TestDataReset)];
         private static readonly Type[] Rf = [typeof(StatusData_Rf), typeof(FactoryData_Rf), typeof(FirmwareUpdateData_Rf_Init), typeof(TestDataReset), typeof(RfUnpairData), typeof(LogData)];
 

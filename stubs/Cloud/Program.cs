@@ -157,7 +157,7 @@ public static class Program
             {
                 firmwareId = f.FirmwareId, version = f.Version, displayVersion = f.DisplayVersion, fileName = $"{Base(r)}/fw/{f.FileName}",
                 onlineManualUrl = $"{Base(r)}/help/{f.Name}/manual", dataSheetUrl = $"{Base(r)}/help/{f.Name}/datasheet",
-                quickSetupGuideUrl = $"{Base(r)}/help/{f.Name}/quicksetup", sensorData = Array.Empty<object>()
+                quickSetupGuideUrl = $"{Base(r)}/help/{f.Name}/quicksetup", sensorData = f.SensorData
             })
         });
         // The licence stays empty: the app decrypts it with a key it hides, so it could not be read anyway.
@@ -165,6 +165,8 @@ public static class Program
         {
             notificationCenterUrl = Base(r), notificationCenterLicense = "", supportReceiver = data.SupportReceiver, exceptionReceiver = data.ExceptionReceiver
         });
+        // The help pages and device documents the device info file links to.
+        app.MapGet("/help/{**page}", (string page) => Results.Content($"<!DOCTYPE html><html><body><h1>{System.Net.WebUtility.HtmlEncode(page)}</h1></body></html>", "text/html"));
         app.MapGet("/fw/{file}", (string file) =>
         {
             var f = data.Firmware.Find(x => x.FileName.Equals(file, StringComparison.OrdinalIgnoreCase));
@@ -227,6 +229,8 @@ public class Firmware
     public string DisplayVersion { get; set; } = "";
     public int Version => DisplayVersion.TrimStart('V').Split('.') is [var major, var minor] ? int.Parse(major) << 8 | int.Parse(minor) : 0;
     public string FileName => $"{Name}_ID{FirmwareId}_{DisplayVersion}.bin";
+    /// <summary>NTC curves the app offers to write to the device (device info file's sensorData).</summary>
+    public List<SensorCurve> SensorData { get; set; } = [];
 
     public byte[] Image()
     {
@@ -239,6 +243,14 @@ public class Firmware
         return image;
     }
 }
+
+public class SensorCurve
+{
+    public string Name { get; set; } = "";
+    public List<SensorPoint> Entries { get; set; } = [];
+}
+
+public record SensorPoint(float Temperature, float Resistance);
 
 public record Pairing(uint Serial, User User, DateTime Started);
 

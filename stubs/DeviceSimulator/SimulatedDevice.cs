@@ -90,7 +90,7 @@ public sealed class SimulatedDevice
                 Store(new WifiConnectionData_WifiLogger { Index = i, SSID = i == 0 ? config.Wifi : "", Password = "", LastUsed = i == 0 && config.Wifi != "" ? _boot : default });
         if (Supports(typeof(NtcCurveSensorData))) Store(new NtcCurveSensorData { Name = "" });
         AddEvent(EventType.PowerOn, VersionString);
-        Listen(IPAddress.Parse(config.Address));
+        if (config.Link == DeviceLink.Tcp) Listen(IPAddress.Parse(config.Address));
     }
 
     private void Listen(IPAddress address)
@@ -112,7 +112,7 @@ public sealed class SimulatedDevice
         });
     }
 
-    public void Stop() => _listener.Stop();
+    public void Stop() => _listener?.Stop();
 
     /// <summary>CONFIG from UDP: takes the network settings; a new loopback IP moves the listener there.</summary>
     public void Configure(UdpDiscoveryAnswer config)
@@ -131,7 +131,12 @@ public sealed class SimulatedDevice
     private async Task ServeModbusAsync(TcpClient client)
     {
         using var _ = client;
-        var stream = client.GetStream();
+        await ServeModbusAsync(client.GetStream());
+    }
+
+    /// <summary>Answers the RoModbus requests on the stream until it closes (a TCP client or a USB link).</summary>
+    public async Task ServeModbusAsync(Stream stream)
+    {
         while (true)
         {
             var request = await RoModbusProtocoll.ReadMessageAsync(async n =>
@@ -175,7 +180,7 @@ public sealed class SimulatedDevice
 
     private bool Supports(Type type) => Common.Contains(type) || DeviceModels.SupportedTypes(Identify).Contains(type);
 
-    private (Status, byte[]) Handle(RoModbusProtocoll.Message request)
+    internal (Status, byte[]) Handle(RoModbusProtocoll.Message request)
     {
         object data;
         try { data = DevicePayload.ParseRequest(request.Payload); }
@@ -189,6 +194,12 @@ public sealed class SimulatedDevice
                 return (!Config.WriteProtected && Write(data, DateTime.UtcNow) ? Status.Ok : Status.Error, []);
             return (Status.Error, []);
         }
+    }
+
+    /// <summary>A firmware image as a radio device's bootloader received it; false when it is not valid for this device.</summary>
+    internal bool TakeFirmware(byte[] image)
+    {
+        lock (_lock) return Write(new FirmwareUpdateData { FirmwareData = image }, DateTime.UtcNow);
     }
 
     /// <summary>The request object filled with the device's values, or null for an error.</summary>

@@ -1,7 +1,8 @@
 // Stands in for the RMS devices on the network: wired/Wi-Fi loggers answering RoModbus frames over TCP (framing and
 // payloads from stubs/wDevicePortable), converters answering HTTP, and one UDP responder for discovery and CONFIG.
 // Devices come from a JSON file (devices.json); every answer is computed from the device's state and the clock.
-// Only loopback addresses are used: each device listens on its own 127.x.y.z address.
+// Only loopback addresses are used: each device listens on its own 127.x.y.z address. Devices on USB and behind the
+// RF dongle are reached through the USB endpoint instead (UsbEndpoint.cs).
 using System.Net;
 using System.Net.Sockets;
 using System.Text.Json;
@@ -17,14 +18,24 @@ public sealed class SimulatorConfig
     public string UdpAddress { get; set; } = "127.0.0.1";
     /// <summary>UDP port of discovery and CONFIG (the app sends to 502; WDEVICE_UDP_PORT changes that); 0 = any free one.</summary>
     public int UdpPort { get; set; } = 502;
+    /// <summary>Loopback TCP port of the USB endpoint stubs/ftd2xx talks to (UsbEndpoint.cs); null = no USB devices, 0 = any free one.</summary>
+    public int? UsbPort { get; set; }
+    /// <summary>USB description of the RF dongle on the USB endpoint (AMB8665-RO1 or AMB9665-RO1); "" = none.</summary>
+    public string RfDongle { get; set; } = "";
     public List<DeviceConfig> Devices { get; set; } = [];
 
     public static readonly JsonSerializerOptions Json = new() { Converters = { new JsonStringEnumConverter() }, ReadCommentHandling = JsonCommentHandling.Skip };
 }
 
+/// <summary>How a device is reached: its own TCP address, USB (the USB endpoint), or radio (behind the RF dongle).</summary>
+public enum DeviceLink { Tcp, Usb, Radio }
+
 public sealed class DeviceConfig
 {
     public string Name { get; set; } = "";
+    public DeviceLink Link { get; set; }
+    /// <summary>A radio device sitting in its bootloader: it waits for a firmware restore.</summary>
+    public bool Bootloader { get; set; }
     public FirmwareID FirmwareId { get; set; }
     public int PropertyId { get; set; } = 1;
     public DeviceType DeviceType { get; set; }
@@ -59,12 +70,14 @@ public sealed class Simulator : IAsyncDisposable
     private readonly CancellationTokenSource _stop = new();
 
     public IReadOnlyList<SimulatedDevice> Devices { get; }
+    public UsbEndpoint? Usb { get; }
     public int UdpPort => ((IPEndPoint)_udp.Client.LocalEndPoint!).Port;
 
     private Simulator(SimulatorConfig config)
     {
         _udp = new UdpClient(new IPEndPoint(IPAddress.Parse(config.UdpAddress), config.UdpPort));
         Devices = config.Devices.Select(c => new SimulatedDevice(c, _stop.Token)).ToList();
+        if (config.UsbPort != null) Usb = new UsbEndpoint(config, Devices, _stop.Token);
         _ = ServeUdpAsync();
     }
 
@@ -75,7 +88,8 @@ public sealed class Simulator : IAsyncDisposable
         var file = args.FirstOrDefault() ?? Path.Combine(AppContext.BaseDirectory, "devices.json");
         await using var simulator = Start(JsonSerializer.Deserialize<SimulatorConfig>(File.ReadAllText(file), SimulatorConfig.Json)!);
         foreach (var d in simulator.Devices)
-            Console.WriteLine($"{d.Config.Name} serial {d.Config.Serial}: {(d.Config.IsConverter ? "HTTP" : "RoModbus")} on {d.EndPoint}");
+            Console.WriteLine($"{d.Config.Name} serial {d.Config.Serial}: {(d.Config.IsConverter ? "HTTP" : "RoModbus")} on {(d.Config.Link == DeviceLink.Tcp ? d.EndPoint : d.Config.Link)}");
+        if (simulator.Usb != null) Console.WriteLine($"USB devices: FTD2XX_SIMULATOR={simulator.Usb.EndPoint}");
         Console.WriteLine($"Discovery on UDP port {simulator.UdpPort}. Ctrl+C ends.");
         var end = new TaskCompletionSource();
         Console.CancelKeyPress += (_, e) => { e.Cancel = true; end.TrySetResult(); };
@@ -94,7 +108,7 @@ public sealed class Simulator : IAsyncDisposable
                 var request = await RoModbusProtocoll.ReadMessageAsync(n => Task.FromResult(pos + n <= received.Buffer.Length ? received.Buffer[pos..(pos += n)] : []));
                 if (request.Status != RoModbusProtocoll.Status.Ok) continue;
                 if (request.Function == (byte)ModbusFunc.DISCOVER)
-                    foreach (var device in Devices)
+                    foreach (var device in Devices.Where(d => d.Config.Link == DeviceLink.Tcp))
                         await _udp.SendAsync(RoModbusProtocoll.EncodeMessage(request.TransactionId, request.Function, RoModbusProtocoll.Status.Ok, device.Net.SerializeWriteParameter())[0], received.RemoteEndPoint, _stop.Token);
                 else if (request.Function == (byte)ModbusFunc.CONFIG && request.Payload.Length >= 26)
                 {
@@ -113,6 +127,7 @@ public sealed class Simulator : IAsyncDisposable
     {
         _stop.Cancel();
         _udp.Dispose();
+        Usb?.Stop();
         foreach (var device in Devices) device.Stop();
         return ValueTask.CompletedTask;
     }

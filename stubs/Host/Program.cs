@@ -27,6 +27,20 @@ public partial class Program
     /// </summary>
     public static WebApplication Build(string[] args)
     {
+        var app = CreateBuilder(args).Build();
+        app.UseAntiforgery();
+        app.MapStaticAssets();
+        app.MapRazorComponents<HostDocument>()
+            .AddInteractiveServerRenderMode()
+            .AddAdditionalAssemblies(typeof(Brasatra.RMS.App.Client.Pages.Index).Assembly);
+        return app;
+    }
+
+    /// <summary>
+    /// The builder with the app's services; component tests copy them into their renderer's services.
+    /// </summary>
+    public static WebApplicationBuilder CreateBuilder(string[] args)
+    {
         var builder = WebApplication.CreateBuilder(args);
         builder.WebHost.UseStaticWebAssets();
         // rmsapp.json as in MauiProgram; environment variables and arguments override it.
@@ -52,13 +66,6 @@ public partial class Program
         builder.Services.AddLocalizatioAndResources();
         builder.Services.AddPlatformService();
         builder.Services.AddBrowserService();
-
-        var app = builder.Build();
-        app.UseAntiforgery();
-        app.MapStaticAssets();
-        app.MapRazorComponents<HostDocument>()
-            .AddInteractiveServerRenderMode()
-            .AddAdditionalAssemblies(typeof(Brasatra.RMS.App.Client.Pages.Index).Assembly);
-        return app;
+        return builder;
     }
 }

@@ -21,12 +21,18 @@ namespace wDevicePortable.Driver.Enums
         Log_L_DISPLAY = 11, Log_T30_L_DISPLAY = 12, DO_L_R = 15, MLOG_BG = 16, ADC = 17, RMS_HCD_IC_485MODBUS = 18,
         RMS_PCD_S = 21, RMS_CCD_S = 22, Log_T30_L = 23, LOG_T30 = 24, MLOG_BGT = 25, ADC_L_R = 26, Log_L_DISPLAY_DBG = 27,
         CNV_LOG_W_T10_D = 28, RMS_TC10_MR = CNV_LOG_W_T10_D, RMS_TCD_S_001 = 29, LOG_W_D_O234567 = 38, RMS_TC10_SR = LOG_W_D_O234567,
-        Bootloader = 100, DL4x, Dstick, Dstick_dual, EVOLUTION_BSX_CONNECTOR, FALOG, MP5, MP5_dual, MPW10, QTW10_LoRaWAN_D20,
-        QTW10_WiFi, QTW10_pro, RMSKTW10b, RMSW10_D20, RMSW10_Dbino_D4x, RMSW10_LoRaWan_D20, RMSW10_LoRaWan_P, RMSW10_LoRa_D20,
+        Bootloader = 100, DL4x, Dstick, Dstick_dual, FALOG, MP5, MP5_dual, MPW10, QTW10_LoRaWAN_D20,
+        QTW10_pro, RMSKTW10b, RMSW10_D20, RMSW10_Dbino_D4x, RMSW10_LoRaWan_D20, RMSW10_LoRaWan_P, RMSW10_LoRa_D20,
         RMSW10_LoRa_P, RMSW10_No_Psu, RMSW10_No_Psu_No_Screen, RMSW10_No_psu_extended_firmware, RMSW10_Sigfox_D20,
-        RMSW10_Sigfox_Data_Logger, RMSW10_v2max, RMSW10b, RMSW10b_Dbino_D4x, RMSW10v2, RMSW10v2_no_rf_pad, RMS_2108_32,
-        RMS_2108_BT, RMS_2108_BT_32, RMS_COMPACT, RMS_CONVERTER, RMS_FUEL, RMS_ISOLATED, RMS_LINK, RMS_LOG_BT, RMS_SUPPLY,
+        RMSW10_Sigfox_Data_Logger, RMSW10b, RMSW10b_Dbino_D4x, RMSW10v2, RMSW10v2_no_rf_pad, RMS_2108_32,
+        RMS_2108_BT, RMS_2108_BT_32, RMS_COMPACT, RMS_FUEL, RMS_ISOLATED, RMS_LINK, RMS_LOG_BT, RMS_SUPPLY,
         RMS_TEMP, RMS_TEMP_BT, RMS_VOLT_BT, RMS_WIRELESS,
+        // The RF firmware restore takes its file type from id 6 (GetFirmwareFileExtension(6)): a *.bin name must have it.
+        RMSW10_v2max = LOG,
+        // The converter's id (RmsConverter) is the one RmsDeviceIdentify names RMS-CONVERTER; the search takes it (RMS_LINK).
+        EVOLUTION_BSX_CONNECTOR = RMS_LINK, RMS_CONVERTER = RMS_LINK,
+        // The Wi-Fi logger's firmware file is a *.bin (GetFirmwareFileExtension(28)), so it can be updated from a local file.
+        QTW10_WiFi = CNV_LOG_W_T10_D,
     }
 
     public enum MeasurePointType

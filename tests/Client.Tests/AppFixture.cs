@@ -25,6 +25,8 @@ public sealed class AppFixture : IAsyncLifetime
         Environment.SetEnvironmentVariable("WDEVICE_UDP_BROADCAST", "127.0.0.1");
         Environment.SetEnvironmentVariable("WDEVICE_UDP_MULTICAST", "127.0.0.1");
         Environment.SetEnvironmentVariable("WDEVICE_UDP_PORT", $"{((IPEndPoint)probe.Client.LocalEndPoint!).Port}");
+        // The app's cache off Windows is the temp folder (firmware downloads): this process's own.
+        Environment.SetEnvironmentVariable("TMPDIR", DataFolder);
     }
 
     public Simulator Simulator { get; private set; } = null!;
@@ -36,6 +38,11 @@ public sealed class AppFixture : IAsyncLifetime
     public DeviceConfig WifiLogger { get; } = new() { Name = "RMS-LOG-W-T10-D", FirmwareId = FirmwareID.CNV_LOG_W_T10_D, DeviceType = DeviceType.RMS_L_Logger, Serial = 2800001, Address = Loopback(), FirmwareVersion = "1.4", Wifi = "Office" };
     public DeviceConfig LanLogger { get; } = new() { Name = "RMS-LOG-L", FirmwareId = FirmwareID.Log_L, DeviceType = DeviceType.RMS_L, Serial = 100001, Address = Loopback(), FirmwareVersion = "2.1", Channels = [MeasurePointType.Temperature, MeasurePointType.Humidity], LogInterval = 300 };
 
+    /// <summary>A LAN logger on USB, and behind the RF dongle a radio logger (pushing every 2 s) and a radio display waiting in its bootloader.</summary>
+    public DeviceConfig UsbLogger { get; } = new() { Name = "RMS-LOG-L USB", Link = DeviceLink.Usb, FirmwareId = FirmwareID.Log_L, DeviceType = DeviceType.RMS_L, Serial = 100010 };
+    public DeviceConfig RfLogger { get; } = new() { Name = "RMS-LOG", Link = DeviceLink.Radio, FirmwareId = FirmwareID.LOG, DeviceType = DeviceType.RMS_L_Logger, Serial = 600001, LogInterval = 2 };
+    public DeviceConfig RfDisplay { get; } = new() { Name = "RMS-D", Link = DeviceLink.Radio, Bootloader = true, FirmwareId = FirmwareID.Log_T30_L_DISPLAY, DeviceType = DeviceType.RMS_Display, Serial = 1200001 };
+
     public static string Loopback() => $"127.{Random.Shared.Next(1, 255)}.{Random.Shared.Next(256)}.{Random.Shared.Next(1, 255)}";
 
     /// <summary>The address of a simulated device, as the LAN search takes it.</summary>
@@ -43,13 +50,16 @@ public sealed class AppFixture : IAsyncLifetime
 
     public async Task InitializeAsync()
     {
-        Simulator = Simulator.Start(new SimulatorConfig { UdpPort = 0, Devices = [WifiLogger, LanLogger] });
+        Simulator = Simulator.Start(new SimulatorConfig { UdpPort = 0, UsbPort = 0, RfDongle = "AMB8665-RO1", Devices = [WifiLogger, LanLogger, UsbLogger, RfLogger, RfDisplay] });
         Cloud = global::Cloud.Program.Build(["--urls", "http://127.0.0.1:0"]);
         await Cloud.StartAsync();
-        Host = Program.Build(["--urls", "http://127.0.0.1:0", "--applicationName", "Host", "--DataFolder", DataFolder,
-            "--RemoteSettingsUrls:DeviceFileUrl", $"{CloudUrl}/settings/devices.json",
-            "--RemoteSettingsUrls:SupportSettingsFileUrl", $"{CloudUrl}/settings/support.json"]);
+        Host = Program.Build(HostArgs);
     }
+
+    /// <summary>The host's arguments: loopback, the data folder and the cloud stand-in's settings files.</summary>
+    public string[] HostArgs => ["--urls", "http://127.0.0.1:0", "--applicationName", "Host", "--DataFolder", DataFolder,
+        "--RemoteSettingsUrls:DeviceFileUrl", $"{CloudUrl}/settings/devices.json",
+        "--RemoteSettingsUrls:SupportSettingsFileUrl", $"{CloudUrl}/settings/support.json"];
 
     public T Get<T>(IServiceScope scope) where T : notnull => scope.ServiceProvider.GetRequiredService<T>();
 

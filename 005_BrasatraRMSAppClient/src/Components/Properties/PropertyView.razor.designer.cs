@@ -81,8 +81,8 @@ namespace Brasatra.RMS.App.Client.Components.Properties {
                                             __builder5.AddComponentParameter(39, "data-testid", "property-" + (property.PropertyName));
                                             __builder5.AddComponentParameter(40, "Class", "prop-entry-value");
                                             __builder5.AddComponentParameter(41, "Disabled", property.ReadOnly);
-                                            __builder5.AddComponentParameter(42, "Checked", property.BoolValue);
-                                            __builder5.AddComponentParameter(43, "CheckedChanged", Microsoft.AspNetCore.Components.EventCallback.Factory.Create<bool>(this, Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.CreateInferredEventCallback<System.Boolean>(this, __value => property.BoolValue = __value, property.BoolValue)));
+                                            __builder5.AddComponentParameter(42, "Value", property.BoolValue);
+                                            __builder5.AddComponentParameter(43, "ValueChanged", Microsoft.AspNetCore.Components.EventCallback.Factory.Create<bool>(this, Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.CreateInferredEventCallback<System.Boolean>(this, __value => property.BoolValue = __value, property.BoolValue)));
                                             __builder5.CloseComponent();
                                         }
                                         else if (property.PropertyType == typeof(TimeSpan))

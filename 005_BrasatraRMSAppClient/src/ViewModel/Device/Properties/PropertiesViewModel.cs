@@ -183,8 +183,13 @@ public class PropertiesViewModel : BaseViewModelConnected
         if (device == null || device != _readDevice)
             return (false, _appLocalizer["Common.WrongDevice"]);
 
+        var read = device.Properties.ToList();
         return await RunCommand(device, () => ReadWriteStatus = string.Empty, async () =>
         {
+            // The serial check re-identifies the device, which rebuilds its property objects empty; the ones read
+            // carry the values the view hides (e.g. the Wi-Fi list), so those are written.
+            for (int i = 0; i < read.Count && i < device.Properties.Count; i++)
+                device.Properties[i] = read[i];
             try
             {
                 for (int i = 0; i < device.Properties.Count; i++)

@@ -23,6 +23,8 @@ pids=()
 trap 'kill "${pids[@]}" 2>/dev/null; wait' INT TERM EXIT
 dotnet run --no-build --project stubs/DeviceSimulator & pids+=($!)
 dotnet run --no-build --project stubs/Cloud -- --urls "$CLOUD_URL" & pids+=($!)
-dotnet run --no-build --project stubs/Host -- --urls "$HOST_URL" --DataFolder "$DATA" & pids+=($!)
-echo "RMS-App: $HOST_URL (cloud stand-in $CLOUD_URL; RMS setup: custom server $CLOUD_URL/rms, user Demo/admin/secret)"
+# Off Windows the app's file cache (firmware downloads) is the temp folder: keep it in the data folder.
+mkdir -p "$DATA/tmp"
+TMPDIR="$DATA/tmp" dotnet run --no-build --project stubs/Host -- --urls "$HOST_URL" --DataFolder "$DATA" & pids+=($!)
+echo "RMS-App: $HOST_URL (cloud stand-in $CLOUD_URL; RMS setup: custom server $CLOUD_URL/rms and $CLOUD_URL/wService, user Demo/admin/secret)"
 wait

@@ -308,8 +308,8 @@ public sealed class SimulatedDevice
         if (Property($"Simulator{channel + 1}Enable") is true) return (float)Property($"Simulator{channel + 1}Value");
         var (middle, amplitude) = Config.Channels[channel] switch
         {
-            MeasurePointType.Temperature => (21.0, 2.0),
-            MeasurePointType.Humidity => (45, 5),
+            MeasurePointType.Temperature or MeasurePointType.TempFlex => (21.0, 2.0),
+            MeasurePointType.Humidity or MeasurePointType.RHFlex => (45, 5),
             MeasurePointType.DewPoint or MeasurePointType.Dewpoint => (9, 1),
             MeasurePointType.AirPressure or MeasurePointType.Pressure => (1013, 3),
             MeasurePointType.CO2Val => (600, 50),

@@ -119,7 +119,7 @@ public class ConnectionIndicatorViewModel : BaseViewModel, IAsyncDisposable
 				if (!(await _dialogHelper.ShowTextDialogWithHideOption(new TextDialogWithHideOptions()
 				{
 					Title = _appLocalizer["Common.ConnectionFailed"],
-					Text = $"{_appLocalizer["Common.ConnectingSoftApFailed"]}{Environment.NewLine}{_appLocalizer["Common.PressButtonForSoftAp"]}",
+					Text = $"{_appLocalizer["Common.ConnectingSoftApFailed", SoftApSsid!, SoftApPassword!]}{Environment.NewLine}{_appLocalizer["Common.PressButtonForSoftAp"]}",
 					ImageSrc = "devices/RMS-LOG-W-T10-D-enable-soft-ap.png",
 					ShowDoNotDisplayAnymore = false,
 					ButtonYesText = _appLocalizer["Common.Retry"],

@@ -48,6 +48,7 @@ public sealed class SimulatedDevice
     private readonly Dictionary<string, object> _stored = [];
     private readonly List<(DateTime Time, EventType Type, string Text)> _events = [];
     private readonly AdjustState[] _adjust;
+    private readonly bool[] _switched;
     private readonly string _propertiesKey;
     private TcpListener _listener;
     private ushort _version;
@@ -71,6 +72,7 @@ public sealed class SimulatedDevice
         _version = (ushort)(byte.Parse(version[0]) << 8 | byte.Parse(version.ElementAtOrDefault(1) ?? "0"));
         _logStart = _boot.AddHours(-config.LogHistoryHours);
         _adjust = config.Channels.Select(_ => new AdjustState()).ToArray();
+        _switched = new bool[config.Channels.Length];
         Identify = new IdentifyData { FirmwareId = config.FirmwareId, PropertyId = config.PropertyId, FactoryId = 1, StatusId = 1, IdentifyFormat = 1 };
         Net = new UdpDiscoveryAnswer
         {
@@ -292,6 +294,9 @@ public sealed class SimulatedDevice
                 else if (delete.DeleteIndex < adjust.Acquired.Count) adjust.Acquired.RemoveAt(delete.DeleteIndex);
                 else return false;
                 return true;
+            case TestDataSwitchValue toggle when toggle.Index < _switched.Length:
+                _switched[toggle.Index] = !_switched[toggle.Index];
+                return true;
             case PropertiesData or WifiConnectionData_WifiLogger or NtcCurveSensorData:
                 Store(data);
                 AddEvent(EventType.PropertiesChanged, data.GetType().Name);
@@ -306,6 +311,7 @@ public sealed class SimulatedDevice
     private float Value(int channel, DateTime t)
     {
         if (Property($"Simulator{channel + 1}Enable") is true) return (float)Property($"Simulator{channel + 1}Value");
+        if (Config.Channels[channel] == MeasurePointType.DigitalOutAlarmSum) return _switched[channel] ? 1 : 0; // an output
         var (middle, amplitude) = Config.Channels[channel] switch
         {
             MeasurePointType.Temperature or MeasurePointType.TempFlex => (21.0, 2.0),

@@ -44,6 +44,22 @@ public class DeviceTabsJobsTests(AppFixture app) : IClassFixture<AppFixture>
     }
 
     [Fact]
+    public async Task TheDeviceManagerSwitchesAnOutput()
+    {
+        using var scope = app.Host.Services.CreateScope();
+        var output = new DeviceConfig { Name = "RMS-DO-L-R", FirmwareId = FirmwareID.DO_L_R, DeviceType = DeviceType.RMS_L_DO, Serial = 150001, Address = AppFixture.Loopback(), Channels = [MeasurePointType.DigitalOutAlarmSum] };
+        await using var simulator = Simulator.Start(new SimulatorConfig { UdpPort = 0, Devices = [output] });
+        var search = app.Get<SearchNetworkViewModel>(scope);
+        DeviceViewModel? device = null;
+        search.DeviceFound += (_, found) => device = found;
+        await search.StartSearch(output.Address);
+        await using var manager = app.Get<DeviceManagerViewModel>(scope);
+
+        Assert.Equal(true, (await manager.SwitchValue(device!, 0)).Success);
+        Assert.Equal(1, (await device!.ReadMeasureData())!.Values[0].Value);
+    }
+
+    [Fact]
     public async Task TheFirmwareFromTheServerIsInstalled()
     {
         using var scope = app.Host.Services.CreateScope();

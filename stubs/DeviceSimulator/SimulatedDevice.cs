@@ -136,17 +136,21 @@ public sealed class SimulatedDevice
         await ServeModbusAsync(client.GetStream());
     }
 
+    /// <summary>One request from the stream; TimeOut when the stream has closed.</summary>
+    internal static Task<RoModbusProtocoll.Message> ReadRequestAsync(Stream stream, CancellationToken stop) =>
+        RoModbusProtocoll.ReadMessageAsync(async n =>
+        {
+            var buffer = new byte[n];
+            try { await stream.ReadExactlyAsync(buffer, stop); return buffer; }
+            catch (Exception) { return []; }
+        });
+
     /// <summary>Answers the RoModbus requests on the stream until it closes (a TCP client or a USB link).</summary>
     public async Task ServeModbusAsync(Stream stream)
     {
         while (true)
         {
-            var request = await RoModbusProtocoll.ReadMessageAsync(async n =>
-            {
-                var buffer = new byte[n];
-                try { await stream.ReadExactlyAsync(buffer, _stop); return buffer; }
-                catch (Exception) { return []; }
-            });
+            var request = await ReadRequestAsync(stream, _stop);
             if (request.Status == Status.TimeOut) return; // closed
             if (request.Status != Status.Ok || Config.Silent) continue; // a damaged request gets no answer
             var (status, payload) = Handle(request);

@@ -103,12 +103,7 @@ public sealed class UsbEndpoint
     {
         while (true)
         {
-            var request = await RoModbusProtocoll.ReadMessageAsync(async n =>
-            {
-                var buffer = new byte[n];
-                try { await stream.ReadExactlyAsync(buffer, _stop); return buffer; }
-                catch (Exception) { return []; }
-            });
+            var request = await SimulatedDevice.ReadRequestAsync(stream, _stop);
             if (request.Status == Status.TimeOut) return; // closed
             if (request.Status != Status.Ok) continue;
             (Status, byte[]) answer;

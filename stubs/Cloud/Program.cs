@@ -173,7 +173,7 @@ public static class Program
             return f == null ? Results.NotFound() : Results.Bytes(f.Image(), "application/octet-stream");
         });
 
-        // Notification center: accepts only the licence a test has set (POST /test/licence, or CloudState.Licence).
+        // Notification center: accepts only the licence a test's own in-process call has set (CloudState.Licence).
         app.MapPost("/api/Email", (Mail m) =>
         {
             if (state.Licence == null || m.CompanyLicense != state.Licence)
@@ -184,15 +184,6 @@ public static class Program
             return Results.Ok();
         });
 
-        // Test-only control routes.
-        app.MapPost("/test/licence", async (HttpRequest r) =>
-        {
-            var licence = (await new StreamReader(r.Body).ReadToEndAsync()).Trim();
-            if (licence == "") return Results.BadRequest();
-            state.Licence = licence;
-            return Results.Ok();
-        });
-        app.MapGet("/test/state", () => new { devices = state.Devices, mails = state.Mails });
         return app;
     }
 }

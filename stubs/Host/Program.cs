@@ -65,6 +65,7 @@ public partial class Program
         builder.Services.AddSingleton<ISecureStorage>(new FileSecureStorage(Path.Combine(FileSystem.AppDataDirectory, "secure-storage.json")));
         builder.Services.AddLocalizatioAndResources();
         builder.Services.AddPlatformService();
+        WindowsPlatformStandIn.Register(builder.Services);
         builder.Services.AddBrowserService();
         return builder;
     }

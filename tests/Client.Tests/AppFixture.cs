@@ -38,8 +38,8 @@ public sealed class AppFixture : IAsyncLifetime
     public DeviceConfig WifiLogger { get; } = new() { Name = "RMS-LOG-W-T10-D", FirmwareId = FirmwareID.CNV_LOG_W_T10_D, DeviceType = DeviceType.RMS_L_Logger, Serial = 2800001, Address = Loopback(), FirmwareVersion = "1.4", Wifi = "Office" };
     public DeviceConfig LanLogger { get; } = new() { Name = "RMS-LOG-L", FirmwareId = FirmwareID.Log_L, DeviceType = DeviceType.RMS_L, Serial = 100001, Address = Loopback(), FirmwareVersion = "2.1", Channels = [MeasurePointType.Temperature, MeasurePointType.Humidity], LogInterval = 300 };
 
-    /// <summary>A LAN logger on USB, and behind the RF dongle a radio logger (pushing every 2 s) and a radio display waiting in its bootloader.</summary>
-    public DeviceConfig UsbLogger { get; } = new() { Name = "RMS-LOG-L USB", Link = DeviceLink.Usb, FirmwareId = FirmwareID.Log_L, DeviceType = DeviceType.RMS_L, Serial = 100010 };
+    /// <summary>A logger on USB of a model the search page adds, and behind the RF dongle a radio logger (pushing every 2 s) and a radio display waiting in its bootloader.</summary>
+    public DeviceConfig UsbLogger { get; } = new() { Name = "RMS-LOG-W-D USB", Link = DeviceLink.Usb, FirmwareId = FirmwareID.LOG_W_D_O234567, DeviceType = DeviceType.RMS_L_Logger, Serial = 100010 };
     public DeviceConfig RfLogger { get; } = new() { Name = "RMS-LOG", Link = DeviceLink.Radio, FirmwareId = FirmwareID.LOG, DeviceType = DeviceType.RMS_L_Logger, Serial = 600001, LogInterval = 2 };
     public DeviceConfig RfDisplay { get; } = new() { Name = "RMS-D", Link = DeviceLink.Radio, Bootloader = true, FirmwareId = FirmwareID.Log_T30_L_DISPLAY, DeviceType = DeviceType.RMS_Display, Serial = 1200001 };
 

@@ -14,7 +14,9 @@ using Brasatra.RMS.App.Client.ViewModel.Device.MeasureHistory;
 using Brasatra.RMS.App.Client.ViewModel.Device.Properties;
 using Brasatra.RMS.App.Client.ViewModel.Device.Search;
 using Brasatra.RMS.App.Lib.BrowserService.Interfaces;
+using Brasatra.RMS.App.Lib.DevicePlatformService.Extensions;
 using Brasatra.RMS.App.Lib.DevicePlatformService.Interfaces;
+using Brasatra.RMS.App.StandIn.Host;
 using DeviceSimulator;
 using Microsoft.Extensions.DependencyInjection;
 using MudBlazor;
@@ -85,7 +87,7 @@ public class DeviceTabsJobsTests(AppFixture app) : IClassFixture<AppFixture>
         await using var manager = With<DeviceManagerViewModel>(scope, browser);
         manager.Init();
 
-        Assert.Equal(false, (await manager.ShowFirmwareUpdateDialogFromLocalFile(device)).Success);
+        Assert.Equal<(bool?, string?)>((false, "Firmware file could not be read. Invalid file id: 1"), await manager.ShowFirmwareUpdateDialogFromLocalFile(device));
         browser.FileToOpen = ("RMS-LOG-W-T10-D_ID28_V9.9.bin", Image(28, 9, 9));
         PressUpdate(app.Get<IDialogService>(scope));
         Assert.Equal<(bool?, string?)>((true, null), await manager.ShowFirmwareUpdateDialogFromLocalFile(device));
@@ -106,8 +108,8 @@ public class DeviceTabsJobsTests(AppFixture app) : IClassFixture<AppFixture>
         var browser = new Browser();
 
         // The export class is internal to the app (its InternalsVisibleTo names the maker's test assembly).
-        var export = ActivatorUtilities.CreateInstance(scope.ServiceProvider, typeof(DevicesViewModel).Assembly.GetType("Brasatra.RMS.App.Client.Tools.DataExport.DevicesMeasureHistoryCsvExport")!, Platform(scope, browser));
-        Assert.True((await (Task<(bool, string)>)export.GetType().GetMethod("ExportCsv")!.Invoke(export, [2800001])!).Item1);
+        var export = ActivatorUtilities.CreateInstance(scope.ServiceProvider, typeof(DevicesViewModel).Assembly.GetType("Brasatra.RMS.App.Client.Tools.DataExport.DevicesMeasureHistoryCsvExport")!, Platform(browser));
+        Assert.Equal((true, "Logfile saved to: 2800001.csv"), await (Task<(bool, string)>)export.GetType().GetMethod("ExportCsv")!.Invoke(export, [2800001])!);
         var history = await app.Get<DevicesMeasureHistoryViewModel>(scope).GetHistory(2800001);
         var lines = Lines(browser.Saved["2800001.csv"]);
         Assert.Equal(["sep=;", "Date;Temperature"], lines[..2].Select(l => l[..Math.Min(l.Length, 16)]));
@@ -144,7 +146,7 @@ public class DeviceTabsJobsTests(AppFixture app) : IClassFixture<AppFixture>
         var log = With<LogfileViewModel>(scope, browser);
 
         await log.Read();
-        Assert.True((await log.SaveFile()).success);
+        Assert.Equal((true, "Logfile saved to: 2800001.csv"), await log.SaveFile());
         Assert.InRange(Lines(browser.Saved["2800001.csv"]).Length - 2, 24 * 60, 24 * 60 + 2);
         await log.ReadAuditTrail();
         Assert.Contains("PowerOn", Encoding.Latin1.GetString(browser.Saved["DeviceAuditTrail.csv"]));
@@ -213,10 +215,16 @@ public class DeviceTabsJobsTests(AppFixture app) : IClassFixture<AppFixture>
     }
 
     /// <summary>A view model of the app with the platform service working through the given browser.</summary>
-    private T With<T>(IServiceScope scope, Browser browser) => ActivatorUtilities.CreateInstance<T>(scope.ServiceProvider, Platform(scope, browser));
+    private static T With<T>(IServiceScope scope, Browser browser) => ActivatorUtilities.CreateInstance<T>(scope.ServiceProvider, Platform(browser));
 
-    private object Platform(IServiceScope scope, Browser browser) =>
-        ActivatorUtilities.CreateInstance(scope.ServiceProvider, app.Get<IDevicePlatformService>(scope).GetType(), browser);
+    /// <summary>The platform service as the host registers it, over the given browser.</summary>
+    private static IDevicePlatformService Platform(Browser browser)
+    {
+        var services = new ServiceCollection().AddSingleton<IBrowserService>(browser);
+        services.AddPlatformService();
+        WindowsPlatformStandIn.Register(services);
+        return services.BuildServiceProvider().GetRequiredService<IDevicePlatformService>();
+    }
 
     /// <summary>The user answers the next question dialog with yes.</summary>
     private static void Confirm(IDialogService dialogs) => dialogs.DialogInstanceAddedAsync += dialog =>

@@ -25,6 +25,7 @@ public class RfUsbTests(AppFixture app) : IClassFixture<AppFixture>
 
         await search.StartSearch();
         var logger = Assert.Single(found); // the RF dongle on the same bus is no logger
+        Assert.True(SearchUsbViewModel.IsFirmwareSupported((FirmwareID)(ushort)logger.FirmwareId));
         await search.AddDevice(logger);
 
         var devices = app.Get<DevicesViewModel>(scope);

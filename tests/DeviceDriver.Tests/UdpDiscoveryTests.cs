@@ -1,11 +1,23 @@
 using System.Net;
 using System.Net.Sockets;
+using System.Runtime.CompilerServices;
 using wDevicePortable.Driver;
 using DeviceType = wDevicePortable.Driver.Enums.DeviceType;
 using wDevicePortable.PortDriver;
 using ModelIP = wDevicePortable.Model.IPAddress;
 
 namespace DeviceDriver.Tests;
+
+internal static class LoopbackOnly
+{
+    /// <summary>Everything in this test assembly discovers on 127.0.0.1 only.</summary>
+    [ModuleInitializer]
+    internal static void Init()
+    {
+        Environment.SetEnvironmentVariable("WDEVICE_UDP_BROADCAST", "127.0.0.1");
+        Environment.SetEnvironmentVariable("WDEVICE_UDP_MULTICAST", "127.0.0.1");
+    }
+}
 
 public class UdpDiscoveryTests
 {

@@ -49,7 +49,7 @@ namespace Brasatra.RMS.App.Client.Tools.DataExport
 
                 if (success ?? true)
                 {
-                    message = _appLocalizer["Logfile.FileSaveSuccess"];
+                    message = _appLocalizer["Logfile.FileSaveSuccess", useCaseError ?? fileName];
                     result = true;
                 }
                 else if (useCaseError != null)

@@ -228,10 +228,10 @@ namespace Brasatra.RMS.App.Client.ViewModel.Device.DeviceManger
             if (!fileInfo.FileName!.EndsWith(expectedFileExtension.FormatFileExtensions() ?? "?", StringComparison.OrdinalIgnoreCase) ||
                 fileInfos.firmwareId == null && fileInfos.displayVersion == null ||
                 fileInfos.version == null)
-                return (false, _appLocalizer["Common.InvalidFirmwareFileName"]);
+                return (false, _appLocalizer["Common.InvalidFirmwareFileName", fileInfo.FileName]);
 
             if (fileInfos.firmwareId != device.FirmwareId)
-                return (false, _appLocalizer["Common.InvalidFirmwareFileId"]);
+                return (false, _appLocalizer["Common.InvalidFirmwareFileId", fileInfos.firmwareId]);
 
             // The local file replaces the update info only for this dialog; the finally block
             // restores the earlier info so the device keeps its regular update state.

@@ -327,7 +327,7 @@ public class LogfileViewModel : BaseViewModelConnected
                 // set; otherwise the message stays empty and is returned as-is.
                 if (success ?? true)
                 {
-                    message = _appLocalizer["Logfile.FileSaveSuccess"];
+                    message = _appLocalizer["Logfile.FileSaveSuccess", savedFile ?? fileName];
                     result = true;
                 }
                 else if (savedFile != null)

@@ -213,7 +213,7 @@ public class SearchWifiViewModel : BaseSearchViewModel<SearchWifiParameter>
                     // through a persisted setting.
                     await _dialogHelper.ShowTextDialogWithHideOption(new TextDialogWithHideOption.TextDialogWithHideOptions
                     {
-                        Title = _appLocalizer["WifiScanFailed.ScanFailed"],
+                        Title = _appLocalizer["WifiScanFailed.ScanFailed", wifiScanFailedReason],
                         Text = _appLocalizer[$"WifiScanFailed.Reason{wifiScanFailedReason}"],
                         ButtonYesText = _appLocalizer["Common.Ok"],
                         ShowDoNotDisplayAnymore = true,

@@ -10,7 +10,8 @@ DATA=${DATA:-$PWD/.rms-data}
 # The fixed addresses in the code: UDP discovery broadcast/multicast and the Wi-Fi logger's soft-AP gateway.
 export WDEVICE_UDP_BROADCAST=127.0.0.1 WDEVICE_UDP_MULTICAST=127.0.0.1 RMS_SOFTAP_GATEWAY=127.0.0.2
 # The FTDI driver stand-in (stubs/ftd2xx) finds the USB logger and the RF dongle at the simulator's USB endpoint (UsbPort in devices.json).
-export FTD2XX_SIMULATOR=${FTD2XX_SIMULATOR:-127.0.0.1:5090}
+# Set empty (FTD2XX_SIMULATOR= bash stubs/start.sh), it finds no USB device.
+export FTD2XX_SIMULATOR=${FTD2XX_SIMULATOR-127.0.0.1:5090}
 # The remote settings files come from the cloud stand-in.
 export RemoteSettingsUrls__DeviceFileUrl=$CLOUD_URL/settings/devices.json
 export RemoteSettingsUrls__SupportSettingsFileUrl=$CLOUD_URL/settings/support.json

@@ -36,18 +36,21 @@ internal abstract class CodeScanner : ICodeScanner
         var scannerPageInterface = scannerPage as ICodeScannerPage;
 
         // Four events can end the scan. TrySetResult lets only the first one set the result, and
-        // later ones are ignored.
+        // later ones are ignored; the page is popped only once.
         var resultWaiter = new TaskCompletionSource<string>();
+        var popped = 0;
 
         // Back presses now raise OnIgnoredBackpress instead of navigating, so going back ends the
-        // scan through the handler below.
+        // scan through the handler below. Both are undone when the scan ends.
+        var shouldIgnoreBackpress = _backPressInterceptor.ShouldIgnoreBackpress;
         _backPressInterceptor.ShouldIgnoreBackpress = true;
 
-        _backPressInterceptor.OnIgnoredBackpress += async (sender, eventArgs) =>
+        EventHandler onIgnoredBackpress = async (sender, eventArgs) =>
         {
             await TyingToPop();  
             resultWaiter.TrySetResult(null);   
         };
+        _backPressInterceptor.OnIgnoredBackpress += onIgnoredBackpress;
 
         scannerPageInterface.OnCloseButtonClick += async (sender, eventArgs) =>
         {
@@ -68,9 +71,15 @@ internal abstract class CodeScanner : ICodeScanner
         };
 
         // Waits, checking every 10 ms, until the interceptor finishes handling a back press, then
-        // pops the modal on the main thread.
+        // pops the modal on the main thread, unless an earlier event has popped it already (the pop
+        // itself raises NavigatedFrom, and the camera may report several detections).
         async Task TyingToPop()
         {
+            if (Interlocked.Exchange(ref popped, 1) == 1)
+            {
+                return;
+            }
+
             while(_backPressInterceptor.IgnoringBackpress == true)
             {
                 await Task.Delay(10);
@@ -82,6 +91,9 @@ internal abstract class CodeScanner : ICodeScanner
 
         // Completes with null when the user cancels, presses back or leaves the page. Otherwise it
         // holds the first code read.
-        return await resultWaiter.Task;
+        var result = await resultWaiter.Task;
+        _backPressInterceptor.OnIgnoredBackpress -= onIgnoredBackpress;
+        _backPressInterceptor.ShouldIgnoreBackpress = shouldIgnoreBackpress;
+        return result;
     }
 }

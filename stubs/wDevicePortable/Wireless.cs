@@ -217,9 +217,10 @@ namespace wDevicePortable.Wireless.Driver
             await _module.CloseAsync();
         }
 
-        /// <summary>Restarts the link with another configuration (config 1 = firmware transfer, 123 = normal).</summary>
+        /// <summary>Restarts the link with another configuration (config 1 = firmware transfer, 123 = normal); a cancelled token leaves it as it is.</summary>
         public async Task RestartWithOtherConfig(byte netAddress, byte serviceChannel, byte config, CancellationToken ct = default)
         {
+            ct.ThrowIfCancellationRequested();
             await Stop();
             (_serviceChannel, _netAddress, _config) = (serviceChannel, netAddress, config);
             await Start();

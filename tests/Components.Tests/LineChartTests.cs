@@ -1,11 +1,12 @@
 using Brasatra.RMS.App.Lib.Charts;
+using Microsoft.JSInterop;
 
 namespace Components.Tests;
 
 public class LineChartTests(AppFixture app) : AppTestContext(app)
 {
     [Fact]
-    public void HandsTheGivenLinesAndLimitsToTheScript()
+    public async Task HandsTheGivenLinesAndLimitsToTheScriptAndReleasesItsReferenceWhenDisposed()
     {
         JSInterop.SetupModule("./_content/Brasatra.RMS.App.Lib.Charts/js/rms.chart.js");
         var options = new LineChartOptions
@@ -21,5 +22,9 @@ public class LineChartTests(AppFixture app) : AppTestContext(app)
         var drawn = Assert.IsType<LineChartOptions>(JSInterop.VerifyInvoke("rms_chart.linechart").Arguments[1]);
         Assert.Same(options.Lines, drawn.Lines);
         Assert.Equal((30, 5), (drawn.AlarmHigh, drawn.WarnLow));
+
+        var self = Assert.IsType<DotNetObjectReference<LineChart>>(JSInterop.VerifyInvoke("rms_chart.linechart").Arguments[3]);
+        await DisposeComponentsAsync();
+        Assert.Throws<ObjectDisposedException>(() => self.Value);
     }
 }

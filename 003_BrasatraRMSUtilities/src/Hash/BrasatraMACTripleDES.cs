@@ -20,6 +20,8 @@ public static  class BrasatraMACTripleDES
 			using (var transform = md5HashProvider.CreateEncryptor())
 			{
 				byte[] encData = Encoding.Default.GetBytes(inputString);
+				// An empty input is padded to one zero block, as zero padding does for MACs.
+				if (encData.Length == 0) encData = new byte[8];
 				encData = transform.TransformFinalBlock(encData, 0, encData.Length);
 				byte[] result = new byte[8];
 				Array.Copy(encData, encData.Length - 8, result, 0, 8);

@@ -302,9 +302,8 @@ namespace Brasatra.RMS.App.Lib.DeviceDriver.Rms
             foreach (var property in this.Properties)
             {
                 // Writes stop at the first failure, so earlier properties may already be on the
-                // device when an error is returned. This call does not pass the cancellation
-                // token.
-                var result = await this.Write(property);
+                // device when an error is returned.
+                var result = await this.Write(property, cancellationToken);
                 if (result is not ModbusStatus.Ok)
                     return result;
             }

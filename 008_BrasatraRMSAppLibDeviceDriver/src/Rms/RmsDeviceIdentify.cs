@@ -123,7 +123,7 @@ public class RmsDeviceIdentify
                 DeviceTypes.RMS_L_Logger_Multiprobe => "RMS-LOG-T30",
                 DeviceTypes.RMS_DI => "RMS-MDI",
                 DeviceTypes.RMS_ADC => "RMS-ADC",
-                DeviceTypes.RMS_Logger_T30 => "RMS-MADC",
+                DeviceTypes.RMS_Logger_T30 => "RMS-LOG-T30",
                 DeviceTypes.RMS_Display => "RMS-D",
 
                 _ => "Unknown",

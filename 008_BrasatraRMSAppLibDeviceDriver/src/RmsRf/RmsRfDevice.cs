@@ -88,7 +88,8 @@ public class RmsRfDevice : IRmsDevice
     /// <summary>
     /// Live measurements are not requested from the device. This branch waits for the next
     /// MeasurementUpdated event the driver raises, so it skips the communication lock and only
-    /// fails with Timeout when no update arrives within Timeout milliseconds.
+    /// fails with Timeout when no update arrives within Timeout milliseconds, or ends when the
+    /// caller cancels.
     /// </summary>
     public async Task<(Status Status, T Data)> Read<T>(T instance, CancellationToken cancellationToken = default,
         Action<decimal> progressPercentCallback = null) where T : class
@@ -106,7 +107,7 @@ public class RmsRfDevice : IRmsDevice
             BaseDevice.MeasurementUpdated += OnMeasurementUpdated;
             try
             {
-                await tcsMeasure.Task.WaitAsync(TimeSpan.FromMilliseconds(Timeout));
+                await tcsMeasure.Task.WaitAsync(TimeSpan.FromMilliseconds(Timeout), cancellationToken);
                 // On success the live values are copied into the caller's instance, and that same
                 // instance is returned.
                 CopyMeasureProperties(BaseDevice.Measure, measureData);
@@ -358,7 +359,7 @@ public class RmsRfDevice : IRmsDevice
     {
         foreach (var result in Properties)
         {
-            var status = await Write(result, default);
+            var status = await Write(result, cancellationToken);
             if (status != Status.Ok)
             {
                 return status;
@@ -490,14 +491,19 @@ public class RmsRfDevice : IRmsDevice
         finally
         {
             // The controller is restarted with the other configuration, the handler is removed and
-            // the registered firmware is cleared on every exit path. Without this, the controller
-            // would be left in its update setup.
-            await _rfController.RestartWithOtherConfig(254,
-                _rfController.GetAmberModule().ServiceChannel, 123, cancellationToken);
-
-            _rfController.FirmwareUpdateProgress -= progressHandler;
-            _rfController.ClearAllFirmwares();
-            Timeout = oldTimeout;
+            // the registered firmware is cleared on every exit path, a cancelled or failed restart
+            // included. Without this, the controller would be left in its update setup.
+            try
+            {
+                await _rfController.RestartWithOtherConfig(254,
+                    _rfController.GetAmberModule().ServiceChannel, 123, CancellationToken.None);
+            }
+            finally
+            {
+                _rfController.FirmwareUpdateProgress -= progressHandler;
+                _rfController.ClearAllFirmwares();
+                Timeout = oldTimeout;
+            }
         }
     }
 

@@ -67,8 +67,8 @@ internal class RmsRfDeviceController : IRmsRfDeviceController, IAsyncDisposable
             return;
         }
 
-        // The offered address is chosen once, when this is called, so devices paired later in the
-        // same window may be offered an address already taken.
+        // The offered address is chosen here and again after each pairing, so every device paired
+        // in the same window gets an address of its own.
         _rf.IsResponsingInitRequests = pairingEnabled;
         _rf.ResponseInitAddress = GetNextFreeRfAddress();
         _rf.ResponseInitInterval = 2;
@@ -171,6 +171,7 @@ internal class RmsRfDeviceController : IRmsRfDeviceController, IAsyncDisposable
     {
         // Raised before identification, so listeners learn of a pairing that may still fail.
         DeviceInitReceived?.Invoke(this, EventArgs.Empty);
+        _rf.ResponseInitAddress = GetNextFreeRfAddress();
 
         var device = _rf.PairedDevices[e];
         var wrapper = new RmsRfDevice(device);

@@ -7,7 +7,8 @@ namespace Brasatra.RMS.App.Lib.Charts
 {
     /// <summary>
     /// Renders one div and hands drawing to the rms_chart script module; subscribes to viewport
-    /// changes on first render and unsubscribes on dispose.
+    /// changes on first render and unsubscribes on dispose, where it also releases the module and
+    /// its own reference handed to the script.
     /// </summary>
     public class LineChart : ComponentBase, IAsyncDisposable
     {
@@ -24,6 +25,7 @@ namespace Brasatra.RMS.App.Lib.Charts
         private bool _forceRender = true;
 
         private DotNetObjectReference<LineChart>? _selfJsReference;
+        private IJSObjectReference? _module;
         private Guid _subscriberId = Guid.NewGuid();
 
         /// <summary>
@@ -68,6 +70,11 @@ namespace Brasatra.RMS.App.Lib.Charts
         public async ValueTask DisposeAsync()
         {
             await BrowserViewportService.UnsubscribeAsync(_subscriberId);
+            if (_module is not null)
+            {
+                await _module.DisposeAsync();
+            }
+            _selfJsReference?.Dispose();
         }
 
         protected override void OnInitialized()
@@ -86,7 +93,7 @@ namespace Brasatra.RMS.App.Lib.Charts
 
             if (firstRender && !_isReady)
             {
-                await JsRuntime.InvokeAsync<IJSObjectReference>("import", "./_content/Brasatra.RMS.App.Lib.Charts/js/rms.chart.js");
+                _module = await JsRuntime.InvokeAsync<IJSObjectReference>("import", "./_content/Brasatra.RMS.App.Lib.Charts/js/rms.chart.js");
                 _isReady = true;
             }
 

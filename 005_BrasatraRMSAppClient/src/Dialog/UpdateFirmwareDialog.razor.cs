@@ -31,19 +31,23 @@ public class UpdateFirmwareDialog : ComponentBase, IDisposable
     public Action? OnOkClick { get; set; } = null!;
     public Action? OnCancelClick { get; set; } = null!;
     [Inject] private IStringLocalizer<Brasatra.RMS.App.Lib.Resources.App> Localize { get; set; } = default!;
+    private FirmwareUpdateInfo? _subscribedInfo;
     /// <summary>
     /// Removes the handler added in OnParametersSet so FirmwareUpdateInfo no longer holds a
     /// reference to a disposed component.
     /// </summary>
     public void Dispose()
     {
-        FirmwareUpdateInfo.PropertyChanged -= OnPropertyChanged;
+        if (_subscribedInfo != null) _subscribedInfo.PropertyChanged -= OnPropertyChanged;
     }
 
     protected override void OnParametersSet()
     {
         base.OnParametersSet();
-        FirmwareUpdateInfo.PropertyChanged += OnPropertyChanged;
+        // The handler moves to the instance now passed in, so it is attached exactly once.
+        if (_subscribedInfo != null) _subscribedInfo.PropertyChanged -= OnPropertyChanged;
+        _subscribedInfo = FirmwareUpdateInfo;
+        _subscribedInfo.PropertyChanged += OnPropertyChanged;
     }
 
     private void OnPropertyChanged(object? sender, PropertyChangedEventArgs args)

@@ -371,6 +371,9 @@ public class MainLayout : LayoutComponentBase, IAsyncDisposable
     {
         Settings.LanguageChanged -= OnLanguageChanged;
         DevicesViewModel.DeviceAdded -= OnDevicesViewModelDeviceAdded;
+        // An open drawer is closed so its back-press handler is detached and back presses count again.
+        if (Opened)
+            Opened = false;
 
         await BrowserViewportService.UnsubscribeAsync(SubscriberId);
     }

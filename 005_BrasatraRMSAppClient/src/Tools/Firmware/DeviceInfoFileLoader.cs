@@ -56,14 +56,15 @@ public static class DeviceInfoFileLoader
                 deviceInfoFile.HelpPageLinks = fromServer.HelpPageLinks;
                 await store.WriteConfigurationObject(deviceInfoFile);
             }
-
-            using var scope = serviceProvider.CreateScope();
-            var fileCache = scope.ServiceProvider.GetRequiredService<IFileCache>();
-            await DownloadFirmwareFiles(deviceInfoFile, fileCache);
         }
         catch (Exception ex)
         {
         }
+
+        // Runs also when the server file could not be had, for the devices already stored.
+        using var scope = serviceProvider.CreateScope();
+        var fileCache = scope.ServiceProvider.GetRequiredService<IFileCache>();
+        await DownloadFirmwareFiles(deviceInfoFile, fileCache);
     }
 
     private static async Task DownloadFirmwareFiles(DeviceInfoFile deviceInfoFile, IFileCache fileCache)
@@ -88,7 +89,7 @@ public static class DeviceInfoFileLoader
             }
             catch
             {
-                return;
+                continue;
             }
         }
     }

@@ -74,7 +74,7 @@ internal class ImageUrlLoader : IImageUrlLoader
         try
         {
             var fullPath = _navigationManager.BaseUri.TrimEnd('/') + "/" + url;
-            HttpResponseMessage response =
+            using HttpResponseMessage response =
                 await _httpClient.GetAsync(fullPath, HttpCompletionOption.ResponseHeadersRead);
             return response.IsSuccessStatusCode;
         }

@@ -387,6 +387,8 @@ public class ConnectionViewModel : BaseViewModelConnected, IDisposable
                     ShowStatus(Severity.Warning, _localizer["Connection.NetworkServerConnectionError"]);
                     SelectedRmsConfiguration = null;
                     OnPropertyChanged(nameof(SelectedRmsConfigurations));
+                    if (reconnectNeeded)
+                        await ConnectionController.Connect();
                     return;
                 }
             }
@@ -777,7 +779,7 @@ public class ConnectionViewModel : BaseViewModelConnected, IDisposable
         await Task.WhenAny(userDialogTask, checkOkTask);
         cts.Cancel();
 
-        if (!checkOkTask.IsCompleted || !checkOkTask.Result)
+        if (!checkOkTask.IsCompleted || checkOkTask.IsCanceled || !await checkOkTask)
             throw new ApplicationException(_localizer["Connection.PairingError"]);
     }
 

@@ -88,15 +88,13 @@ namespace Brasatra.RMS.App.Client.ViewModel.Extras
             try
             {
                 IsConnecting = true;
+                IsConnected = false;
 
-                // Runs before IsConnected is reset, so a validation failure leaves the previous
-                // IsConnected value unchanged.
                 CheckRmsSettings(config);
                 ShowRmsStatus(Severity.Info, _localizer["RmsSetup.ConnectToRms"]);
                 // Clients are rebuilt on every test so the URLs currently in the profile are used.
                 CreateApiClient(config);
                 CreateDeviceServiceClient(config);
-                IsConnected = false;
 
                 // Up to about 30 seconds of polling before the user URL is reported unreachable.
                 if (!await WaitForRms()) throw new ApplicationException(_localizer["RmsSetup.RmsConnectionError"]);

@@ -42,11 +42,13 @@ internal partial class PropertyViewGenerator
             bool password = info?.Password ?? false;
 
             const char seperator = ',';
-            string checkValue = val.Name + seperator;
+            string checkValue = seperator + val.Name + seperator;
+            string hidden = seperator + hiddenCategories;
 
             // Entries in hiddenCategories end with a comma, such as "Network,Name,", and can name
-            // a category or a property. Properties without a category are never listed.
-            if (browsable && !hiddenCategories.Contains(category + seperator) && !hiddenCategories.Contains(checkValue) && category != string.Empty)
+            // a category or a property; only whole entries match. Properties without a category
+            // are never listed.
+            if (browsable && !hidden.Contains(seperator + category + seperator) && !hidden.Contains(checkValue) && category != string.Empty)
             {
                 PropertyViewData propertyViewData = new PropertyViewData
                 {
@@ -231,7 +233,7 @@ internal partial class PropertyViewGenerator
 
                 if (normalizedLocalized != normalizedName)
                 {
-                    var replacePatterns = MatchNumberReplacePatterns(normalizedName);
+                    var replacePatterns = MatchNumberReplacePatterns(normalizedLocalized);
 
                     // The translation must hold exactly as many "{n}" placeholders as the name
                     // held "{a:b}" values. Otherwise the untranslated name is kept.

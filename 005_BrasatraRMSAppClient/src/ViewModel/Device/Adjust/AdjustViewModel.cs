@@ -110,13 +110,13 @@ public class AdjustViewModel : BaseViewModelConnected, IAsyncDisposable
 
     public async Task Start()
     {
+        // Stop runs first so that a repeated Start does not attach the handlers twice, leave a
+        // second periodic task running, or refill Measurepoints while that task reads it.
+        await Stop();
+
         // Measurepoints must exist before polling starts. ReadAdjustInfo also needs
         // SelectedMeasurepoint, which this call sets to the first point.
         await InitMeasurepoints();
-
-        // Stop runs before subscribing so that a repeated Start does not attach the handlers twice
-        // or leave a second periodic task running.
-        await Stop();
 
         _devicesViewModel.PropertyChanged += OnDevicesViewModelPropertyChanged;
         _measureHistory.HistoryUpdated += OnMeasureHistoryHistoryUpdated;
@@ -407,7 +407,7 @@ public class AdjustViewModel : BaseViewModelConnected, IAsyncDisposable
 
         chartOptions.Lines = deviceHistory.Values.Select(v => new LineChartOptions.LineData
         {
-            Name = GetTypeName(v.Type, deviceHistory.Values.IndexOf(v), addIndex: typeCount[v.Type] > 1),
+            Name = GetTypeName(v.Type, deviceHistory.Values.Take(deviceHistory.Values.IndexOf(v)).Count(x => x.Type == v.Type), addIndex: typeCount[v.Type] > 1),
             Data = v.Data.Select(h => new double?[]
             {
                 h.TimeStampUtc.ToUnixSeconds() * 1000,
@@ -468,6 +468,7 @@ public class AdjustViewModel : BaseViewModelConnected, IAsyncDisposable
     private async Task InitMeasurepoints()
     {
         Measurepoints.Clear();
+        SelectedMeasurepoint = null;
 
         var device = _devicesViewModel.SingleSelectedDevice;
         if (device == null)

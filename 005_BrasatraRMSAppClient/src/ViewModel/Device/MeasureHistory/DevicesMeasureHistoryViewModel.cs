@@ -84,7 +84,7 @@ public class DevicesMeasureHistoryViewModel
       HashSet<MeasurePointType> oldValueTypes = deviceHistory.Values.Select(v => v.Type).ToHashSet();
       // Any change in the set of measured types clears all series. A device with no history yet
       // skips this check.
-      if (oldValueTypes.Count > 0 && !newValueTypes.SequenceEqual(oldValueTypes))
+      if (oldValueTypes.Count > 0 && !newValueTypes.SetEquals(oldValueTypes))
       {
         deviceHistory.Values.Clear();
       }

@@ -229,7 +229,7 @@ namespace wDeviceWin
             if (iface != null)
             {
                 // Create a udp client.
-                UdpClient sender = new UdpClient();
+                using UdpClient sender = new UdpClient();
                 sender.EnableBroadcast = true;
  
                 if (bindClient)
@@ -303,7 +303,7 @@ namespace wDeviceWin
             if (iface != null)
             {
                 // Create a upd client.
-                UdpClient sender = new UdpClient();
+                using UdpClient sender = new UdpClient();
                 sender.EnableBroadcast = true;
 
                 // Select current interface to make multicastening

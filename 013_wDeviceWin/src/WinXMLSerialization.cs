@@ -91,8 +91,8 @@ namespace wDeviceWin
             // Create byte buffer for serialisation of source
             byte[] bufferReadAllToComm = XMLSerialize(false, src);
 
-            // Create the target and copy by deserialisation
-            return this.XMLDeSerialize<T>(false, bufferReadAllToComm);
+            // Create the target and copy by deserialisation, as the runtime type that was serialised
+            return (T)this.XMLDeSerialize(false, bufferReadAllToComm, src.GetType());
         }
     }
 }

@@ -36,7 +36,9 @@ namespace wDeviceWin.PortDrivers
             try
             {
                 // Always opens at 19200 baud, 8N1. SetConfig returns early while no port exists,
-                // so it takes effect only after Open.
+                // so it takes effect only after Open. A port still open from an earlier call is
+                // released first, or the new one could not open.
+                InternalClose();
                 this._Port = new SerialPort(this._Address, 19200, Parity.None, 8, StopBits.One);
                 this._Port.Open();
                 if (this._Port.IsOpen)

@@ -52,7 +52,9 @@ namespace wDeviceWin.PortDrivers
             {
 
                 // Opens at 19200 baud, 8 data bits, no parity, one stop bit; SetConfig can change
-                // these only after this call, since it does nothing while no port exists.
+                // these only after this call, since it does nothing while no port exists. A port
+                // still open from an earlier call is released first, or the new one could not open.
+                _Port?.Dispose();
                 _Port = new SerialPort(_Address, 19200, Parity.None, 8, StopBits.One);
                 _Port.Open();
 

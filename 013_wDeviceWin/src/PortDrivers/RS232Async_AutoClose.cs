@@ -25,7 +25,6 @@ namespace wDeviceWin.PortDrivers
             : base(hnd, address)
         {
             _closeTimer = new Timer(TimerCloseCb);
-            AppDomain.CurrentDomain.ProcessExit += CurrentDomain_ProcessExit;
         }
 
 
@@ -36,7 +35,12 @@ namespace wDeviceWin.PortDrivers
             {
                 OpenResult result = await base.OpenAsync(maxWait, cancellationToken);
                 if (result == OpenResult.Success)
+                {
                     _closeTimer.Change(5000, -1);
+                    // Subscribed while the port is open only; CloseAsyncInternal unsubscribes.
+                    AppDomain.CurrentDomain.ProcessExit -= CurrentDomain_ProcessExit;
+                    AppDomain.CurrentDomain.ProcessExit += CurrentDomain_ProcessExit;
+                }
                 return result;
             }
             finally
@@ -111,11 +115,13 @@ namespace wDeviceWin.PortDrivers
         private async Task CloseAsyncInternal(CancellationToken cancellationToken)
         {
             await base.CloseAsync(cancellationToken, true);
+            AppDomain.CurrentDomain.ProcessExit -= CurrentDomain_ProcessExit;
         }
 
         /// <summary>
         /// async void because the timer needs a void callback; any exception is absorbed by the
-        /// catch. A 10 ms wait is used so a busy port just gets checked again one second later.
+        /// catch, which re-arms the timer while the port is still open. A 10 ms wait is used so a
+        /// busy port just gets checked again one second later.
         /// </summary>
         private async void TimerCloseCb(object state)
         {
@@ -140,7 +146,7 @@ namespace wDeviceWin.PortDrivers
                         await CloseAsyncInternal(default);
                     }
                 }
-                catch { }
+                catch { restartTimer = IsOpen; }
                 finally
                 {
                     _barrier.Release();
@@ -164,6 +170,16 @@ namespace wDeviceWin.PortDrivers
             // close it at once.
             _lastComTime -= 5000;
             TimerCloseCb(null);
+
+            // The callback returns at its first await and skips a port that a running exchange
+            // holds; taking the barrier waits for either to end (at most 5 seconds), and a port
+            // still open is closed here, since the process may end once this handler returns.
+            if (_barrier.Wait(5000))
+            {
+                try { if (IsOpen) CloseAsyncInternal(default).Wait(); }
+                catch { }
+                finally { _barrier.Release(); }
+            }
             _closeTimer.Dispose();
         }
     }

@@ -27,7 +27,6 @@ namespace wDeviceWin.PortDrivers
         {
             _CloseTimer = new System.Threading.Timer(TimerCloseCb);
             _Sync = new object();
-            AppDomain.CurrentDomain.ProcessExit += CurrentDomain_ProcessExit;
         }
 
         public override OpenResult Open(int maxWait)
@@ -36,7 +35,13 @@ namespace wDeviceWin.PortDrivers
             {
                 OpenResult openResult = base.Open(maxWait);
                 if (openResult == OpenResult.Success)
+                {
                     _CloseTimer.Change(5000, -1);
+                    // Subscribed while the port is open only; the timer callback unsubscribes
+                    // once it stops.
+                    AppDomain.CurrentDomain.ProcessExit -= CurrentDomain_ProcessExit;
+                    AppDomain.CurrentDomain.ProcessExit += CurrentDomain_ProcessExit;
+                }
                 return openResult;
             }
         }
@@ -91,10 +96,12 @@ namespace wDeviceWin.PortDrivers
                         InternalClose();
                     }
                 }
-                catch (Exception) { }
+                catch (Exception) { restartTimer = IsOpen; }
 
                 if (restartTimer)
                     _CloseTimer.Change(1000, -1);
+                else
+                    AppDomain.CurrentDomain.ProcessExit -= CurrentDomain_ProcessExit;
             }
         }
 

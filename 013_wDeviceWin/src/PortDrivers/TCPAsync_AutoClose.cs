@@ -20,9 +20,6 @@ public class TCPAsync_AutoClose : TCPAsync
     {
         // The timer is created stopped and is armed only by a successful open.
         _closeTimer = new Timer(TimerCloseCb);
-
-        // Runs a final close check at process exit so that the connection is not left open.
-        AppDomain.CurrentDomain.ProcessExit += new EventHandler(CurrentDomain_ProcessExit);
     }
 
     public override async Task<Port.OpenResult> OpenAsync(int maxWait, System.Threading.CancellationToken cancellationToken)
@@ -33,7 +30,14 @@ public class TCPAsync_AutoClose : TCPAsync
         {
             var result = await base.OpenAsync(maxWait, cancellationToken);
             if (result is Port.OpenResult.OK)
+            {
                 _closeTimer.Change(5000, -1);
+
+                // Runs a final close check at process exit so that the connection is not left
+                // open; subscribed while the port is open only, CloseAsyncInternal unsubscribes.
+                AppDomain.CurrentDomain.ProcessExit -= CurrentDomain_ProcessExit;
+                AppDomain.CurrentDomain.ProcessExit += CurrentDomain_ProcessExit;
+            }
 
             return result;
         }
@@ -114,11 +118,12 @@ public class TCPAsync_AutoClose : TCPAsync
     private async Task CloseAsyncInternal(System.Threading.CancellationToken cancellationToken)
     {
         await base.CloseAsync(cancellationToken, forceClose: true);
+        AppDomain.CurrentDomain.ProcessExit -= CurrentDomain_ProcessExit;
     }
 
     /// <summary>
     /// async void is required by the Timer callback signature. Exceptions from the close are caught
-    /// inside the method.
+    /// inside the method, and the timer is re-armed while the port is still open.
     /// </summary>
     private async void TimerCloseCb(object? state)
     {
@@ -148,7 +153,7 @@ public class TCPAsync_AutoClose : TCPAsync
                 }
 
             }
-            catch { /* ignore */ }
+            catch { restartTimer = IsOpen; }
             finally { _barrier.Release(); }
         }
         else
@@ -178,6 +183,16 @@ public class TCPAsync_AutoClose : TCPAsync
         // exit-time check closes the socket.
         _lastComTime -= 5000;
         TimerCloseCb(null);
+
+        // The callback returns at its first await and skips a port that a running exchange holds;
+        // taking the barrier waits for either to end (at most 5 s), and a port still open is closed
+        // here, since the process may end once this handler returns.
+        if (_barrier.Wait(5000))
+        {
+            try { if (IsOpen) CloseAsyncInternal(CancellationToken.None).Wait(); }
+            catch { /* ignore */ }
+            finally { _barrier.Release(); }
+        }
         _closeTimer.Dispose();
     }
 }

@@ -35,8 +35,6 @@ public class TCP_AutoClose : TCP
         // _Sync is assigned after the timer is created. This is harmless only because the timer is
         // not started until Open.
         _Sync = new object();
-
-        AppDomain.CurrentDomain.ProcessExit += new EventHandler(CurrentDomain_ProcessExit);
     }
 
     public override Port.OpenResult Open(int maxWait)
@@ -48,6 +46,11 @@ public class TCP_AutoClose : TCP
             if (res is Port.OpenResult.OK)
             {
                 _CloseTimer.Change(5000, Timeout.Infinite);
+
+                // Subscribed while the port is open only; the timer callback unsubscribes once it
+                // stops.
+                AppDomain.CurrentDomain.ProcessExit -= CurrentDomain_ProcessExit;
+                AppDomain.CurrentDomain.ProcessExit += CurrentDomain_ProcessExit;
             }
             return res;
         }
@@ -118,9 +121,10 @@ public class TCP_AutoClose : TCP
                     restartTimer = false; InternalClose();
                 }
             }
-            catch (Exception) { } // closeing and opening as disconnect might cause exceptions
+            catch (Exception) { restartTimer = IsOpen; } // closeing and opening as disconnect might cause exceptions
 
             if (restartTimer) _CloseTimer.Change(1000, -1);
+            else AppDomain.CurrentDomain.ProcessExit -= CurrentDomain_ProcessExit;
         }
     }
 

@@ -93,9 +93,10 @@ public class UDP : PortBase
         while (_Udp.Available > 0)
         {
             var buf = new byte[_Udp.Available];
-            // Receive overwrites _EndPoint with the sender of each datagram, so a later Send goes
-            // to whoever sent last rather than the configured target.
-            _Udp.Receive(ref _EndPoint);
+            // Receives into a local endpoint, so the sender of a stray datagram does not replace
+            // the configured target.
+            IPEndPoint? sender = null;
+            _Udp.Receive(ref sender);
         }
 
         return _Udp.Send(data, data.Length, _EndPoint);
@@ -113,7 +114,8 @@ public class UDP : PortBase
         // length can therefore be shorter than requested.
         if (_Udp.Available >= length)
         {
-            data = _Udp.Receive(ref _EndPoint);
+            IPEndPoint? sender = null;
+            data = _Udp.Receive(ref sender);
             return data.Length;
         }
 

@@ -235,7 +235,9 @@ namespace wDeviceWin.PortDrivers
 				{
 					// The serial string is copied to unmanaged ANSI memory because the driver
 					// expects a null-terminated byte string.
-					res = FT_OpenEx(Marshal.StringToHGlobalAnsi(_PortSerial), FT_OPEN_BY_SERIAL_NUMBER, ref hnd);
+					var serial = Marshal.StringToHGlobalAnsi(_PortSerial);
+					res = FT_OpenEx(serial, FT_OPEN_BY_SERIAL_NUMBER, ref hnd);
+					Marshal.FreeHGlobal(serial);
 				}
 				if (res == 0)
 				{
@@ -304,6 +306,7 @@ namespace wDeviceWin.PortDrivers
 			{
 				if (part == "n") parity = FT_PARITY_NONE;
 				if (part == "e") parity = FT_PARITY_EVEN;
+				if (part == "o") parity = FT_PARITY_ODD;
 
 				if (part == "7") data = FT_BITS_7;
 				if (part == "8") data = FT_BITS_8;

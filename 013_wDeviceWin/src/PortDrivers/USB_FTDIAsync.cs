@@ -219,7 +219,9 @@ namespace wDeviceWin.PortDrivers
 				{
 					// The serial number is copied to unmanaged ANSI memory as the null-terminated
 					// string the driver expects.
-					res = FT_OpenEx(Marshal.StringToHGlobalAnsi(_PortSerial), FT_OPEN_BY_SERIAL_NUMBER, ref hnd);
+					var serial = Marshal.StringToHGlobalAnsi(_PortSerial);
+					res = FT_OpenEx(serial, FT_OPEN_BY_SERIAL_NUMBER, ref hnd);
+					Marshal.FreeHGlobal(serial);
 				}
 				if (res == 0)
 				{
@@ -274,6 +276,7 @@ namespace wDeviceWin.PortDrivers
 			{
 				if (part == "n") parity = FT_PARITY_NONE;
 				if (part == "e") parity = FT_PARITY_EVEN;
+				if (part == "o") parity = FT_PARITY_ODD;
 
 				if (part == "7") data = FT_BITS_7;
 				if (part == "8") data = FT_BITS_8;

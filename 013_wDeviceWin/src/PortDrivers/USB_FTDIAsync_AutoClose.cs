@@ -16,7 +16,6 @@ namespace wDeviceWin.PortDrivers
             : base(hnd, address)
         {
             _closeTimer = new Timer(TimerCloseCb);
-            AppDomain.CurrentDomain.ProcessExit += CurrentDomain_ProcessExit;
         }
 
         public override async Task<OpenResult> OpenAsync(int maxWait, CancellationToken cancellationToken)
@@ -28,6 +27,10 @@ namespace wDeviceWin.PortDrivers
                 if (x == OpenResult.NewlyOpened)
                 {
                     _closeTimer.Change(5000, -1);
+
+                    // Subscribed while the port is open only; CloseAsyncInternal unsubscribes.
+                    AppDomain.CurrentDomain.ProcessExit -= CurrentDomain_ProcessExit;
+                    AppDomain.CurrentDomain.ProcessExit += CurrentDomain_ProcessExit;
                 }
 
                 return x;
@@ -104,6 +107,7 @@ namespace wDeviceWin.PortDrivers
         private async Task CloseAsyncInternal(CancellationToken cancellationToken)
         {
             await base.CloseAsync(cancellationToken, true);
+            AppDomain.CurrentDomain.ProcessExit -= CurrentDomain_ProcessExit;
         }
 
         private async void TimerCloseCb(object state)
@@ -128,6 +132,8 @@ namespace wDeviceWin.PortDrivers
                 }
                 catch
                 {
+                    // The timer stays armed while the port is still open.
+                    restartTimer = IsOpen;
                 }
                 finally
                 {
@@ -149,6 +155,27 @@ namespace wDeviceWin.PortDrivers
         {
             _lastComTime -= 5000;
             TimerCloseCb(null);
+
+            // The callback returns at its first await and skips a port that a running exchange
+            // holds; taking the barrier waits for either to end (at most 5 seconds), and a port
+            // still open is closed here, since the process may end once this handler returns.
+            if (_barrier.Wait(5000))
+            {
+                try
+                {
+                    if (IsOpen)
+                    {
+                        CloseAsyncInternal(default).Wait();
+                    }
+                }
+                catch
+                {
+                }
+                finally
+                {
+                    _barrier.Release();
+                }
+            }
             _closeTimer.Dispose();
         }
     }

@@ -27,7 +27,6 @@ namespace wDeviceWin.PortDrivers
         {
             _CloseTimer = new Timer(TimerCloseCb);
             _Sync = new object();
-            AppDomain.CurrentDomain.ProcessExit += CurrentDomain_ProcessExit;
         }
 
         public override OpenResult Open(int maxWait)
@@ -38,6 +37,11 @@ namespace wDeviceWin.PortDrivers
                 if (x == OpenResult.NewlyOpened)
                 {
                     _CloseTimer.Change(5000, -1);
+
+                    // Subscribed while the port is open only; the timer callback unsubscribes
+                    // once it stops.
+                    AppDomain.CurrentDomain.ProcessExit -= CurrentDomain_ProcessExit;
+                    AppDomain.CurrentDomain.ProcessExit += CurrentDomain_ProcessExit;
                 }
                 return x;
             }
@@ -90,11 +94,17 @@ namespace wDeviceWin.PortDrivers
                 }
                 catch (Exception)
                 {
+                    // The timer stays armed while the port is still open.
+                    restartTimer = IsOpen;
                 }
 
                 if (restartTimer)
                 {
                     _CloseTimer.Change(1000, -1);
+                }
+                else
+                {
+                    AppDomain.CurrentDomain.ProcessExit -= CurrentDomain_ProcessExit;
                 }
             }
         }

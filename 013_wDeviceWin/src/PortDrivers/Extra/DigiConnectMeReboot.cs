@@ -14,7 +14,7 @@ namespace wDeviceWin.PortDrivers.Extra{
 				{
 					host = host.Split(':')[0];
 				}
-				Ping p = new Ping();
+				using Ping p = new Ping();
                 
 				
                 PingReply r = p.Send(host,5000);
@@ -41,7 +41,7 @@ namespace wDeviceWin.PortDrivers.Extra{
 			req.Timeout = 5000;
 			req.Method = "GET";
 			req.AllowAutoRedirect = false;
-			HttpWebResponse resp = req.GetResponse() as HttpWebResponse;
+			using HttpWebResponse resp = req.GetResponse() as HttpWebResponse;
 			string setCookie = resp.Headers.Get("Set-Cookie");
 			
 			string[] cookieArray = setCookie.Split(new string[] { ";" }, StringSplitOptions.RemoveEmptyEntries)[0].Split(new string[] { "=" }, StringSplitOptions.RemoveEmptyEntries);
@@ -73,11 +73,13 @@ namespace wDeviceWin.PortDrivers.Extra{
 			req.CookieContainer = new CookieContainer();
 			req.CookieContainer.Add(new Cookie(cookieKey, cookieValue, "/", host));
 			
-			var requestStream = req.GetRequestStream();
-			requestStream.Write(postData, 0, postData.Length);
-			requestStream.Flush();
+			using (var requestStream = req.GetRequestStream())
+			{
+				requestStream.Write(postData, 0, postData.Length);
+				requestStream.Flush();
+			}
 
-			HttpWebResponse resp = req.GetResponse() as HttpWebResponse;
+			using HttpWebResponse resp = req.GetResponse() as HttpWebResponse;
 			string c = resp.Headers.Get("Set-Cookie");
 			string[] ca = c.Split(new string[] { ";" }, StringSplitOptions.RemoveEmptyEntries)[0].Split(new string[] { "=" }, StringSplitOptions.RemoveEmptyEntries);
 			string key = ca[0];
@@ -104,11 +106,13 @@ namespace wDeviceWin.PortDrivers.Extra{
 			req.ContentType = "application/x-www-form-urlencoded";
 			req.CookieContainer = new CookieContainer();
 			req.CookieContainer.Add(new Cookie(cookeKey, cookeValue, "/", host));
-			var requestStream = req.GetRequestStream();
-			requestStream.Write(postData, 0, postData.Length);
-			requestStream.Flush();
+			using (var requestStream = req.GetRequestStream())
+			{
+				requestStream.Write(postData, 0, postData.Length);
+				requestStream.Flush();
+			}
 			
-			HttpWebResponse resp = req.GetResponse() as HttpWebResponse;
+			using HttpWebResponse resp = req.GetResponse() as HttpWebResponse;
 			return resp.StatusCode;
 		}
 	}

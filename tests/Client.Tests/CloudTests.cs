@@ -1,3 +1,5 @@
+using System.Net;
+using System.Net.Sockets;
 using Brasatra.RMS.App.Client.Interfaces.Tools.FileCache;
 using Brasatra.RMS.App.Client.Tools.Firmware;
 using Brasatra.RMS.App.Client.Tools.Support;
@@ -86,6 +88,27 @@ public class CloudTests(AppFixture app) : IClassFixture<AppFixture>
 
         Assert.True(manager.HasNewFirmwareAvailable(device));
         Assert.Equal("V1.5", device.FirmwareUpdateInfo!.DisplayVersion);
+    }
+
+    [Fact]
+    public async Task AFirmwareDownloadCutOffMidwayLeavesNoFileInTheCache()
+    {
+        using var scope = app.Host.Services.CreateScope();
+        var fileCache = app.Get<IFileCache>(scope);
+        var firmware = Path.Combine("RMS-APP", "FIRMWARE", "CUT-OFF_ID1_V1.0.bin");
+        // A server whose connection drops after 10 of the 1000 bytes it announced.
+        using var server = new TcpListener(IPAddress.Loopback, 0);
+        server.Start();
+        var serving = Task.Run(async () =>
+        {
+            using var client = await server.AcceptTcpClientAsync();
+            await client.GetStream().ReadAsync(new byte[4096]);
+            await client.GetStream().WriteAsync("HTTP/1.1 200 OK\r\nContent-Length: 1000\r\n\r\n0123456789"u8.ToArray());
+        });
+
+        await Assert.ThrowsAnyAsync<IOException>(() => fileCache.DownloadFileToCache($"http://{server.LocalEndpoint}/firmware.bin", firmware));
+        await serving;
+        Assert.False(fileCache.FileExists(firmware));
     }
 
     [Fact]

@@ -117,6 +117,25 @@ public class DeviceTabsJobsTests(AppFixture app) : IClassFixture<AppFixture>
     }
 
     [Fact]
+    public async Task TheLiveChartWithNoDeviceSelectedShowsTheHistoryOfSerialZeroWithoutLimits()
+    {
+        using var scope = app.Host.Services.CreateScope();
+        var unnumbered = new DeviceConfig { Name = "RMS-LOG-L", FirmwareId = FirmwareID.Log_L, DeviceType = DeviceType.RMS_L, Serial = 0, Address = AppFixture.Loopback(), Channels = [MeasurePointType.Temperature] };
+        await using var simulator = Simulator.Start(new SimulatorConfig { UdpPort = 0, Devices = [unnumbered] });
+        var search = app.Get<SearchNetworkViewModel>(scope);
+        DeviceViewModel? device = null;
+        search.DeviceFound += (_, found) => device = found;
+        await search.StartSearch(unnumbered.Address);
+        Assert.NotNull(await device!.ReadMeasureData());
+        await app.Get<DevicesViewModel>(scope).SelectDevicesBySerial();
+        await using var chart = app.Get<MeasureChartViewModel>(scope);
+
+        var options = await chart.GetLineChartOptions();
+        Assert.Single(options.Lines);
+        Assert.False(options.ShowAlarmZonesToolboxButton);
+    }
+
+    [Fact]
     public async Task WritingTheConfigurationKeepsTheWifiListAndTheNtcCurveIsWritten()
     {
         using var scope = app.Host.Services.CreateScope();

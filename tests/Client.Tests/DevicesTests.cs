@@ -26,4 +26,23 @@ public class DevicesTests(AppFixture app) : IClassFixture<AppFixture>
         Assert.Equal("RMS-LOG-L", device.Name);
         Assert.True(await device.CheckDeviceSerial());
     }
+
+    [Fact]
+    public async Task ADeviceFoundAgainWhileSelectedReplacesItInTheSelection()
+    {
+        using var scope = app.Host.Services.CreateScope();
+        var search = app.Get<SearchNetworkViewModel>(scope);
+        var found = new List<DeviceViewModel>();
+        search.DeviceFound += (_, device) => found.Add(device);
+        var devices = app.Get<DevicesViewModel>(scope);
+
+        await search.StartSearch(app.AddressOf(app.LanLogger));
+        await search.AddDevice(found[0]);
+        await devices.SelectDevicesBySerial(100001);
+        await search.StartSearch(app.AddressOf(app.LanLogger));
+        await search.AddDevice(found[1]);
+
+        Assert.Same(found[1], devices.SingleSelectedDevice);
+        Assert.Same(found[1], devices.Devices.Single(d => d.Serial == 100001));
+    }
 }

@@ -1,6 +1,8 @@
+using System.Text.Json;
 using Brasatra.RMS.App.Client.ViewModel.Device;
 using Brasatra.RMS.App.Client.ViewModel.Device.Properties;
 using Brasatra.RMS.App.Client.ViewModel.Device.Search;
+using Brasatra.RMS.App.Client.ViewModel.Properties;
 using Microsoft.Extensions.DependencyInjection;
 using wDevicePortable.Driver.Properties;
 using ModbusStatus = wDevicePortable.PortDriver.RoModbusProtocoll.Status;
@@ -22,6 +24,9 @@ public class PropertiesViewModelTests(AppFixture app) : IClassFixture<AppFixture
         var properties = app.Get<PropertiesViewModel>(scope);
 
         Assert.Equal((true, ""), await properties.Read());
+        // As JSON the properties keep their stored form, the value.
+        var json = JsonSerializer.Deserialize<List<PropertyViewData>>(JsonSerializer.Serialize(properties.Properties))!;
+        Assert.Equal(properties.Properties.Select(p => (p.PropertyName, p.Value)), json.Select(p => (p.PropertyName, p.Value)));
         properties.Properties.Single(p => p.PropertyName == "AuditTrailLevel").Value = "2";
         Assert.Equal((true, ""), await properties.Write());
 

@@ -20,4 +20,15 @@ public class DevicePageTests(AppFixture app) : AppTestContext(app)
         if (Renderer.UnhandledException.IsCompleted)
             ExceptionDispatchInfo.Throw(await Renderer.UnhandledException);
     }
+
+    [Fact]
+    public async Task APageOpenedOnACategoryOfTheDeviceShowsIt()
+    {
+        var device = await AddDevice(App.WifiLogger);
+        // As on Back from another page: the device is not selected yet, and only a selected device has a measurement page.
+        var page = RenderInLayout<DevicePage>($"device?serial={device.Serial}&selectedCategory=MeasureChart");
+
+        page.WaitForAssertion(() => Assert.Equal("MeasureChart", page.FindComponent<DynamicComponent>().Instance.Type.Name));
+        Assert.EndsWith("selectedCategory=MeasureChart", Get<NavigationManager>().Uri);
+    }
 }

@@ -217,8 +217,8 @@ public class MainLayout : LayoutComponentBase, IAsyncDisposable
 
     void RenderExtraMenuItems(RenderTreeBuilder builder)
     {
-        // CategoryMenuExtraData is assigned in OnInitializedAsync. This fragment relies on that
-        // having happened before it renders.
+        // CategoryMenuExtraData is assigned in OnInitializedAsync before the scanner permission
+        // check is awaited, so it is set before the first render.
         foreach (var extraEntry in CategoryMenuExtraData.Entries)
         {
             builder.OpenComponent<MudMenuItem>(0);
@@ -287,6 +287,8 @@ public class MainLayout : LayoutComponentBase, IAsyncDisposable
             || (swipeEventArgs.SwipeDirection == SwipeDirection.RightToLeft && Opened))
         {
             ToggleDrawer();
+            // The swipe callback rendered when this method reached the await, before the toggle.
+            _ = InvokeAsync(StateHasChanged);
         }
     }
 
@@ -334,11 +336,11 @@ public class MainLayout : LayoutComponentBase, IAsyncDisposable
     protected override async Task OnInitializedAsync()
     {
         await base.OnInitializedAsync();
-        // The scanner permission check runs before the menu data is created. The first render
-        // therefore waits until this check completes.
-        await CodeScanner.CheckPermissions();
-
+        // The menu data is created before the scanner permission check, because the first render
+        // does not wait until this check completes.
         CategoryMenuExtraData = DefaultCategoryMenuExtra.CreateDefault(Localize);
+
+        await CodeScanner.CheckPermissions();
     }
 
     protected override async Task OnAfterRenderAsync(bool firstRender)

@@ -112,9 +112,11 @@ public class DevicePage : BaseCategoryMenuViewModelPage<DevicesViewModel>, IAsyn
             },
         }.ToList();
         
-        // With no single device selected, every capability below reads as null and all four
-        // optional entries are removed, leaving only the device manager and configuration.
-        var selectedDevice = ViewModel.SingleSelectedDevice;
+        // The menu is built for the devices named in the query, which the view model selects only
+        // after the category has been matched. With no single device among them, every capability
+        // below reads as null and all four optional entries are removed, leaving only the device
+        // manager and configuration.
+        var selectedDevice = ViewModel.Devices.Where(d => SelectedDeviceSerials.Contains(d.Serial)).ToList() is { Count: 1 } selected ? selected[0] : null;
 
         foreach (var (hasItem, type) in new []{
                      (selectedDevice?.HasMeasurement, typeof(MeasureChart)),
@@ -133,7 +135,7 @@ public class DevicePage : BaseCategoryMenuViewModelPage<DevicesViewModel>, IAsyn
 
         // A web-GUI device replaces the whole menu with one entry, discarding the filtering done
         // above.
-        if (this.ViewModel.SingleSelectedDevice?.IsWebGui ?? false)
+        if (selectedDevice?.IsWebGui ?? false)
         {
             menu = [
                 new CategoryMenuEntry
@@ -150,12 +152,13 @@ public class DevicePage : BaseCategoryMenuViewModelPage<DevicesViewModel>, IAsyn
     }
 
     /// <summary>
-    /// Device selection runs after the base class has matched the category query against the menu
-    /// built for the previous selection; the menu is rebuilt later, when the SelectedDevices change
-    /// notification arrives.
+    /// The menu is rebuilt for the devices in the query before the base class matches the category
+    /// query against it; device selection runs after that, and the menu is rebuilt once more when
+    /// the SelectedDevices change notification arrives.
     /// </summary>
     protected override async Task OnParametersSetAsync()
     {
+        RecreateCategoryMenuData();
         await base.OnParametersSetAsync();
         
         await ViewModel.SelectDevicesBySerial(SelectedDeviceSerials);

@@ -40,8 +40,14 @@ public class FileCache : IFileCache
             Directory.CreateDirectory(directory!);
         }
 
-        await using var stream = File.Open(fullFileName, FileMode.Create);
-        await data.CopyToAsync(stream);
+        // The data goes to a part file that takes the file's name only once the copy is complete,
+        // so a copy that fails midway leaves no truncated file under that name.
+        var partFileName = fullFileName + ".part";
+        await using (var stream = File.Open(partFileName, FileMode.Create))
+        {
+            await data.CopyToAsync(stream);
+        }
+        File.Move(partFileName, fullFileName, overwrite: true);
     }
 
     public async Task DownloadFileToCache(string sourceUrl, string fileName)

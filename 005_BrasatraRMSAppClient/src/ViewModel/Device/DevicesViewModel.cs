@@ -120,6 +120,14 @@ public class DevicesViewModel : BaseViewModel
             Devices[index] = deviceViewModel;
 
             Devices[index].OnlineChanged += DeviceOnlineChanged;
+
+            // A selected old instance is replaced in the selection too, so SelectedDevices never
+            // holds a device missing from Devices.
+            var selectedIndex = SelectedDevices.IndexOf(existing);
+            if (selectedIndex >= 0)
+            {
+                SelectedDevices[selectedIndex] = deviceViewModel;
+            }
         }
 
         await SaveDevices();

@@ -4,12 +4,13 @@ namespace Brasatra.RMS.App.Client.ViewModel.Properties;
 
 /// <summary>
 /// One device setting. Value is the only stored form. The typed accessors parse and format it and
-/// are excluded from JSON.
+/// are excluded from JSON, as is PropertyType, which the serializer cannot write or read.
 /// </summary>
 public class PropertyViewData
 {
     public int PropertyIndex { get; set; }
 
+    [JsonIgnore]
     public Type PropertyType { get; set; } = typeof(object);
     public string PropertyName { get; set; } = string.Empty;
     public string DisplayName { get; set; } = string.Empty;

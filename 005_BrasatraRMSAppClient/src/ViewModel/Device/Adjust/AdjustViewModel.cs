@@ -178,13 +178,14 @@ public class AdjustViewModel : BaseViewModelConnected, IAsyncDisposable
                 // Convert value into meter unit (SI unit of measurement)
                 var refValueMetric = _unitConverter.ToMetric(refValue, mp.Type);
                 // Points other than air pressure are acquired with the current air pressure in
-                // metric units. If no air pressure point exists, or the point being acquired is
-                // itself air pressure, NaN is passed.
+                // metric units, as the measurepoint's Value already holds it from the device. If
+                // no air pressure point exists, or the point being acquired is itself air
+                // pressure, NaN is passed.
                 float pressure = float.NaN;
                 if (mp.Type != MeasurePointType.AirPressure)
                 {
                     var pressureMp = Measurepoints.Find(a => a.Type == MeasurePointType.AirPressure);
-                    pressure = _unitConverter.ToMetric(pressureMp?.Value ?? float.NaN, MeasurePointType.AirPressure);
+                    pressure = pressureMp?.Value ?? float.NaN;
                 }
 
                 var status = await device.Acquire(mp.Index, mp.Type, mp.Value, refValueMetric, pressure);

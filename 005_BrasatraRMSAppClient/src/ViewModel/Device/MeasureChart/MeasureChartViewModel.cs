@@ -127,10 +127,10 @@ public class MeasureChartViewModel : BaseViewModel, IAsyncDisposable
 
         // A limit is kept only when one distinct non-NaN value remains, e.g. 10 and 10 gives 10,
         // while 10 and 12 or two NaNs give no line; a null input drops out as NaN.
-        var wLows = new[] { device.Status?.AlarmLimitDisplayInput1Warning?.LowAlarm, device.Status?.AlarmLimitDisplayInput2Warning?.LowAlarm }.Where(v => !float.IsNaN(v ?? float.NaN));
-        var wHighs = new[] { device.Status?.AlarmLimitDisplayInput1Warning?.HighAlarm, device.Status?.AlarmLimitDisplayInput2Warning?.HighAlarm }.Where(v => !float.IsNaN(v ?? float.NaN));
-        var aLows = new[] { device.Status?.AlarmLimitDisplayInput1Alarm?.LowAlarm, device.Status?.AlarmLimitDisplayInput2Alarm?.LowAlarm }.Where(v => !float.IsNaN(v ?? float.NaN));
-        var aHighs = new[] { device.Status?.AlarmLimitDisplayInput1Alarm?.HighAlarm, device.Status?.AlarmLimitDisplayInput2Alarm?.HighAlarm }.Where(v => !float.IsNaN(v ?? float.NaN));
+        var wLows = new[] { device?.Status?.AlarmLimitDisplayInput1Warning?.LowAlarm, device?.Status?.AlarmLimitDisplayInput2Warning?.LowAlarm }.Where(v => !float.IsNaN(v ?? float.NaN));
+        var wHighs = new[] { device?.Status?.AlarmLimitDisplayInput1Warning?.HighAlarm, device?.Status?.AlarmLimitDisplayInput2Warning?.HighAlarm }.Where(v => !float.IsNaN(v ?? float.NaN));
+        var aLows = new[] { device?.Status?.AlarmLimitDisplayInput1Alarm?.LowAlarm, device?.Status?.AlarmLimitDisplayInput2Alarm?.LowAlarm }.Where(v => !float.IsNaN(v ?? float.NaN));
+        var aHighs = new[] { device?.Status?.AlarmLimitDisplayInput1Alarm?.HighAlarm, device?.Status?.AlarmLimitDisplayInput2Alarm?.HighAlarm }.Where(v => !float.IsNaN(v ?? float.NaN));
         // Each limit is computed on its own, so the warning low can be set while the warning high
         // stays null.
         chartOptions.WarnLow = wLows.Distinct().Count() == 1 ? wLows.First() : null;

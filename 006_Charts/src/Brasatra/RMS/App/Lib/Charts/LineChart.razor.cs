@@ -70,9 +70,16 @@ namespace Brasatra.RMS.App.Lib.Charts
         public async ValueTask DisposeAsync()
         {
             await BrowserViewportService.UnsubscribeAsync(_subscriberId);
-            if (_module is not null)
+            try
             {
-                await _module.DisposeAsync();
+                if (_module is not null)
+                {
+                    await _module.DisposeAsync();
+                }
+            }
+            catch (JSDisconnectedException)
+            {
+                // The page is gone together with its script module.
             }
             _selfJsReference?.Dispose();
         }

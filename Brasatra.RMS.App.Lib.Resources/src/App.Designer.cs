@@ -1913,7 +1913,7 @@ namespace Brasatra.RMS.App.Lib.Resources {
         }
         
         /// <summary>
-        ///   Sucht eine lokalisierte Zeichenfolge, die 0% ähnelt.
+        ///   Sucht eine lokalisierte Zeichenfolge, die {0}% ähnelt.
         /// </summary>
         public static string DeviceManager_UpdateFirmwareProgress {
             get {
@@ -1931,7 +1931,7 @@ namespace Brasatra.RMS.App.Lib.Resources {
         }
         
         /// <summary>
-        ///   Sucht eine lokalisierte Zeichenfolge, die Do you really want to update firmware of this device from {0} to {1}? ähnelt.
+        ///   Sucht eine lokalisierte Zeichenfolge, die Do you really want to update firmware of this device to {0}? ähnelt.
         /// </summary>
         public static string DeviceManager_UpdateText {
             get {
@@ -2095,9 +2095,9 @@ namespace Brasatra.RMS.App.Lib.Resources {
         }
         
         /// <summary>
-        ///   Sucht eine lokalisierte Zeichenfolge, die *    ++AP++ is blinking: device access point is still activated ähnelt.
-        ///*    only yellow LED is blinking: check Wifi has radio coverage or connection is still connecting ähnelt.
-        ///*    only yellow LED with pauses: internet connection is down ähnelt.
+        ///   Sucht eine lokalisierte Zeichenfolge, die *    ++AP++ is blinking: device access point is still activated
+        ///*    only yellow LED is blinking: check Wifi has radio coverage or connection is still connecting
+        ///*    only yellow LED with pauses: internet connection is down
         ///*    no LED blinking at all: check connection with device and configuration. ähnelt.
         /// </summary>
         public static string Help_DeviceOfflineTip {

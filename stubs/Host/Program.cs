@@ -63,7 +63,7 @@ public partial class Program
         builder.Services.AddSingleton<ICodeScanner, CameraStandIn>();
         builder.Services.AddConfigurationStore();
         builder.Services.AddSingleton<ISecureStorage>(new FileSecureStorage(Path.Combine(FileSystem.AppDataDirectory, "secure-storage.json")));
-        builder.Services.AddLocalizatioAndResources();
+        builder.Services.AddLocalizationAndResources();
         builder.Services.AddPlatformService();
         WindowsPlatformStandIn.Register(builder.Services);
         builder.Services.AddBrowserService();

@@ -13,7 +13,7 @@ public class LocalizationTests
     {
         var services = new ServiceCollection();
         services.AddLogging();
-        services.AddLocalizatioAndResources();
+        services.AddLocalizationAndResources();
         using var provider = services.BuildServiceProvider();
         using var scope = provider.CreateScope();
         var localizer = scope.ServiceProvider.GetRequiredService<IStringLocalizer<App>>();

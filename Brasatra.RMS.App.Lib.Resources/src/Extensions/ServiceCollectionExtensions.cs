@@ -5,7 +5,7 @@ namespace Brasatra.RMS.App.Lib.Resources.Extensions;
 
 public static class ServiceCollectionExtensions
 {
-    public static void AddLocalizatioAndResources(this IServiceCollection serviceCollection)
+    public static void AddLocalizationAndResources(this IServiceCollection serviceCollection)
     {
         serviceCollection.AddLocalization(opts =>
         {

@@ -84,7 +84,7 @@ public static class MauiProgram
         builder.Services.AddConfigurationStore();
 
         // Localization and resources
-        builder.Services.AddLocalizatioAndResources();
+        builder.Services.AddLocalizationAndResources();
 
         // Platform services
         builder.Services.AddPlatformService();

@@ -29,7 +29,7 @@ public partial class App : MauiWinUIApplication, IXamlMetadataProvider
         InitializeComponent();
 
         // Set window size to 1280x1024 (width x height)
-        PropertyMapperExtensions.AppendToMapping<IWindow, IWindowHandler>(WindowHandler.Mapper, "IWindow", delegate (IWindowHandler handler, IWindow _)
+        WindowHandler.Mapper.AppendToMapping<IWindow, IWindowHandler>("IWindow", delegate (IWindowHandler handler, IWindow _)
         {
             AppWindow appWindow = handler.PlatformView.GetAppWindow();
             appWindow.Resize(new SizeInt32(1280, 1024));

@@ -35,7 +35,7 @@ public static class MauiProgram
         builder
             .UseMauiApp<App>()
             .UseMauiCommunityToolkit()
-            .UseCodeScanner()                
+            .UseCodeScanner()
             .ConfigureFonts(fonts =>
             {
                 // The alias must match the FontFamily value "OpenSansRegular" used by the Label

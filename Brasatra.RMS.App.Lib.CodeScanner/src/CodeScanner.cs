@@ -47,33 +47,33 @@ internal abstract class CodeScanner : ICodeScanner
 
         EventHandler onIgnoredBackpress = async (sender, eventArgs) =>
         {
-            await TyingToPop();  
-            resultWaiter.TrySetResult(null);   
+            await TryingToPop();
+            resultWaiter.TrySetResult(null);
         };
         _backPressInterceptor.OnIgnoredBackpress += onIgnoredBackpress;
 
         scannerPageInterface.OnCloseButtonClick += async (sender, eventArgs) =>
         {
-            await TyingToPop(); 
-            resultWaiter.TrySetResult(null);   
+            await TryingToPop();
+            resultWaiter.TrySetResult(null);
         };
 
         scannerPage.NavigatedFrom += async (_, _) =>
         {
-            await TyingToPop(); 
+            await TryingToPop();
             resultWaiter.TrySetResult(null);
         };
 
         scannerPageInterface.OnBarcodesDetect += async (_, scannedTexts) =>
         {
-            await TyingToPop();
+            await TryingToPop();
             resultWaiter.TrySetResult(scannedTexts.First());
         };
 
         // Waits, checking every 10 ms, until the interceptor finishes handling a back press, then
         // pops the modal on the main thread, unless an earlier event has popped it already (the pop
         // itself raises NavigatedFrom, and the camera may report several detections).
-        async Task TyingToPop()
+        async Task TryingToPop()
         {
             if (Interlocked.Exchange(ref popped, 1) == 1)
             {

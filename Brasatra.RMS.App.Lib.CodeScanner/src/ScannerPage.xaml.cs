@@ -11,8 +11,8 @@ public partial class ScannerPage : ICodeScannerPage
     public ScannerPage(BarcodeScanning.CameraFacing cameraFacing, float requestZoomFactor)
     {
         InitializeComponent();
-        cameraBarcodeReaderView2.CameraFacing = cameraFacing;
-        cameraBarcodeReaderView2.RequestZoomFactor = requestZoomFactor;
+        cameraBarcodeReaderView.CameraFacing = cameraFacing;
+        cameraBarcodeReaderView.RequestZoomFactor = requestZoomFactor;
     }
    
     /// <summary>
@@ -22,13 +22,13 @@ public partial class ScannerPage : ICodeScannerPage
     {
         base.OnAppearing();
         SafeAreaEdges = SafeAreaEdges.All;
-        cameraBarcodeReaderView2.CameraEnabled = true;
+        cameraBarcodeReaderView.CameraEnabled = true;
     }
 
     protected override void OnDisappearing()
     {
         base.OnDisappearing();
-        cameraBarcodeReaderView2.CameraEnabled = false;
+        cameraBarcodeReaderView.CameraEnabled = false;
     }
 
     private void OnCloseButtonClicked(object? sender, EventArgs e)=>

@@ -10,7 +10,7 @@ public static class AppBuilderExtensions
     /// </summary>
     public static MauiAppBuilder UseCodeScanner(this MauiAppBuilder mauiAppBuilder)
     {
-        mauiAppBuilder.UseBarcodeScanning(); ;
+        mauiAppBuilder.UseBarcodeScanning();
         return mauiAppBuilder;
     }
 

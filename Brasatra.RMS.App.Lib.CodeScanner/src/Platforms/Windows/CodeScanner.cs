@@ -29,13 +29,12 @@ internal class CodeScanner : Brasatra.RMS.App.Lib.CodeScanner.CodeScanner
     /// </summary>
     private static bool IsCameraAvailable()
     {
-        bool result = AsyncHelper.RunSync(async () =>
+        return AsyncHelper.RunSync(async () =>
         {
             var availableCameras = await DeviceInformation.FindAllAsync(DeviceClass.VideoCapture);
 
             return availableCameras.Count != 0;
         });
-        return result;
     }
 
    

@@ -12,12 +12,12 @@ public static  class BrasatraMACTripleDES
 	/// <returns>A byte array containing the hash value</returns>
 	public static byte[] CalcHash(string inputString)
 	{
-		using (TripleDES md5HashProvider = TripleDES.Create())
+		using (TripleDES tripleDes = TripleDES.Create())
 		{
-			md5HashProvider.IV = new byte[8];
-			md5HashProvider.Key = new byte[] { 1, 2, 3, 4, 5, 6, 7, 8, 9, 10, 11, 12, 13, 14, 15, 16 };
-			md5HashProvider.Padding = PaddingMode.Zeros;
-			using (var transform = md5HashProvider.CreateEncryptor())
+			tripleDes.IV = new byte[8];
+			tripleDes.Key = new byte[] { 1, 2, 3, 4, 5, 6, 7, 8, 9, 10, 11, 12, 13, 14, 15, 16 };
+			tripleDes.Padding = PaddingMode.Zeros;
+			using (var transform = tripleDes.CreateEncryptor())
 			{
 				byte[] encData = Encoding.Default.GetBytes(inputString);
 				// An empty input is padded to one zero block, as zero padding does for MACs.

@@ -44,30 +44,30 @@ public static class CpuUsage
         using (Process process = Process.Start(processStartInfo))
         {
             List<string> lines = process.StandardOutput.ReadToEnd().Split(Environment.NewLine).ToList();
-            string memoryLine = lines.LastOrDefault(l => l.StartsWith("CPU:"));
-            string memoryLine2 = lines.LastOrDefault(l => l.StartsWith("%Cpu(s):"));
+            string busyboxCpuLine = lines.LastOrDefault(l => l.StartsWith("CPU:"));
+            string procpsCpuLine = lines.LastOrDefault(l => l.StartsWith("%Cpu(s):"));
 
-            if (memoryLine != null)
+            if (busyboxCpuLine != null)
             {
-                var usagesStrs = memoryLine.Split(":", StringSplitOptions.None)[1]
-                                           .Split('%', StringSplitOptions.None);
+                var usagesStrs = busyboxCpuLine.Split(":", StringSplitOptions.None)[1]
+                                               .Split('%', StringSplitOptions.None);
 
                 double user = double.Parse(usagesStrs[0].Trim());
                 double system = double.Parse(usagesStrs[1].Split("usr", StringSplitOptions.None)[1].Trim());
-                double steal = double.Parse(usagesStrs[2].Split("sys", StringSplitOptions.None)[1].Trim());
-                double total = user + system + steal;
+                double nice = double.Parse(usagesStrs[2].Split("sys", StringSplitOptions.None)[1].Trim());
+                double total = user + system + nice;
 
                 return total;
             }
-            else if (memoryLine2 != null)
+            else if (procpsCpuLine != null)
             {
-                string[] usagesStrs = memoryLine2.Split(":", StringSplitOptions.None)[1]
-                                                 .Split(',');
+                string[] usagesStrs = procpsCpuLine.Split(":", StringSplitOptions.None)[1]
+                                                   .Split(',');
 
                 double user = double.Parse(usagesStrs[0].Replace("us", string.Empty).Trim());
                 double system = double.Parse(usagesStrs[1].Replace("sy", string.Empty).Trim());
-                double steal = double.Parse(usagesStrs[2].Replace("ni", string.Empty).Trim());
-                double total = user + system + steal;
+                double nice = double.Parse(usagesStrs[2].Replace("ni", string.Empty).Trim());
+                double total = user + system + nice;
 
                 return total;
             }

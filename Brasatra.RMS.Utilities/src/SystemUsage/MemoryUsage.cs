@@ -1,7 +1,6 @@
 using System;
 using System.Diagnostics;
 using System.Runtime.InteropServices;
-using static Brasatra.RMS.Utilities.SystemUsage.MemoryUsage;
 
 namespace Brasatra.RMS.Utilities.SystemUsage;
 
@@ -66,13 +65,13 @@ public static class MemoryUsage
         {
             string output = process.StandardOutput.ReadToEnd();
             string[] lines = output.Split("\n");
-            string[] Parts = lines[1].Split(" ", StringSplitOptions.RemoveEmptyEntries);
+            string[] parts = lines[1].Split(" ", StringSplitOptions.RemoveEmptyEntries);
 
             return new MemoryMetricsKiloBytes
             {
-                Total = double.Parse(Parts[1]),
-                Used = double.Parse(Parts[2]),
-                Free = double.Parse(Parts[3])
+                Total = double.Parse(parts[1]),
+                Used = double.Parse(parts[2]),
+                Free = double.Parse(parts[3])
             };
         }
     }

@@ -23,9 +23,9 @@ namespace Brasatra.RMS.App.Lib.ConfigurationStore
         /// The initializer is never used here, but taking it forces the container to build it,
         /// creating the table before this connection opens.
         /// </summary>
-        public ConfigurationStore(IInitalizer initalizer, Microsoft.Maui.Storage.ISecureStorage secureStorage = null)
+        public ConfigurationStore(IInitializer initializer, Microsoft.Maui.Storage.ISecureStorage secureStorage = null)
         {
-            _connection = new SQLite.SQLiteAsyncConnection(Initalizer.DbPath, Initalizer.Flags);
+            _connection = new SQLite.SQLiteAsyncConnection(Initializer.DbPath, Initializer.Flags);
             _secureStorage = secureStorage;
         }
 
@@ -41,14 +41,14 @@ namespace Brasatra.RMS.App.Lib.ConfigurationStore
                 // The row key is a 32-bit hash of the type's full name, so renaming or moving a
                 // settings class orphans its stored row.
                 int key = GetTKey<T>();
-                var dataArray = await _connection.Table<ConfigurationStoreEntry>().FirstOrDefaultAsync(e => e.ObjectTypeHash == key);
-                if (dataArray == null)
+                var entry = await _connection.Table<ConfigurationStoreEntry>().FirstOrDefaultAsync(e => e.ObjectTypeHash == key);
+                if (entry == null)
                 {
                     // A missing row is not an error, so HasReadError keeps its previous value.
                     return defaultIfNotFound;
                 }
 
-                var configurationObject = System.Text.Json.JsonSerializer.Deserialize<T>(dataArray.Data);
+                var configurationObject = JsonSerializer.Deserialize<T>(entry.Data);
                 // Secrets are filled in after deserialization because the stored JSON holds them
                 // only as null.
                 await LoadSecureStrings(configurationObject);
@@ -123,7 +123,7 @@ namespace Brasatra.RMS.App.Lib.ConfigurationStore
                 async (key, propObj, prop) =>
                 {
                     var value = (string)prop.GetValue(propObj);
-                    // Always clear the string so that is nerver serialized in the normal store.
+                    // Always clear the string so that it is never serialized in the normal store.
                     prop.SetValue(propObj, null);
 
                     if (!String.IsNullOrWhiteSpace(value))
@@ -161,11 +161,11 @@ namespace Brasatra.RMS.App.Lib.ConfigurationStore
 
                 var enumerable = (IEnumerable)obj;
                 int i = 0;
-                foreach (var obj2 in enumerable)
+                foreach (var item in enumerable)
                 {
-                    if (obj2 is not null)
+                    if (item is not null)
                     {
-                        await TraversePropertyTreeForSecureString(obj2, $"{nameChain}.{i}", secureStringAction);
+                        await TraversePropertyTreeForSecureString(item, $"{nameChain}.{i}", secureStringAction);
                     }
                     i++;
                 }

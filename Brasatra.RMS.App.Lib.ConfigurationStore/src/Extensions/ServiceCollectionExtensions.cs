@@ -12,7 +12,7 @@ namespace Brasatra.RMS.App.Lib.ConfigurationStore.Extensions
             // Registers the platform secure storage so the store gets it; without this, secrets
             // would be saved in the plain JSON.
             serviceCollection.AddSingleton<ISecureStorage>(_ => SecureStorage.Default);
-            serviceCollection.AddSingleton<IInitalizer, Initalizer>();
+            serviceCollection.AddSingleton<IInitializer, Initializer>();
             // Singleton, so every part of the app shares one connection and one
             // ConfigurationChanged event.
             serviceCollection.AddSingleton<IConfigurationStore, ConfigurationStore>();

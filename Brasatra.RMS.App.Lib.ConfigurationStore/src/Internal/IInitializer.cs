@@ -3,6 +3,6 @@ namespace Brasatra.RMS.App.Lib.ConfigurationStore.Internal;
 /// <summary>
 /// Marks the initializer that creates the store's table before the store is used.
 /// </summary>
-public interface IInitalizer
+public interface IInitializer
 {
 }

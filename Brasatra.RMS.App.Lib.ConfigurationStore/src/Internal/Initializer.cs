@@ -4,7 +4,7 @@ using SQLite;
 
 namespace Brasatra.RMS.App.Lib.ConfigurationStore.Internal
 {
-    internal class Initalizer : IInitalizer
+    internal class Initializer : IInitializer
     {
         /// <summary>
         /// The file name comes from the store's full type name, so renaming that type starts with a
@@ -23,7 +23,7 @@ namespace Brasatra.RMS.App.Lib.ConfigurationStore.Internal
         /// The database file is created when this class is constructed, before any store opens a
         /// connection.
         /// </summary>
-        public Initalizer()
+        public Initializer()
         {
             try
             {

@@ -10,7 +10,7 @@ internal class BackPressInterceptor : IBackPressInterceptor
     /// <summary>
     /// Raises the event with empty args; nothing is raised if no handler is attached.
     /// </summary>
-    public void BackpressIngored()
+    public void BackpressIgnored()
     {
         OnIgnoredBackpress?.Invoke(this, EventArgs.Empty);
     }

@@ -6,7 +6,6 @@ using Brasatra.RMS.App.Lib.DevicePlatformService.Interfaces;
 using Brasatra.RMS.Utilities.Assembly;
 
 namespace Brasatra.RMS.App.Lib.DevicePlatformService;
-using Assembly = System.Reflection.Assembly;
 
 internal class DevicePlatformService : IDevicePlatformService
 {

@@ -4,7 +4,7 @@ namespace Brasatra.RMS.App.Lib.DevicePlatformService.Interfaces
 {
     /// <summary>
     /// Common interface to get access to specific 
-    /// funtionality on the differnet platforms 
+    /// functionality on the different platforms 
     /// </summary>
     public interface IDevicePlatformService
     {
@@ -48,10 +48,10 @@ namespace Brasatra.RMS.App.Lib.DevicePlatformService.Interfaces
         event EventHandler OnIgnoredBackpress;
 
         /// <summary>
-        /// While true, back presses are ignored and reported through BackpressIngored.
+        /// While true, back presses are ignored and reported through BackpressIgnored.
         /// </summary>
         bool ShouldIgnoreBackpress { get; set; }
-        void BackpressIngored();
+        void BackpressIgnored();
     }
 
     public interface IUsbDevicesChanged

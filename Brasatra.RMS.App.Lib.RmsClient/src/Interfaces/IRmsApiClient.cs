@@ -16,11 +16,7 @@ namespace Brasatra.RMS.App.Lib.RmsClient.Interfaces
         Task<RequestTokenResponseDto?> RequestTokenPostLogin(RequestTokenRequestDto tokenRequest);
 
         Task<ICollection<GetGroupsResponseItemDto>?> LanPairingGetGroups(GetGroupsRequestDto getGroupsRequest);
-        /// <summary>
-        /// The parameter name differs from the implementation's; callers using named arguments
-        /// through this interface must use this one.
-        /// </summary>
-        Task<ICollection<GetAlarmSchemasResponseItemDto>?> LanPairingGetAlarmSchemas(GetAlarmSchemasRequestDto getGroupsRequest);
+        Task<ICollection<GetAlarmSchemasResponseItemDto>?> LanPairingGetAlarmSchemas(GetAlarmSchemasRequestDto getAlarmSchemasRequest);
         Task<StartPairingResponseDto?> LanPairingStartPairing(StartPairingRequestDto startPairingRequest);
         Task<GetPairingStatusResponseDto?> LanPairingGetStatus(GetPairingStatusRequestDto pairingStatusRequest);
         Task<AddDeviceResponseDto?> LanPairingAddDevice(AddDeviceRequestDto addDeviceRequest);

@@ -59,10 +59,7 @@ class WifiManager: IWifiManager
 
 				return null;
 			};
-			String? ssid =
-				await Application.Current!.Dispatcher.DispatchAsync(dlg);
-			
-			return ssid;
+			return await Application.Current!.Dispatcher.DispatchAsync(dlg);
 		}
 		catch
 		{
@@ -78,7 +75,7 @@ class WifiManager: IWifiManager
 			if (adapter == null)
 				return WifiScanFailedReason.NoAdapterAvailable;
 
-			// this doesn't meant that we can scan
+			// this doesn't mean that we can scan
 			Boolean? wifiEnabled = await IsWifiEnabled();
 			// Only an explicit false stops the scan; an unknown state (null) still attempts it.
 			if (wifiEnabled == false)
@@ -105,7 +102,7 @@ class WifiManager: IWifiManager
 		}
 		catch
 		{
-			// windows doesn't throw spectal exceptions for failures
+			// windows doesn't throw special exceptions for failures
 			return WifiScanFailedReason.Unknown;
 		}
 	}

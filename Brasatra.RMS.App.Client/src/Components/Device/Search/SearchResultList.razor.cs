@@ -22,7 +22,7 @@ public class SearchResultList<TSearchParameter> : ComponentBase where TSearchPar
 
     [Parameter] public required ConcurrentBag<DeviceViewModel> Entries { get; set; }
 
-    [Parameter] public EventCallback<DeviceViewModel> AddReviceRequest { get; set; }
+    [Parameter] public EventCallback<DeviceViewModel> AddDeviceRequest { get; set; }
 
     [Parameter] public EventCallback<DeviceViewModel> ConfigNetworkRequest { get; set; }
 
@@ -114,8 +114,8 @@ public class SearchResultList<TSearchParameter> : ComponentBase where TSearchPar
         {
             cell.OpenComponent<MudImage>(36);
             cell.AddComponentParameter(37, "Src", ImageUrlLoader.GetDeviceImageSmallUrl(context.Name));
-            cell.AddComponentParameter(38, "Width", (int?)36);
-            cell.AddComponentParameter(39, "Height", (int?)36);
+            cell.AddComponentParameter(38, "Width", 36);
+            cell.AddComponentParameter(39, "Height", 36);
             cell.AddComponentParameter(40, "Elevation", 5);
             cell.AddComponentParameter(41, "Class", "rounded-sm mr-3");
             cell.AddComponentParameter(42, "Style", "margin-right:0px");
@@ -202,7 +202,7 @@ public class SearchResultList<TSearchParameter> : ComponentBase where TSearchPar
                 // The button text still names the reason (unsupported firmware, update or add)
                 // while it is disabled.
                 stack.AddComponentParameter(95, "Disabled", !CanAddDevice(context));
-                stack.AddComponentParameter(96, "OnClick", EventCallback.Factory.Create<MouseEventArgs>(this, async () => await AddReviceRequest.InvokeAsync(context)));
+                stack.AddComponentParameter(96, "OnClick", EventCallback.Factory.Create<MouseEventArgs>(this, async () => await AddDeviceRequest.InvokeAsync(context)));
                 stack.AddComponentParameter(97, "data-testid", "search-result-add");
                 stack.AddAttribute(98, "ChildContent", (RenderFragment)(button => button.AddContent(99, GetAddButtonText(context))));
                 stack.CloseComponent();
@@ -225,7 +225,7 @@ public class SearchResultList<TSearchParameter> : ComponentBase where TSearchPar
     private void FilterValueChanged()
     {
         // order all entries, the ones with supported firmware first
-        var ordered = Entries.ToList().OrderByDescending(e => BaseSearchViewModel<TSearchParameter>.IsFirmwareSupported((wDevicePortable.Driver.Enums.FirmwareID)(ushort)e.FirmwareId))
+        var ordered = Entries.ToList().OrderByDescending(e => BaseSearchViewModel<TSearchParameter>.IsFirmwareSupported((wDevicePortable.Driver.Enums.FirmwareID)e.FirmwareId))
             .ThenBy(e => e.Serial);
 
         // An empty or whitespace-only filter shows every entry in the sorted order.
@@ -253,7 +253,7 @@ public class SearchResultList<TSearchParameter> : ComponentBase where TSearchPar
     /// </summary>
     private bool CanAddDevice(DeviceViewModel device)
     {
-        var firmwareSupported = BaseSearchViewModel<TSearchParameter>.IsFirmwareSupported((wDevicePortable.Driver.Enums.FirmwareID)(ushort)device.FirmwareId);
+        var firmwareSupported = BaseSearchViewModel<TSearchParameter>.IsFirmwareSupported((wDevicePortable.Driver.Enums.FirmwareID)device.FirmwareId);
         var isLocalDevice = device.Status != null;
         var wifiSettingsConfigured = device.UseSoftApSettings != null;
         return firmwareSupported && (isLocalDevice || wifiSettingsConfigured);
@@ -268,7 +268,7 @@ public class SearchResultList<TSearchParameter> : ComponentBase where TSearchPar
     {
         // The firmware check comes first, so an unsupported device reads as unsupported even if
         // its serial is already added.
-        if (!BaseSearchViewModel<TSearchParameter>.IsFirmwareSupported((wDevicePortable.Driver.Enums.FirmwareID)(ushort)device.FirmwareId))
+        if (!BaseSearchViewModel<TSearchParameter>.IsFirmwareSupported((wDevicePortable.Driver.Enums.FirmwareID)device.FirmwareId))
         {
             return Localize["Common.UnsupportedDeviceFirmware"];
         }

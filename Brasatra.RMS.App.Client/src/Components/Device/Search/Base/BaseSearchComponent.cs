@@ -21,7 +21,7 @@ namespace Brasatra.RMS.App.Client.Components.Device.Search.Base
 		where TSearchViewModel : BaseSearchViewModel<TSearchParameter>
 	{
 		/// <summary>
-		/// Only written inside the lock in DeviceFound, so the duplicate check and the add happen
+		/// Only added to inside the lock in DeviceFound, so the duplicate check and the add happen
 		/// as one step.
 		/// </summary>
 		private readonly ConcurrentBag<DeviceViewModel> _foundDevices = new();
@@ -96,12 +96,12 @@ namespace Brasatra.RMS.App.Client.Components.Device.Search.Base
 			await ViewModel.StartSearch(GetSearchParameter is null
 				? null
 				: GetSearchParameter.Invoke());
-			TimeSpan ellapsed = DateTime.Now - startTime;
+			TimeSpan elapsed = DateTime.Now - startTime;
 			// The searching state stays visible for at least 800 ms. For example, a search that
 			// returns after 300 ms waits another 500 ms.
-			if (ellapsed.TotalMilliseconds < 800)
+			if (elapsed.TotalMilliseconds < 800)
 			{
-				await Task.Delay(800 - (int)ellapsed.TotalMilliseconds);
+				await Task.Delay(800 - (int)elapsed.TotalMilliseconds);
 			}
 			ViewModel.SearchInProgess = false;
 			// Checked after the delay, so devices reported during the delay still count.
@@ -115,7 +115,7 @@ namespace Brasatra.RMS.App.Client.Components.Device.Search.Base
 				// Duplicates are matched by Serial only, and the first instance reported is kept.
 				if (_foundDevices.Any(d => d.Serial == device.Serial))
 				{
-					// Dont add duplicate devices
+					// Don't add duplicate devices
 					return;
 				}
 				_foundDevices.Add(device);
@@ -137,7 +137,7 @@ namespace Brasatra.RMS.App.Client.Components.Device.Search.Base
 				builder.AddMarkupContent(5, "<div style=\"height:1.0em\"></div>");
 				builder.OpenComponent<SearchResultList<TSearchParameter>>(6);
 				builder.AddComponentParameter(7, "Entries", _foundDevices);
-				builder.AddComponentParameter(8, "AddReviceRequest", EventCallback.Factory.Create<DeviceViewModel>(this, ViewModel.AddDevice));
+				builder.AddComponentParameter(8, "AddDeviceRequest", EventCallback.Factory.Create<DeviceViewModel>(this, ViewModel.AddDevice));
 				builder.AddComponentParameter(9, "ConfigNetworkRequest", EventCallback.Factory.Create<DeviceViewModel>(this, ConfigNetworkAndRestartSearch));
 				builder.AddComponentParameter(10, "SerialAlreadyAddedFunc", new Func<int, bool>(ViewModel.SerialAlreadyAdded));
 				builder.CloseComponent();

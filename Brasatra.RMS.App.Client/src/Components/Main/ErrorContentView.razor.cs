@@ -69,7 +69,7 @@ public class ErrorContentView : ComponentBase
     {
         builder.OpenComponent<MudStack>(0);
         builder.AddComponentParameter(1, "Spacing", 8);
-        builder.AddComponentParameter(2, "AlignItems", (AlignItems?)AlignItems.Center);
+        builder.AddComponentParameter(2, "AlignItems", AlignItems.Center);
         builder.AddAttribute(3, "ChildContent", (RenderFragment)BuildStackContent);
         builder.CloseComponent();
     }
@@ -78,7 +78,7 @@ public class ErrorContentView : ComponentBase
     {
         builder.OpenComponent<MudImage>(0);
         builder.AddComponentParameter(1, "onclick", (Action)OnRobotClick);
-        builder.AddComponentParameter(2, "Width", (int?)150);
+        builder.AddComponentParameter(2, "Width", 150);
         builder.AddComponentParameter(3, "Src", ImageUrlLoader.GetImageUrl("robot.png"));
         builder.AddComponentParameter(4, "data-testid", "image-robot");
         builder.CloseComponent();
@@ -106,7 +106,7 @@ public class ErrorContentView : ComponentBase
         // not update _sendSupport.
         builder.AddComponentParameter(4, "Value", _sendSupport);
         builder.AddComponentParameter(5, "ValueChanged",
-            EventCallback.Factory.Create<bool>(this, (Action<bool>)(value => { _sendSupport = value; })));
+            EventCallback.Factory.Create<bool>(this, value => { _sendSupport = value; }));
         builder.CloseComponent();
 
         builder.OpenComponent<MudButton>(6);
@@ -146,7 +146,7 @@ public class ErrorContentView : ComponentBase
     }
 
     private int _robotClickCount = 0;
-    private DateTime _fistRobotClick = DateTime.MinValue;
+    private DateTime _firstRobotClick = DateTime.MinValue;
     /// <summary>
     /// async void because the image click is passed as a plain Action; any exception thrown after
     /// the await is not seen by a caller.
@@ -155,9 +155,9 @@ public class ErrorContentView : ComponentBase
     {
         // A gap over 3 seconds since the first tap starts a new series, so five taps must all land
         // within 3 seconds of the first one.
-        if ((DateTime.Now - _fistRobotClick).TotalSeconds > 3)
+        if ((DateTime.Now - _firstRobotClick).TotalSeconds > 3)
         {
-            _fistRobotClick = DateTime.Now;
+            _firstRobotClick = DateTime.Now;
             _robotClickCount = 1;
         }
         else
@@ -167,7 +167,7 @@ public class ErrorContentView : ComponentBase
             {
                 // Setting this back to MinValue makes the next tap begin a new series, so the
                 // dialog is not shown again on every later tap.
-                _fistRobotClick = DateTime.MinValue;
+                _firstRobotClick = DateTime.MinValue;
                 await DialogService.ShowMessageBox("Exception", Exception.ToString());
             }
         }

@@ -89,7 +89,7 @@ public class MainLayout : LayoutComponentBase, IAsyncDisposable
 
     CategoryMenuExtraData CategoryMenuExtraData;
 
-    bool _Opened;
+    bool _opened;
     /// <summary>
     /// Drawer state. Setting it also switches back-press handling: while the drawer is open, back
     /// presses are ignored and reported through OnIgnoredBackpress, which closes the drawer instead
@@ -99,13 +99,13 @@ public class MainLayout : LayoutComponentBase, IAsyncDisposable
     {
         get
         {
-            return _Opened;
+            return _opened;
         }
         set
         {
-            _Opened = value;
+            _opened = value;
 
-            if (_Opened)
+            if (_opened)
             {
                 BackPressInterceptor.ShouldIgnoreBackpress = true;
 
@@ -131,7 +131,7 @@ public class MainLayout : LayoutComponentBase, IAsyncDisposable
     protected override void BuildRenderTree(RenderTreeBuilder builder)
     {
         builder.OpenComponent<MudThemeProvider>(0);
-        builder.AddComponentParameter(1, "Theme", (MudTheme)ZallelorTheme.Instance);
+        builder.AddComponentParameter(1, "Theme", ZallelorTheme.Instance);
         builder.CloseComponent();
         builder.OpenComponent<MudPopoverProvider>(2);
         builder.CloseComponent();
@@ -163,7 +163,7 @@ public class MainLayout : LayoutComponentBase, IAsyncDisposable
 
     void RenderLayoutContent(RenderTreeBuilder builder)
     {
-        // The header is hidden at Sm and larger, because Invert reverses MudHidden. It is only
+        // The header is hidden at Md and larger, because Invert reverses MudHidden. It is only
         // shown on SmAndDown viewports, where the drawer is not kept open.
         builder.OpenComponent<MudBreakpointProvider>(0);
         builder.AddAttribute(1, "ChildContent", (RenderFragment)(providerBuilder =>
@@ -325,8 +325,7 @@ public class MainLayout : LayoutComponentBase, IAsyncDisposable
     /// </summary>
     async void OnNavigationChanged()
     {
-        var openedBefore = Opened;
-        if (openedBefore && await BrowserViewportService.GetCurrentBreakpointAsync() <= Breakpoint.Sm)
+        if (Opened && await BrowserViewportService.GetCurrentBreakpointAsync() <= Breakpoint.Sm)
         {
             Opened = false;
             _ = InvokeAsync(StateHasChanged);

@@ -19,18 +19,18 @@ namespace Brasatra.RMS.App.Client.Components.Properties {
             __builder.AddAttribute(3, "ChildContent", (global::Microsoft.AspNetCore.Components.RenderFragment)((__builder2) => {
                 if (Properties != null)
                 {
-                    foreach (var categorie in from x in Properties
+                    foreach (var category in from x in Properties
                                               group x by x.CategoryName)
                     {
                         __builder2.OpenComponent<global::MudBlazor.MudExpansionPanel>(4);
-                        __builder2.AddComponentParameter(5, "data-testid", "category-" + (categorie.FirstOrDefault()?.CategoryKey));
-                        __builder2.AddComponentParameter(6, "Text", Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<System.String>(categorie.Key));
+                        __builder2.AddComponentParameter(5, "data-testid", "category-" + (category.FirstOrDefault()?.CategoryKey));
+                        __builder2.AddComponentParameter(6, "Text", Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<System.String>(category.Key));
                         __builder2.AddComponentParameter(7, "Style", Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<System.String>("margin-top:8px;background-color:" + Colors.Gray.Lighten5 + ";"));
                         __builder2.AddAttribute(8, "ChildContent", (global::Microsoft.AspNetCore.Components.RenderFragment)((__builder3) => {
                             __builder3.OpenComponent<global::MudBlazor.MudStack>(9);
                             __builder3.AddComponentParameter(10, "Spacing", Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<System.Int32>(0));
                             __builder3.AddAttribute(11, "ChildContent", (global::Microsoft.AspNetCore.Components.RenderFragment)((__builder4) => {
-                                foreach (var property in categorie)
+                                foreach (var property in category)
                                 {
                                     __builder4.OpenComponent<global::MudBlazor.MudStack>(12);
                                     __builder4.AddComponentParameter(13, "Class", "prop-entry-stack");

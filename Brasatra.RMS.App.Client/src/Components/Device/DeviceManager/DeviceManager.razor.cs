@@ -47,7 +47,7 @@ public class DeviceManager : BaseViewModelComponent<DeviceManagerViewModel>, IAs
 
         // The label column width of AddTableRow comes from this class, which keeps the table
         // values aligned.
-        builder.AddMarkupContent(9, "<style>\r\n    .table-with {\r\n        width: 265px;\r\n    }\r\n\r\n</style>");
+        builder.AddMarkupContent(9, "<style>\r\n    .table-width {\r\n        width: 265px;\r\n    }\r\n\r\n</style>");
     }
 
     private void BuildDeviceContent(RenderTreeBuilder builder, DeviceViewModel device)
@@ -61,9 +61,7 @@ public class DeviceManager : BaseViewModelComponent<DeviceManagerViewModel>, IAs
             grid.AddAttribute(5, "ChildContent", (RenderFragment)(item =>
             {
                 item.OpenComponent<MudImage>(6);
-                // The image width is given as a nullable int, which matches the type of the Width
-                // parameter. A plain int would not match it.
-                item.AddComponentParameter(7, "Width", (int?)250);
+                item.AddComponentParameter(7, "Width", 250);
                 item.AddComponentParameter(8, "Src", ImageUrlLoader.GetDeviceImageLargeUrl(device.Name));
                 item.AddComponentParameter(9, "Alt", device.Name);
                 item.AddComponentParameter(10, "Class", "rounded-lg mr-4");
@@ -326,7 +324,7 @@ public class DeviceManager : BaseViewModelComponent<DeviceManagerViewModel>, IAs
         builder.AddComponentParameter(3, "Justify", Justify.FlexStart);
         builder.AddAttribute(4, "ChildContent", (RenderFragment)(row =>
         {
-            AddText(row, 5, labelTestId, Typo.subtitle2, "table-with", null, label);
+            AddText(row, 5, labelTestId, Typo.subtitle2, "table-width", null, label);
             AddText(row, 6, valueTestId, Typo.body2, null, null, value);
             // The trailing fragment is optional and goes after the value in the same row.
             if (trailing != null)

@@ -129,7 +129,7 @@ public class MeasureChart : BaseViewModelComponent<MeasureChartViewModel>, IAsyn
         builder.AddAttribute(7, "data-testid", "device-serial");
         builder.AddComponentParameter(8, "Typo", Typo.body1);
         builder.AddComponentParameter(9, "Style", "color:var(--mud-palette-primary)");
-        builder.AddAttribute(10, "ChildContent", (RenderFragment)(text => text.AddContent(11, (object)ViewModel.DeviceSerial)));
+        builder.AddAttribute(10, "ChildContent", (RenderFragment)(text => text.AddContent(11, ViewModel.DeviceSerial)));
         builder.CloseComponent();
     }
 

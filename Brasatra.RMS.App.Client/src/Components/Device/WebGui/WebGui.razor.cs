@@ -50,6 +50,6 @@ public class WebGui : ComponentBase
 			return;
 		}
 
-		DevicePlatformService.OpenUrlInBrowser($"http://{address}:{80}");
+		DevicePlatformService.OpenUrlInBrowser($"http://{address}:80");
 	}
 }

@@ -19,9 +19,8 @@ public partial class Index : ComponentBase
         if (DevicesViewModel.Devices.Any())
         {
             var device = DevicesViewModel.Devices.First();
-            // The third argument replaces the start page in history, so Back never returns here;
-            // TrimStart makes the path relative, giving "device?serial=…".
-            Navigation.NavigateTo($"{"/device".TrimStart('/')}?serial={device.Serial}", false, true);
+            // The third argument replaces the start page in history, so Back never returns here.
+            Navigation.NavigateTo($"device?serial={device.Serial}", false, true);
         }
         else
         {

@@ -6,7 +6,6 @@ using MudBlazor;
 using Brasatra.RMS.App.Client.Components.CategoryMenu;
 using Brasatra.RMS.App.Client.Tools.Firmware;
 using Brasatra.RMS.App.Lib.DevicePlatformService.Interfaces;
-using p = Brasatra.RMS.App.Lib.Resources.App;
 
 namespace Brasatra.RMS.App.Client.Pages.Extras
 {
@@ -25,7 +24,7 @@ namespace Brasatra.RMS.App.Client.Pages.Extras
         [Inject] private DeviceInfoFile InfoFile { get; set; }
         [Inject] private IDevicePlatformService DevicePlatformService { get; set; }
         [Inject] private NavigationManager Navigation { get; set; }
-        [Inject] private IStringLocalizer<p> Localize { get; set; }
+        [Inject] private IStringLocalizer<Brasatra.RMS.App.Lib.Resources.App> Localize { get; set; }
 
         private CategoryMenuData CategoryMenuData;
 
@@ -90,7 +89,7 @@ namespace Brasatra.RMS.App.Client.Pages.Extras
                         {
                             headerBuilder.OpenComponent<MudStack>(22);
                             headerBuilder.AddAttribute(23, "Row", true);
-                            headerBuilder.AddAttribute(24, "AlignItems", (AlignItems?)AlignItems.Center);
+                            headerBuilder.AddAttribute(24, "AlignItems", AlignItems.Center);
                             headerBuilder.AddAttribute(25, "ChildContent", (RenderFragment)(stackBuilder =>
                             {
                                 stackBuilder.OpenComponent<MudIcon>(26);

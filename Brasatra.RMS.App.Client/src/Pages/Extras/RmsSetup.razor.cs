@@ -8,7 +8,7 @@ using Brasatra.RMS.App.Lib.Resources;
 namespace Brasatra.RMS.App.Client.Pages.Extras;
 
 [Route("/rmssetup")]
-public partial class RmsSetup() : BaseViewModelComponent<RmsSetupViewModel>, IAsyncDisposable
+public partial class RmsSetup : BaseViewModelComponent<RmsSetupViewModel>, IAsyncDisposable
 {
     [Inject] private NavigationManager Navigation { get; set; }
 
@@ -34,10 +34,10 @@ public partial class RmsSetup() : BaseViewModelComponent<RmsSetupViewModel>, IAs
 
     public void OnExtraSelected(object key)
     {
-        if (key is not DefaultCategoryMenuExtra.DefaultExtraCategory tab)
+        if (key is not DefaultCategoryMenuExtra.DefaultExtraCategory extraCategory)
             return;
 
-        DefaultCategoryMenuExtra.HandleDefault(tab, Navigation, true);
+        DefaultCategoryMenuExtra.HandleDefault(extraCategory, Navigation, true);
     }
 
     protected override Task HandlePropertyChanged(string name)

@@ -76,7 +76,7 @@ public class SettingsDataPage : BaseViewModelComponent<SettingsDataViewModel>, I
 					{
 						header.OpenComponent<MudStack>(22);
 						header.AddComponentParameter(23, "Row", true);
-						header.AddComponentParameter(24, "AlignItems", (AlignItems?)AlignItems.Center);
+						header.AddComponentParameter(24, "AlignItems", AlignItems.Center);
 						header.AddAttribute(25, "ChildContent", (RenderFragment)(stack =>
 						{
 							stack.OpenComponent<MudIcon>(26);
@@ -153,7 +153,7 @@ public class SettingsDataPage : BaseViewModelComponent<SettingsDataViewModel>, I
 
 	#endregion
 
-	#region Not yet categorized
+	#region View model changes
 	/// <summary>
 	/// InvokeAsync moves the re-render onto the renderer's context, since the change may be raised
 	/// off it. It is not awaited, so this returns before the render happens.

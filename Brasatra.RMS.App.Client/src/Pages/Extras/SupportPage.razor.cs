@@ -80,7 +80,7 @@ public class SupportPage : ComponentBase
 					{
 						header.OpenComponent<MudStack>(22);
 						header.AddComponentParameter(23, "Row", true);
-						header.AddComponentParameter(24, "AlignItems", (AlignItems?)AlignItems.Center);
+						header.AddComponentParameter(24, "AlignItems", AlignItems.Center);
 						header.AddAttribute(25, "ChildContent", (RenderFragment)(stack =>
 						{
 							stack.OpenComponent<MudIcon>(26);

@@ -110,7 +110,7 @@ namespace Brasatra.RMS.App.Client.Pages.Help
         {
             builder.OpenComponent<MudStack>(0);
             builder.AddComponentParameter(1, "Row", true);
-            builder.AddComponentParameter(2, "AlignItems", (AlignItems?)AlignItems.Center);
+            builder.AddComponentParameter(2, "AlignItems", AlignItems.Center);
             builder.AddComponentParameter(3, "ChildContent", (RenderFragment)(stackBuilder =>
             {
                 stackBuilder.OpenComponent<MudIcon>(0);

@@ -128,8 +128,8 @@ namespace Brasatra.RMS.App.Client.Extensions
             // Load support settings from json file and store globally
             serviceCollection.AddSingleton(sp =>
             {
-                // No explicit HTTP client is passed here; the support settings are loaded from
-                // the store using the remote URLs.
+                // No explicit HTTP client is passed here; the stored support settings are loaded
+                // first, and the download from the remote URL uses a client of its own.
                 return SupportSettings.LoadSupportSettings(sp.GetRequiredService<IConfigurationStore>(),
                                                            remoteSettingsUrls: sp.GetRequiredService<RemoteSettingsUrls>(),
                                                            httpClient: null);
@@ -138,8 +138,8 @@ namespace Brasatra.RMS.App.Client.Extensions
             // Additionally set values from config file if available.
             serviceCollection.AddSingleton(sp =>
             {
-                // The loader receives the root provider, so anything it resolves from it comes
-                // from the root scope.
+                // The loader receives the root provider and creates a scope of its own for the
+                // file cache it needs.
                 return DeviceInfoFileLoader.LoadDeviceInfoFile(sp.GetRequiredService<IConfigurationStore>(),
                                                                remoteSettingsUrls: sp.GetRequiredService<RemoteSettingsUrls>(),
                                                                serviceProvider: sp.GetRequiredService<IServiceProvider>());

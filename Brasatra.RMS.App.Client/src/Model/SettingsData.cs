@@ -101,7 +101,7 @@ namespace Brasatra.RMS.App.Client.Model
         #region Private Constructor
 
         /// <summary>
-        /// This Constructor is used by the DeviceConfiguration serializer when creating a new class
+        /// This Constructor is used by the configuration store's serializer when creating a new class
         /// using the content of an existing json file.
         /// Must define a private constructor with no parameters so that the Serialization can create
         /// a partially constructed object that it will initialize with the deserialized data of the
@@ -129,7 +129,7 @@ namespace Brasatra.RMS.App.Client.Model
         public event EventHandler? LanguageChanged;
         #endregion
 
-        #region Landguage selector
+        #region Language selector
 
         /// <summary>
         /// Displays supported languages in the UI.
@@ -138,7 +138,7 @@ namespace Brasatra.RMS.App.Client.Model
         {
             /// <summary>
             /// Gets all supported cultures from the app resources.
-            /// These resx resources reside in project "Client" folder "Resources\Language".
+            /// These resx resources reside in project "Lib.Resources" (App.resx and its culture variants).
             /// </summary>
             public static void LoadSupportedCultures()
             {
@@ -222,7 +222,7 @@ namespace Brasatra.RMS.App.Client.Model
         /// Loads the application Settings as a Configuration using the specified store.
         /// </summary>
         /// <param name="store">The store.</param>
-        /// <returns>Task&lt;SettingsData&gt;.</returns>
+        /// <returns>SettingsData.</returns>
         public static SettingsData LoadSettings(IConfigurationStore store)
         {
             // Cultures must be loaded before the stored language can be shown in the language
@@ -253,7 +253,7 @@ namespace Brasatra.RMS.App.Client.Model
         }
         #endregion
 
-        #region Suport Functions
+        #region Support Functions
 
         /// <summary>
         /// Gets the keep history duration time span.

@@ -45,7 +45,7 @@ namespace Brasatra.RMS.App.Client.Tools.UnitConverter
         /// Checks if a type uses the metric system.
         /// </summary>
         /// <param name="typ">Measure point type</param>
-        /// <returns>True is metric, false on any converter</returns>
+        /// <returns>True if metric, false if the configured converter changes the value</returns>
         public bool IsMetric(wDeviceDriver.Enums.MeasurePointType typ)
         {
             if (Converters.TryGetValue(typ, out BaseUnitConverter converter))
@@ -170,7 +170,7 @@ namespace Brasatra.RMS.App.Client.Tools.UnitConverter
         }
 
         /// <summary>
-        /// Converts a metric value to a unit value. Use configured unit Offset as no offset.
+        /// Converts a metric value to a unit value. Ignores the configured unit's offset.
         /// </summary>
         /// <param name="value">Metric value</param>
         /// <param name="typ">Measure point type</param>
@@ -200,7 +200,7 @@ namespace Brasatra.RMS.App.Client.Tools.UnitConverter
         }
 
         /// <summary>
-        /// Converts a unit value to a metric value. Use configured unit Offset as no offset.
+        /// Converts a unit value to a metric value. Ignores the configured unit's offset.
         /// </summary>
         /// <param name="value">Unit value</param>
         /// <param name="typ">Measure point type</param>
@@ -215,7 +215,7 @@ namespace Brasatra.RMS.App.Client.Tools.UnitConverter
         }
 
         /// <summary>
-        /// Rounds a value with configures decimals.
+        /// Rounds a value with configured decimals.
         /// </summary>
         /// <param name="value">Measuring value</param>
         /// <param name="typ">Measure point type</param>
@@ -228,7 +228,7 @@ namespace Brasatra.RMS.App.Client.Tools.UnitConverter
         }
 
         /// <summary>
-        /// Rounds a value with configures decimals.
+        /// Rounds a value with configured decimals.
         /// </summary>
         /// <param name="value">Measuring value</param>
         /// <param name="typ">Measure point type</param>

@@ -28,14 +28,14 @@ namespace Brasatra.RMS.App.Client.Extensions
                 case RoModbusProtocoll.Status.ConnectionFailed:
                     // This case and the next use fixed keys; the Valid status maps to "Common.Ok"
                     // rather than to "Common.Valid".
-                    return (string)localizer["Common.ConnectionFailed"];
+                    return localizer["Common.ConnectionFailed"];
                 case RoModbusProtocoll.Status.Valid:
-                    return (string)localizer["Common.Ok"];
+                    return localizer["Common.Ok"];
                 case RoModbusProtocoll.Status.TimeOut:
                 case RoModbusProtocoll.Status.CheckSumErr:
                     // The key is built from the enum name, for example "Common.CheckSumErr", so
                     // renaming these enum members also changes the resource keys they look up.
-                    return (string)localizer[$"Common.{status}"];
+                    return localizer[$"Common.{status}"];
                 default:
                     return defaultString;
             }

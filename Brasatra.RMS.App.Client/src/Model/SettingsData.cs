@@ -185,7 +185,7 @@ namespace Brasatra.RMS.App.Client.Model
                 // culture LCIDs and match AppLanguage.Value.
                 Dictionary<int, string> languages = new()
                 {
-                    { 0, (string)localizer["Common.SystemLanguage"] }
+                    { 0, localizer["Common.SystemLanguage"] }
                 };
 
                 foreach (CultureInfo info in SupportedCultures)

@@ -41,18 +41,18 @@ namespace Brasatra.RMS.App.Client.Tools.DataExport
             {
                 var csvLines = CreateCsvLines(history);
 
-                await using Stream st = new MemoryStream((Encoding.Latin1.GetBytes(csvLines)));
+                await using Stream st = new MemoryStream(Encoding.Latin1.GetBytes(csvLines));
 
 
                 var fileName = $"{serial}.csv";
-                (bool? success, string useCaseError, string? technicalError) = await _platformService.SaveFile(fileName, st);
+                (bool? success, string? filePath, string? technicalError) = await _platformService.SaveFile(fileName, st);
 
                 if (success ?? true)
                 {
-                    message = _appLocalizer["Logfile.FileSaveSuccess", useCaseError ?? fileName];
+                    message = _appLocalizer["Logfile.FileSaveSuccess", filePath ?? fileName];
                     result = true;
                 }
-                else if (useCaseError != null)
+                else if (filePath != null)
                 {
                     message = $"{_appLocalizer["Logfile.FileSaveError"]}: {technicalError}";
                 }
@@ -124,12 +124,7 @@ namespace Brasatra.RMS.App.Client.Tools.DataExport
 
         private string GetTypeName(MeasurePointType measurePointType, int index, bool addIndex)
         {
-            var name =
-                (measurePointType.ToString() is var translationKey and not null
-                    ? (_appLocalizer)[$"Parameter.{translationKey}"] as LocalizedString
-                    : null
-                ) ??
-                measurePointType.ToString();
+            var name = _appLocalizer[$"Parameter.{measurePointType}"] ?? measurePointType.ToString();
 
             if (addIndex)
             {

@@ -3,7 +3,6 @@ using Microsoft.AspNetCore.Components.Rendering;
 using Microsoft.AspNetCore.Components.Web;
 using Microsoft.Extensions.Localization;
 using MudBlazor;
-using Brasatra.RMS.App.Client.Dialog;
 using Brasatra.RMS.App.Client.Interfaces.Tools;
 using Brasatra.RMS.App.Client.Model;
 using Brasatra.RMS.App.Lib.Resources;
@@ -35,7 +34,7 @@ public class TextDialogWithHideOption : ComponentBase
     /// Checkbox state, copied into whichever result the dialog closes with. It stays false when the
     /// checkbox is not shown.
     /// </summary>
-    private bool DoNotDisplayAnymore;
+    private bool _doNotDisplayAnymore;
 
     protected override void BuildRenderTree(RenderTreeBuilder builder)
     {
@@ -88,10 +87,10 @@ public class TextDialogWithHideOption : ComponentBase
             {
                 content.OpenComponent<MudCheckBox<bool>>(0);
                 content.AddComponentParameter(1, "Label", Localize["Common.DoNotDisplayAnymore"].Value);
-                content.AddComponentParameter(2, "Value", DoNotDisplayAnymore);
+                content.AddComponentParameter(2, "Value", _doNotDisplayAnymore);
                 // Value plus ValueChanged form a two-way binding. Clicking only updates the field,
                 // and the result picks it up on close.
-                content.AddComponentParameter(3, "ValueChanged", EventCallback.Factory.Create<bool>(this, value => DoNotDisplayAnymore = value));
+                content.AddComponentParameter(3, "ValueChanged", EventCallback.Factory.Create<bool>(this, value => _doNotDisplayAnymore = value));
                 content.CloseComponent();
             }
 
@@ -134,7 +133,7 @@ public class TextDialogWithHideOption : ComponentBase
         CloseWithResult(new TextDialogWithHideResult()
         {
             ButtonYesClicked = true,
-            DoNotDisplayAnymoreChecked = DoNotDisplayAnymore,
+            DoNotDisplayAnymoreChecked = _doNotDisplayAnymore,
         });
     }
 
@@ -143,7 +142,7 @@ public class TextDialogWithHideOption : ComponentBase
         CloseWithResult(new TextDialogWithHideResult()
         {
             ButtonNoClicked = true,
-            DoNotDisplayAnymoreChecked = DoNotDisplayAnymore,
+            DoNotDisplayAnymoreChecked = _doNotDisplayAnymore,
         });
     }
 
@@ -152,7 +151,7 @@ public class TextDialogWithHideOption : ComponentBase
         CloseWithResult(new TextDialogWithHideResult()
         {
             ButtonCancelClicked = true,
-            DoNotDisplayAnymoreChecked = DoNotDisplayAnymore,
+            DoNotDisplayAnymoreChecked = _doNotDisplayAnymore,
         });
     }
 
@@ -162,7 +161,7 @@ public class TextDialogWithHideOption : ComponentBase
     /// </summary>
     private void CloseWithResult(TextDialogWithHideResult result)
     {
-        result.DoNotDisplayAnymoreChecked = DoNotDisplayAnymore;
+        result.DoNotDisplayAnymoreChecked = _doNotDisplayAnymore;
 
         MudDialog.Close(DialogResult.Ok(result));
     }

@@ -28,8 +28,8 @@ public class UpdateFirmwareDialog : ComponentBase, IDisposable
     /// These are plain properties, not parameters. The buttons only invoke them, so whoever opens
     /// the dialog must assign them and close the dialog itself.
     /// </summary>
-    public Action? OnOkClick { get; set; } = null!;
-    public Action? OnCancelClick { get; set; } = null!;
+    public Action? OnOkClick { get; set; }
+    public Action? OnCancelClick { get; set; }
     [Inject] private IStringLocalizer<Brasatra.RMS.App.Lib.Resources.App> Localize { get; set; } = default!;
     private FirmwareUpdateInfo? _subscribedInfo;
     /// <summary>

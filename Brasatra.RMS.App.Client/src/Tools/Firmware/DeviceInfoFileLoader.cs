@@ -57,7 +57,7 @@ public static class DeviceInfoFileLoader
                 await store.WriteConfigurationObject(deviceInfoFile);
             }
         }
-        catch (Exception ex)
+        catch (Exception)
         {
         }
 

@@ -45,14 +45,14 @@ public class PermissionChecker
 
         if (!await _devicePlatformService.IsLocationEnabled())
         {
-                    var dialogOptions = new TextDialogWithHideOptions
-        {
-            ButtonYesText = _localizer["Location.OpenSettings"],
-            ButtonCancelText = _localizer["Common.Cancel"],
-            Text = _localizer["Location.NeededForWifiScanning"],
-            Title = _localizer["Common.Location"],
-            ShowDoNotDisplayAnymore = false
-        };
+            var dialogOptions = new TextDialogWithHideOptions
+            {
+                ButtonYesText = _localizer["Location.OpenSettings"],
+                ButtonCancelText = _localizer["Common.Cancel"],
+                Text = _localizer["Location.NeededForWifiScanning"],
+                Title = _localizer["Common.Location"],
+                ShowDoNotDisplayAnymore = false
+            };
 
             var result = await dialogHelper.ShowTextDialogWithHideOption(dialogOptions);
             if (result.ButtonYesClicked)

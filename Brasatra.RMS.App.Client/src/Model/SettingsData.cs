@@ -94,7 +94,7 @@ namespace Brasatra.RMS.App.Client.Model
         public int TrendDurationMinutes { get; set; }
 
         /// <summary>
-        /// Stability threshold in ratio (e.g. 0.1 = plus/minus 10 %). Values will stay between 0 and 1.
+        /// Stability threshold in ratio (e.g. 0.1 = plus/minus 10 %). Meant to be between 0 and 1; it is not clamped.
         /// </summary>
         public float TrendStability { get; set; }
 

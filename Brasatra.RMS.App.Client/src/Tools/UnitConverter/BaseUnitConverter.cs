@@ -3,12 +3,12 @@ namespace Brasatra.RMS.App.Client.Tools.UnitConverter
     public abstract class BaseUnitConverter
     {
         /// <summary>
-        /// Unit to metric value offset.
+        /// Metric to unit value offset, added after the factor.
         /// </summary>
         public virtual float Offset { get; } = 0.0f;
 
         /// <summary>
-        /// Unit to metric factor.
+        /// Metric to unit factor.
         /// </summary>
         public virtual float Factor { get; } = 1.0f;
 

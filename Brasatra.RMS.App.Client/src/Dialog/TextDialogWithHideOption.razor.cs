@@ -51,7 +51,7 @@ public class TextDialogWithHideOption : ComponentBase
     private void BuildDialogContent(RenderTreeBuilder builder)
     {
         builder.OpenComponent<MudStack>(0);
-        builder.AddComponentParameter(1, "AlignItems", (AlignItems?)AlignItems.Center);
+        builder.AddComponentParameter(1, "AlignItems", AlignItems.Center);
         builder.AddComponentParameter(2, "Spacing", 1);
         builder.AddAttribute(3, "ChildContent", (RenderFragment)(content =>
         {

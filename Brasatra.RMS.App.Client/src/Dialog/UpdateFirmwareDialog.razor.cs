@@ -75,7 +75,7 @@ public class UpdateFirmwareDialog : ComponentBase, IDisposable
         builder.OpenComponent<MudStack>(0);
         builder.AddComponentParameter(1, "Row", true);
         builder.AddComponentParameter(2, "Spacing", 2);
-        builder.AddComponentParameter(3, "AlignItems", (AlignItems?)AlignItems.Center);
+        builder.AddComponentParameter(3, "AlignItems", AlignItems.Center);
         builder.AddAttribute(4, "ChildContent", (RenderFragment)(content =>
         {
             content.OpenComponent<MudIcon>(0);

@@ -50,11 +50,11 @@ namespace Brasatra.RMS.App.Lib.DeviceDriver.Discovery
                     bool bindClient = DeviceInfo.Current.Platform != DevicePlatform.iOS && DeviceInfo.Current.Platform != DevicePlatform.Android;
                     // Runs on a worker thread because the broadcast search is synchronous. Clients
                     // are bound only on platforms other than iOS and Android.
-                    List<UdpDiscoveryAnswer> answera = await Task.Run(() => UdpDiscovery.Discover(bindClient));
+                    List<UdpDiscoveryAnswer> allAnswers = await Task.Run(() => UdpDiscovery.Discover(bindClient));
 
                     // One device can answer more than once, so answers are reduced to the first
                     // per IP address.
-                    List<UdpDiscoveryAnswer> answers = [.. answera.DistinctBy(dr => $"{dr.IP}")];
+                    List<UdpDiscoveryAnswer> answers = [.. allAnswers.DistinctBy(dr => $"{dr.IP}")];
 
                     portAddresses.AddRange(answers.Select(dr => ($"{dr.IP}", dr)));
                 }

@@ -218,9 +218,9 @@ public class RmsRfDevice : IRmsDevice
 
     public async Task<Status> ReadProperties(CancellationToken cancellationToken = default)
     {
-        foreach (var result in Properties)
+        foreach (var property in Properties)
         {
-            var (status, _) = await Read(result, cancellationToken);
+            var (status, _) = await Read(property, cancellationToken);
             if (status != Status.Ok)
             {
                 return status;
@@ -273,8 +273,8 @@ public class RmsRfDevice : IRmsDevice
             // last status along with whatever entries have been collected so far.
             while (tries < 10)
             {
-                var (pRead, dataRead) = await Read(dataTemp, cancellationToken);
-                status = pRead;
+                var (readStatus, _) = await Read(dataTemp, cancellationToken);
+                status = readStatus;
                 if (status == Status.Ok)
                     break;
                 tries++;
@@ -357,9 +357,9 @@ public class RmsRfDevice : IRmsDevice
     /// </summary>
     public async Task<Status> WriteProperties(CancellationToken cancellationToken = default)
     {
-        foreach (var result in Properties)
+        foreach (var property in Properties)
         {
-            var status = await Write(result, cancellationToken);
+            var status = await Write(property, cancellationToken);
             if (status != Status.Ok)
             {
                 return status;
@@ -395,7 +395,7 @@ public class RmsRfDevice : IRmsDevice
         if (_rfController == null)
             return Status.ErrorDeviceNotConfigured;
 
-        var deviceType = BaseDevice.Identify.FirmwareId;
+        var firmwareId = BaseDevice.Identify.FirmwareId;
         await using var fwBin = new MemoryStream();
 
 #pragma warning disable CA1835 // Prefer the memory-based overloads of 'ReadAsync' and 'WriteAsync'
@@ -403,7 +403,7 @@ public class RmsRfDevice : IRmsDevice
 #pragma warning restore CA1835 // Prefer the memory-based overloads of 'ReadAsync' and 'WriteAsync'
 
         var binaryFwData = fwBin.ToArray();
-        if (!_rfController.AddFirmware(deviceType, binaryFwData))
+        if (!_rfController.AddFirmware(firmwareId, binaryFwData))
         {
             return Status.ErrorFirmwareSetup;
         }
@@ -595,7 +595,7 @@ public class RmsRfDevice : IRmsDevice
     public async Task<Status> ResetAdjust(int index, MeasurePointType measureType,
         CancellationToken cancellationToken = default)
     {
-        if (GetRestoreAdjustForType(measureType) is { } resetAdjustDataUser)
+        if (GetResetAdjustForType(measureType) is { } resetAdjustDataUser)
         {
             resetAdjustDataUser.Index = (byte)index;
             resetAdjustDataUser.ResetDate = DateTime.UtcNow;
@@ -693,10 +693,10 @@ public class RmsRfDevice : IRmsDevice
                      typeof(AcquireDataUser).IsAssignableFrom(t)
                      && !typeof(IAcquireDataUserWithMeasure_Base).IsAssignableFrom(t)).ToList())
         {
-            if (Activator.CreateInstance(item) is AcquireDataUser { ValueType: var valueType } acqusireDataUser &&
+            if (Activator.CreateInstance(item) is AcquireDataUser { ValueType: var valueType } acquireDataUser &&
                 valueType == type)
             {
-                return acqusireDataUser;
+                return acquireDataUser;
             }
         }
 
@@ -709,10 +709,10 @@ public class RmsRfDevice : IRmsDevice
                      typeof(AcquireDataUser).IsAssignableFrom(t)
                      && typeof(IAcquireDataUserWithMeasure_Base).IsAssignableFrom(t)).ToList())
         {
-            if (Activator.CreateInstance(item) is AcquireDataUser { ValueType: var valueType } acqusireDataUser &&
+            if (Activator.CreateInstance(item) is AcquireDataUser { ValueType: var valueType } acquireDataUser &&
                 valueType == type)
             {
-                return acqusireDataUser;
+                return acquireDataUser;
             }
         }
 
@@ -734,15 +734,15 @@ public class RmsRfDevice : IRmsDevice
         return null;
     }
 
-    private ResetAdjustDataUser GetRestoreAdjustForType(MeasurePointType type)
+    private ResetAdjustDataUser GetResetAdjustForType(MeasurePointType type)
     {
         foreach (var item in BaseDevice.GetSupportedTypes().Where(t =>
                      typeof(ResetAdjustDataUser).IsAssignableFrom(t)).ToList())
         {
-            if (Activator.CreateInstance(item) is ResetAdjustDataUser { ValueType: var valueType } adjustDataUser &&
+            if (Activator.CreateInstance(item) is ResetAdjustDataUser { ValueType: var valueType } resetAdjustDataUser &&
                 valueType == type)
             {
-                return adjustDataUser;
+                return resetAdjustDataUser;
             }
         }
 

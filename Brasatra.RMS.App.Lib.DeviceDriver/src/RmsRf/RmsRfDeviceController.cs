@@ -205,7 +205,7 @@ internal class RmsRfDeviceController : IRmsRfDeviceController, IAsyncDisposable
             {
                 DevicePairingFailed?.Invoke(this, EventArgs.Empty);
 
-                wrapper.UnpairDevice(CancellationToken.None).ContinueWith(taskResult2 =>
+                wrapper.UnpairDevice(CancellationToken.None).ContinueWith(_ =>
                 {
                     _rf.RemoveSerialFromPairedDevices(e);
                 });
@@ -226,10 +226,10 @@ internal class RmsRfDeviceController : IRmsRfDeviceController, IAsyncDisposable
         }
 
         // Candidate addresses are 1 to 253; when all are taken, DefaultIfEmpty yields 0.
-        var used = Enumerable.Range(1, 253).Select(i => (byte)i).ToList();
+        var candidates = Enumerable.Range(1, 253).Select(i => (byte)i).ToList();
         var taken = _rf.PairedDevices.Values.Select(d => d.Address).ToList();
 
-        return used.Except(taken).DefaultIfEmpty().First();
+        return candidates.Except(taken).DefaultIfEmpty().First();
     }
 
     private void SyncDevices()

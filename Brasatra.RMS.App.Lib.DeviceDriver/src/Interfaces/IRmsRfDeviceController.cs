@@ -7,7 +7,7 @@ namespace Brasatra.RMS.App.Lib.DeviceDriver.Interfaces
     public interface IRmsRfDeviceController
     {
         event EventHandler DeviceInitReceived;                                  // Call AddPairedDevice with (existing) paired device
-        event EventHandler DevicePairingFailed;                                 // During pairing occured "System conflicit"
+        event EventHandler DevicePairingFailed;                                 // During pairing occurred "System conflict"
         event EventHandler<int> DeviceAdded;                                    // A device has been added (AddPairedDevice() was called first) - Argument is TMPId
         event EventHandler<int> DeviceRemoved;                                  // A device has been removed (RemoveUnpairDevice() was called first) - Argument is TMPId
 

@@ -485,7 +485,7 @@ namespace Brasatra.RMS.App.Lib.DeviceDriver.Rms
         }
 
         /// <summary>
-        /// Reinitializes the properties. Clears all properties and adds the existing once.
+        /// Reinitializes the properties. Clears all properties and adds the existing ones.
         /// </summary>
         protected virtual void InitProperties()
         {

@@ -6,12 +6,12 @@ using DeviceTypes = wDevicePortable.Driver.Enums.DeviceType;
 namespace Brasatra.RMS.App.Lib.DeviceDriver.Rms;
 
 /// <summary>
-/// rms device identify is a structure that mirror all the informatins in one container
+/// rms device identify is a structure that mirrors all the information in one container
 /// </summary>
 public class RmsDeviceIdentify
 {
     /// <summary>
-    /// Firmware indentify as DriverIdentifier.
+    /// Firmware identify as DriverIdentifier.
     /// </summary>
     public required wDevicePortable.Driver.Identify.IdentifyData Identify { get; init; }
 
@@ -48,7 +48,7 @@ public class RmsDeviceIdentify
     /// <summary>
     /// name of device
     /// </summary>
-    public string Name => DeductDeviceName(this);
+    public string Name => DeduceDeviceName(this);
 
     /// <summary>
     /// Version of device
@@ -69,7 +69,7 @@ public class RmsDeviceIdentify
     /// Resolves the display name from the firmware ID first and falls back to the device type only
     /// when the firmware ID matches no known entry.
     /// </summary>
-    private static string DeductDeviceName(RmsDeviceIdentify identify)
+    private static string DeduceDeviceName(RmsDeviceIdentify identify)
     {
         // The firmware ID is narrowed to ushort before the enum match, so only its low 16 bits
         // decide the name. In the fallback, a null device type counts as 0 and is cut to a byte,

@@ -4,7 +4,7 @@ using wDevicePortable.Driver.Status;
 namespace Brasatra.RMS.App.Lib.DeviceDriver.Rms;
 
 /// <summary>
-/// rms device status mirror all stati in one container
+/// rms device status mirrors all states in one container
 /// </summary>
 public class RmsDeviceStatus
 {
@@ -30,7 +30,7 @@ public class RmsDeviceStatus
     public bool? WriteProtected { get; init; }
 
     /// <summary>
-    /// Device time devizaion to UTC in seconds
+    /// Device time deviation to UTC
     /// </summary>
     public TimeSpan? DeviceTimeDeviation { get; init; }
 

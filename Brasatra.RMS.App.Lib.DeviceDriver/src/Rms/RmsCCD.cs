@@ -1,5 +1,4 @@
 using Microsoft.Extensions.Logging;
-using Brasatra.RMS.App.Lib.DeviceDriver.Rms;
 using wDevicePortable;
 using wDevicePortable.Driver.Communication;
 using wDevicePortable.Driver.Formula;

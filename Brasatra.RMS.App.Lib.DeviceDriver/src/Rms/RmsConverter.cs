@@ -1,4 +1,3 @@
-using Brasatra.RMS.App.Lib.DeviceDriver.Rms;
 using wDevicePortable;
 using wDevicePortable.Driver.Enums;
 using wDevicePortable.Driver.Identify;
@@ -75,7 +74,7 @@ public class RmsConverter : RmsDevice
         { }
         public override string Address => throw new NotSupportedException();
         public override bool IsOpen => throw new NotSupportedException();
-        public override Task CloseAsync(CancellationToken cancellationToken, bool forcedlose = false)
+        public override Task CloseAsync(CancellationToken cancellationToken, bool forceClose = false)
         {
             throw new NotSupportedException();
         }

@@ -7,7 +7,7 @@ namespace Brasatra.RMS.App.Lib.DeviceDriver.RmsRf;
 /// </summary>
 public class RmsRfDisplay : RmsRfDevice
 {
-    public new const string DeviceName = "RMS-D";
+    public const string DeviceName = "RMS-D";
 
     internal RmsRfDisplay(wRfDevice wRfDevice) : base(wRfDevice)
     {

@@ -8,7 +8,7 @@ namespace Brasatra.RMS.App.Lib.DeviceDriver.RmsRf;
 /// </summary>
 public class RmsRfLogger : RmsRfDevice
 {
-    public new const string DeviceName = "RMS-LOG";
+    public const string DeviceName = "RMS-LOG";
 
     public override bool HasLogging => true;
 

@@ -8,7 +8,7 @@ namespace Brasatra.RMS.App.Lib.DeviceDriver.RmsRf;
 /// </summary>
 public class RmsRfLoggerAdc : RmsRfDevice
 {
-    public new const string DeviceName = "RMS-ADC";
+    public const string DeviceName = "RMS-ADC";
 
     public override bool HasAdjust => true;
     public override bool HasLogging => true;

@@ -8,7 +8,7 @@ namespace Brasatra.RMS.App.Lib.DeviceDriver.RmsRf;
 /// </summary>
 public class RmsRfLoggerPT100 : RmsRfDevice
 {
-    public new const string DeviceName = "RMS-LOG-T30";
+    public const string DeviceName = "RMS-LOG-T30";
 
     public override bool HasAdjust => true;
     public override bool HasLogging => true;

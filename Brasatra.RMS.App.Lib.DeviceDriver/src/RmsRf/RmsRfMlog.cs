@@ -8,7 +8,7 @@ namespace Brasatra.RMS.App.Lib.DeviceDriver.RmsRf;
 /// </summary>
 public class RmsRfMlog : RmsRfDevice
 {
-    public new const string DeviceName = "RMS-MLOG-T";
+    public const string DeviceName = "RMS-MLOG-T";
 
     public override bool HasAdjust => true;
     public override bool HasLogging => true;

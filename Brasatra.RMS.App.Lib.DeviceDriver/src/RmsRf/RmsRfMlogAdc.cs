@@ -8,7 +8,7 @@ namespace Brasatra.RMS.App.Lib.DeviceDriver.RmsRf;
 /// </summary>
 public class RmsRfMlogAdc : RmsRfDevice
 {
-    public new const string DeviceName = "RMS-MADC";
+    public const string DeviceName = "RMS-MADC";
 
     public override bool HasAdjust => true;
     public override bool HasLogging => true;

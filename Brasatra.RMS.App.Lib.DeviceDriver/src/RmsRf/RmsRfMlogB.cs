@@ -8,7 +8,7 @@ namespace Brasatra.RMS.App.Lib.DeviceDriver.RmsRf;
 /// </summary>
 public class RmsRfMlogB : RmsRfDevice
 {
-    public new const string DeviceName = "RMS-MLOG-B";
+    public const string DeviceName = "RMS-MLOG-B";
 
     public override bool HasAdjust => true;
     public override bool HasLogging => true;

@@ -8,7 +8,7 @@ namespace Brasatra.RMS.App.Lib.DeviceDriver.RmsRf;
 /// </summary>
 public class RmsRfMlogBt : RmsRfDevice
 {
-    public new const string DeviceName = "RMS-MLOG-BT";
+    public const string DeviceName = "RMS-MLOG-BT";
 
     public override bool HasAdjust => true;
     public override bool HasLogging => true;

@@ -8,7 +8,7 @@ namespace Brasatra.RMS.App.Lib.DeviceDriver.RmsRf;
 /// </summary>
 public class RmsRfMlogDi : RmsRfDevice
 {
-    public new const string DeviceName = "RMS-MDI";
+    public const string DeviceName = "RMS-MDI";
 
     public override bool HasLogging => true;
 

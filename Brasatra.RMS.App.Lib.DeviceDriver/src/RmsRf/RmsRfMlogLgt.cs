@@ -8,7 +8,7 @@ namespace Brasatra.RMS.App.Lib.DeviceDriver.RmsRf;
 /// </summary>
 public class RmsRfMlogLgt : RmsRfDevice
 {
-    public new const string DeviceName = "RMS-MLOG-LGT";
+    public const string DeviceName = "RMS-MLOG-LGT";
 
     public override bool HasAdjust => true;
     public override bool HasLogging => true;

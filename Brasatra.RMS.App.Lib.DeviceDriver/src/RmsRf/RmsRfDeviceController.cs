@@ -5,6 +5,7 @@ using wDevicePortable.Driver.Enums;
 using wDevicePortable.Driver.RfUnpair;
 using wDevicePortable.Wireless.PortDriver;
 using wDevicePortable.Wireless.Driver;
+using static wDevicePortable.PortDriver.RoModbusProtocoll;
 using wDeviceWin.PortDrivers;
 
 namespace Brasatra.RMS.App.Lib.DeviceDriver.RmsRf;
@@ -181,7 +182,7 @@ internal class RmsRfDeviceController : IRmsRfDeviceController, IAsyncDisposable
         // thread, not the UI thread.
         wrapper.ReadIdentify().ContinueWith(readIdentifyResult =>
         {
-            if (readIdentifyResult.IsCompletedSuccessfully && readIdentifyResult.Result == 0)
+            if (readIdentifyResult.IsCompletedSuccessfully && readIdentifyResult.Result == Status.Ok)
             {
                 // The identify reply picks the concrete model; if the factory returns a non-RF
                 // type, the generic wrapper is kept.

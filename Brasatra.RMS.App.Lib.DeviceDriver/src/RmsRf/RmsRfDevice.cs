@@ -7,6 +7,7 @@ using System.Threading;
 using System.Threading.Tasks;
 using Brasatra.RMS.App.Lib.DeviceDriver.Interfaces;
 using Brasatra.RMS.App.Lib.DeviceDriver.Rms;
+using Brasatra.RMS.Utilities.Extensions;
 using wDevicePortable.Driver;
 using wDevicePortable.Driver.AcquireUser;
 using wDevicePortable.Driver.AdjustInfo;
@@ -253,7 +254,7 @@ public class RmsRfDevice : IRmsDevice
         // An end in the future is clamped to the current time, rounded to the nearest second, so
         // the last-entry check below can be met.
         if (toUtc > DateTime.UtcNow)
-            toUtc = Brasatra.RMS.Utilities.Extensions.DateTimeExtensions.RoundToNearest(DateTime.UtcNow, TimeSpan.FromSeconds(1));
+            toUtc = DateTime.UtcNow.RoundToNearest(TimeSpan.FromSeconds(1));
 
         var data = this.BaseDevice.CreateSpecific<LogData>();
         var dataTemp = this.BaseDevice.CreateSpecific<LogData>();
@@ -288,7 +289,6 @@ public class RmsRfDevice : IRmsDevice
                     // chunks add no duplicates. For the first chunk the bound is one second before
                     // fromUtc, so an entry stamped exactly at fromUtc is still kept.
                     var minTs = data.Data.Count == 0 ? fromUtc.AddSeconds(-1) : data.Data[^1].Timestamp;
-                    var firstFrmDevice = dataTemp.Data[0].Timestamp;
                     var lastFromDevice = dataTemp.Data[^1].Timestamp;
 
                     var newEntries = dataTemp.Data.Where(ent => ent.Timestamp > minTs && ent.Timestamp <= toUtc)
@@ -530,8 +530,7 @@ public class RmsRfDevice : IRmsDevice
                 acquireDataUserWithTemp_Base.TempMeasureValue = temperature;
             }
 
-            var status = await Write(acquireDataUser, cancellationToken);
-            return status;
+            return await Write(acquireDataUser, cancellationToken);
         }
         else
         {
@@ -548,8 +547,7 @@ public class RmsRfDevice : IRmsDevice
             // The adjust request also asks the device to delete the acquired points it was based
             // on.
             adjustDataUser.DeleteAcquired = true;
-            var status = await Write(adjustDataUser, cancellationToken);
-            return status;
+            return await Write(adjustDataUser, cancellationToken);
         }
         else
         {
@@ -569,8 +567,7 @@ public class RmsRfDevice : IRmsDevice
         {
             deleteAcquiredDataUser.Index = (byte)index;
             deleteAcquiredDataUser.DeleteIndex = (byte)deleteIndex;
-            var status = await Write(deleteAcquiredDataUser, cancellationToken);
-            return status;
+            return await Write(deleteAcquiredDataUser, cancellationToken);
         }
         else
         {
@@ -599,8 +596,7 @@ public class RmsRfDevice : IRmsDevice
         {
             resetAdjustDataUser.Index = (byte)index;
             resetAdjustDataUser.ResetDate = DateTime.UtcNow;
-            var status = await Write(resetAdjustDataUser, cancellationToken);
-            return status;
+            return await Write(resetAdjustDataUser, cancellationToken);
         }
         else
         {

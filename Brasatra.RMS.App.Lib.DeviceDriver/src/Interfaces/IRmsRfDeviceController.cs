@@ -8,8 +8,8 @@ namespace Brasatra.RMS.App.Lib.DeviceDriver.Interfaces
     {
         event EventHandler DeviceInitReceived;                                  // Call AddPairedDevice with (existing) paired device
         event EventHandler DevicePairingFailed;                                 // During pairing occurred "System conflict"
-        event EventHandler<int> DeviceAdded;                                    // A device has been added (AddPairedDevice() was called first) - Argument is TMPId
-        event EventHandler<int> DeviceRemoved;                                  // A device has been removed (RemoveUnpairDevice() was called first) - Argument is TMPId
+        event EventHandler<int> DeviceAdded;                                    // A device has been added (AddPairedDevice() was called first) - Argument is the serial
+        event EventHandler<int> DeviceRemoved;                                  // A device has been removed (RemoveUnpairDevice() was called first) - Argument is the serial
 
         event EventHandler<FirmwareUpdateProgressEventArgs> DeviceRestoreFirmwareUpdateProgress;
 

@@ -6,12 +6,12 @@ using DeviceTypes = wDevicePortable.Driver.Enums.DeviceType;
 namespace Brasatra.RMS.App.Lib.DeviceDriver.Rms;
 
 /// <summary>
-/// rms device identify is a structure that mirror all the informatins in one container
+/// rms device identify is a structure that mirrors all the information in one container
 /// </summary>
 public class RmsDeviceIdentify
 {
     /// <summary>
-    /// Firmware indentify as DriverIdentifier.
+    /// Firmware identify as DriverIdentifier.
     /// </summary>
     public required wDevicePortable.Driver.Identify.IdentifyData Identify { get; init; }
 
@@ -48,7 +48,7 @@ public class RmsDeviceIdentify
     /// <summary>
     /// name of device
     /// </summary>
-    public string Name => DeductDeviceName(this);
+    public string Name => DeduceDeviceName(this);
 
     /// <summary>
     /// Version of device
@@ -69,7 +69,7 @@ public class RmsDeviceIdentify
     /// Resolves the display name from the firmware ID first and falls back to the device type only
     /// when the firmware ID matches no known entry.
     /// </summary>
-    private static string DeductDeviceName(RmsDeviceIdentify identify)
+    private static string DeduceDeviceName(RmsDeviceIdentify identify)
     {
         // The firmware ID is narrowed to ushort before the enum match, so only its low 16 bits
         // decide the name. In the fallback, a null device type counts as 0 and is cut to a byte,
@@ -78,19 +78,19 @@ public class RmsDeviceIdentify
         {
             FirmwareID.CNV_LOG_W_T10_D => RmsLogWifi.DeviceName,
             FirmwareID.LOG_W_D_O234567 => RmsLogWifiHcd.DeviceName,
-            FirmwareID.RMS_CONVERTER => "RMS-CONVERTER",
+            FirmwareID.RMS_CONVERTER => RmsConverter.DeviceName,
             FirmwareID.RMS_HCD_S => RmsHCD.DeviceName,
             FirmwareID.RMS_HCD_IC_485MODBUS => RmsHcdIc.DeviceName,
             FirmwareID.RMS_TCD_S_001 => RmsTCD.DeviceName,
             FirmwareID.RMS_PCD_S => RmsPCD.DeviceName,
-            FirmwareID.RMS_CCD_S => "RMS-CCD-S",
+            FirmwareID.RMS_CCD_S => RmsCCD.DeviceName,
             FirmwareID.Cnv_RMS_GW => RmsGW.DeviceName,
             FirmwareID.Log_L => RmsLogL.DeviceName,
             FirmwareID.Log_L_DISPLAY => RmsDisplayL.DeviceName,
             FirmwareID.Log_L_DISPLAY_DBG => RmsLogLDisplay.DeviceName,
             FirmwareID.Log_T30_L => RmsLogT30L.DeviceName,
             FirmwareID.Log_T30_L_DISPLAY => "RMS-D",
-            FirmwareID.ADC_L_R => "RMS-ADC-L-R",
+            FirmwareID.ADC_L_R => RmsADCLR.DeviceName,
             FirmwareID.DI_L_R => RmsDILR.DeviceName,
             FirmwareID.DO_L_R => RmsDOLR.DeviceName,
             FirmwareID.MLOG_T => "RMS-MLOG-T",
@@ -104,17 +104,17 @@ public class RmsDeviceIdentify
             FirmwareID.LOG_T30 => "RMS-LOG-T30",
             _ => ((DeviceTypes)(byte)(identify.DeviceType ?? 0)) switch
             {
-                DeviceTypes.RMS_Converter => "RMS-CONVERTER",
-                DeviceTypes.RMS_Converter2 => "RMS-CONVERTER",
+                DeviceTypes.RMS_Converter => RmsConverter.DeviceName,
+                DeviceTypes.RMS_Converter2 => RmsConverter.DeviceName,
                 DeviceTypes.RMS_HCD => RmsHCD.DeviceName,
                 DeviceTypes.RMS_PCD => RmsPCD.DeviceName,
-                DeviceTypes.RMS_CCD => "RMS-CCD-S",
+                DeviceTypes.RMS_CCD => RmsCCD.DeviceName,
                 DeviceTypes.RMS_T_Sensor => RmsTCD.DeviceName,
                 DeviceTypes.RMS_GW => RmsGW.DeviceName,
                 DeviceTypes.RMS_L => RmsLogL.DeviceName,
                 DeviceTypes.RMS_L_D => RmsLogLDisplay.DeviceName,
                 DeviceTypes.RMS_L_T30 => RmsLogT30L.DeviceName,
-                DeviceTypes.RMS_L_ADC => "RMS-ADC-L-R",
+                DeviceTypes.RMS_L_ADC => RmsADCLR.DeviceName,
                 DeviceTypes.RMS_L_DI => RmsDILR.DeviceName,
                 DeviceTypes.RMS_D_L => RmsDisplayL.DeviceName,
                 DeviceTypes.RMS_L_DO => RmsDOLR.DeviceName,

@@ -7,6 +7,7 @@ using System.Threading;
 using System.Threading.Tasks;
 using Brasatra.RMS.App.Lib.DeviceDriver.Interfaces;
 using Brasatra.RMS.App.Lib.DeviceDriver.Rms;
+using Brasatra.RMS.Utilities.Extensions;
 using wDevicePortable.Driver;
 using wDevicePortable.Driver.AcquireUser;
 using wDevicePortable.Driver.AdjustInfo;
@@ -218,9 +219,9 @@ public class RmsRfDevice : IRmsDevice
 
     public async Task<Status> ReadProperties(CancellationToken cancellationToken = default)
     {
-        foreach (var result in Properties)
+        foreach (var property in Properties)
         {
-            var (status, _) = await Read(result, cancellationToken);
+            var (status, _) = await Read(property, cancellationToken);
             if (status != Status.Ok)
             {
                 return status;
@@ -253,7 +254,7 @@ public class RmsRfDevice : IRmsDevice
         // An end in the future is clamped to the current time, rounded to the nearest second, so
         // the last-entry check below can be met.
         if (toUtc > DateTime.UtcNow)
-            toUtc = Brasatra.RMS.Utilities.Extensions.DateTimeExtensions.RoundToNearest(DateTime.UtcNow, TimeSpan.FromSeconds(1));
+            toUtc = DateTime.UtcNow.RoundToNearest(TimeSpan.FromSeconds(1));
 
         var data = this.BaseDevice.CreateSpecific<LogData>();
         var dataTemp = this.BaseDevice.CreateSpecific<LogData>();
@@ -273,8 +274,8 @@ public class RmsRfDevice : IRmsDevice
             // last status along with whatever entries have been collected so far.
             while (tries < 10)
             {
-                var (pRead, dataRead) = await Read(dataTemp, cancellationToken);
-                status = pRead;
+                var (readStatus, _) = await Read(dataTemp, cancellationToken);
+                status = readStatus;
                 if (status == Status.Ok)
                     break;
                 tries++;
@@ -288,7 +289,6 @@ public class RmsRfDevice : IRmsDevice
                     // chunks add no duplicates. For the first chunk the bound is one second before
                     // fromUtc, so an entry stamped exactly at fromUtc is still kept.
                     var minTs = data.Data.Count == 0 ? fromUtc.AddSeconds(-1) : data.Data[^1].Timestamp;
-                    var firstFrmDevice = dataTemp.Data[0].Timestamp;
                     var lastFromDevice = dataTemp.Data[^1].Timestamp;
 
                     var newEntries = dataTemp.Data.Where(ent => ent.Timestamp > minTs && ent.Timestamp <= toUtc)
@@ -357,9 +357,9 @@ public class RmsRfDevice : IRmsDevice
     /// </summary>
     public async Task<Status> WriteProperties(CancellationToken cancellationToken = default)
     {
-        foreach (var result in Properties)
+        foreach (var property in Properties)
         {
-            var status = await Write(result, cancellationToken);
+            var status = await Write(property, cancellationToken);
             if (status != Status.Ok)
             {
                 return status;
@@ -395,7 +395,7 @@ public class RmsRfDevice : IRmsDevice
         if (_rfController == null)
             return Status.ErrorDeviceNotConfigured;
 
-        var deviceType = BaseDevice.Identify.FirmwareId;
+        var firmwareId = BaseDevice.Identify.FirmwareId;
         await using var fwBin = new MemoryStream();
 
 #pragma warning disable CA1835 // Prefer the memory-based overloads of 'ReadAsync' and 'WriteAsync'
@@ -403,7 +403,7 @@ public class RmsRfDevice : IRmsDevice
 #pragma warning restore CA1835 // Prefer the memory-based overloads of 'ReadAsync' and 'WriteAsync'
 
         var binaryFwData = fwBin.ToArray();
-        if (!_rfController.AddFirmware(deviceType, binaryFwData))
+        if (!_rfController.AddFirmware(firmwareId, binaryFwData))
         {
             return Status.ErrorFirmwareSetup;
         }
@@ -530,8 +530,7 @@ public class RmsRfDevice : IRmsDevice
                 acquireDataUserWithTemp_Base.TempMeasureValue = temperature;
             }
 
-            var status = await Write(acquireDataUser, cancellationToken);
-            return status;
+            return await Write(acquireDataUser, cancellationToken);
         }
         else
         {
@@ -548,8 +547,7 @@ public class RmsRfDevice : IRmsDevice
             // The adjust request also asks the device to delete the acquired points it was based
             // on.
             adjustDataUser.DeleteAcquired = true;
-            var status = await Write(adjustDataUser, cancellationToken);
-            return status;
+            return await Write(adjustDataUser, cancellationToken);
         }
         else
         {
@@ -569,8 +567,7 @@ public class RmsRfDevice : IRmsDevice
         {
             deleteAcquiredDataUser.Index = (byte)index;
             deleteAcquiredDataUser.DeleteIndex = (byte)deleteIndex;
-            var status = await Write(deleteAcquiredDataUser, cancellationToken);
-            return status;
+            return await Write(deleteAcquiredDataUser, cancellationToken);
         }
         else
         {
@@ -595,12 +592,11 @@ public class RmsRfDevice : IRmsDevice
     public async Task<Status> ResetAdjust(int index, MeasurePointType measureType,
         CancellationToken cancellationToken = default)
     {
-        if (GetRestoreAdjustForType(measureType) is { } resetAdjustDataUser)
+        if (GetResetAdjustForType(measureType) is { } resetAdjustDataUser)
         {
             resetAdjustDataUser.Index = (byte)index;
             resetAdjustDataUser.ResetDate = DateTime.UtcNow;
-            var status = await Write(resetAdjustDataUser, cancellationToken);
-            return status;
+            return await Write(resetAdjustDataUser, cancellationToken);
         }
         else
         {
@@ -693,10 +689,10 @@ public class RmsRfDevice : IRmsDevice
                      typeof(AcquireDataUser).IsAssignableFrom(t)
                      && !typeof(IAcquireDataUserWithMeasure_Base).IsAssignableFrom(t)).ToList())
         {
-            if (Activator.CreateInstance(item) is AcquireDataUser { ValueType: var valueType } acqusireDataUser &&
+            if (Activator.CreateInstance(item) is AcquireDataUser { ValueType: var valueType } acquireDataUser &&
                 valueType == type)
             {
-                return acqusireDataUser;
+                return acquireDataUser;
             }
         }
 
@@ -709,10 +705,10 @@ public class RmsRfDevice : IRmsDevice
                      typeof(AcquireDataUser).IsAssignableFrom(t)
                      && typeof(IAcquireDataUserWithMeasure_Base).IsAssignableFrom(t)).ToList())
         {
-            if (Activator.CreateInstance(item) is AcquireDataUser { ValueType: var valueType } acqusireDataUser &&
+            if (Activator.CreateInstance(item) is AcquireDataUser { ValueType: var valueType } acquireDataUser &&
                 valueType == type)
             {
-                return acqusireDataUser;
+                return acquireDataUser;
             }
         }
 
@@ -734,15 +730,15 @@ public class RmsRfDevice : IRmsDevice
         return null;
     }
 
-    private ResetAdjustDataUser GetRestoreAdjustForType(MeasurePointType type)
+    private ResetAdjustDataUser GetResetAdjustForType(MeasurePointType type)
     {
         foreach (var item in BaseDevice.GetSupportedTypes().Where(t =>
                      typeof(ResetAdjustDataUser).IsAssignableFrom(t)).ToList())
         {
-            if (Activator.CreateInstance(item) is ResetAdjustDataUser { ValueType: var valueType } adjustDataUser &&
+            if (Activator.CreateInstance(item) is ResetAdjustDataUser { ValueType: var valueType } resetAdjustDataUser &&
                 valueType == type)
             {
-                return adjustDataUser;
+                return resetAdjustDataUser;
             }
         }
 

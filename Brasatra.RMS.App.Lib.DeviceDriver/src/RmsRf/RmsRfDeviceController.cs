@@ -5,6 +5,7 @@ using wDevicePortable.Driver.Enums;
 using wDevicePortable.Driver.RfUnpair;
 using wDevicePortable.Wireless.PortDriver;
 using wDevicePortable.Wireless.Driver;
+using static wDevicePortable.PortDriver.RoModbusProtocoll;
 using wDeviceWin.PortDrivers;
 
 namespace Brasatra.RMS.App.Lib.DeviceDriver.RmsRf;
@@ -181,7 +182,7 @@ internal class RmsRfDeviceController : IRmsRfDeviceController, IAsyncDisposable
         // thread, not the UI thread.
         wrapper.ReadIdentify().ContinueWith(readIdentifyResult =>
         {
-            if (readIdentifyResult.IsCompletedSuccessfully && readIdentifyResult.Result == 0)
+            if (readIdentifyResult.IsCompletedSuccessfully && readIdentifyResult.Result == Status.Ok)
             {
                 // The identify reply picks the concrete model; if the factory returns a non-RF
                 // type, the generic wrapper is kept.
@@ -205,7 +206,7 @@ internal class RmsRfDeviceController : IRmsRfDeviceController, IAsyncDisposable
             {
                 DevicePairingFailed?.Invoke(this, EventArgs.Empty);
 
-                wrapper.UnpairDevice(CancellationToken.None).ContinueWith(taskResult2 =>
+                wrapper.UnpairDevice(CancellationToken.None).ContinueWith(_ =>
                 {
                     _rf.RemoveSerialFromPairedDevices(e);
                 });
@@ -226,10 +227,10 @@ internal class RmsRfDeviceController : IRmsRfDeviceController, IAsyncDisposable
         }
 
         // Candidate addresses are 1 to 253; when all are taken, DefaultIfEmpty yields 0.
-        var used = Enumerable.Range(1, 253).Select(i => (byte)i).ToList();
+        var candidates = Enumerable.Range(1, 253).Select(i => (byte)i).ToList();
         var taken = _rf.PairedDevices.Values.Select(d => d.Address).ToList();
 
-        return used.Except(taken).DefaultIfEmpty().First();
+        return candidates.Except(taken).DefaultIfEmpty().First();
     }
 
     private void SyncDevices()

@@ -69,14 +69,14 @@ namespace wDeviceWin.PortDrivers
         {
             _Socket = new Socket(AddressFamily.InterNetwork, SocketType.Stream, ProtocolType.Tcp);
 
-            // Connect in seperate thread
-            Thread T = new Thread(ConnectSocket);
-            T.Start();
-            T.Join(2500 + maxWait);
+            // Connect in separate thread
+            Thread connectThread = new Thread(ConnectSocket);
+            connectThread.Start();
+            connectThread.Join(2500 + maxWait);
 
             // Wait for full initialization
             Thread.Sleep(50);
-            _ = _Socket.Connected; // just accessing this property (and then discarding the value!), is necessessary to initialize the "Socket"-class. 
+            _ = _Socket.Connected; // just accessing this property (and then discarding the value!), is necessary to initialize the "Socket"-class. 
             Thread.Sleep(50);
             _ = _Socket.Connected;
 
@@ -92,7 +92,7 @@ namespace wDeviceWin.PortDrivers
             }
         }
 
-        // Connect Socket in seperate thread (add a short timeout)
+        // Connect Socket in separate thread (add a short timeout)
         protected virtual void ConnectSocket()
         {
             try
@@ -135,7 +135,7 @@ namespace wDeviceWin.PortDrivers
                 _Socket = null;
             }
             catch { }
-                _Socket = null;
+            _Socket = null;
         }
 
         // Write

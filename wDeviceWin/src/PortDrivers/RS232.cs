@@ -133,7 +133,7 @@ namespace wDeviceWin.PortDrivers
                 // The serial device cant cache all send resources and will run to a buggy state.
                 this._Port.WriteTimeout = clockToSend;
             }
-            else { this._Port.WriteTimeout = -1; }
+            else { this._Port.WriteTimeout = SerialPort.InfiniteTimeout; }
 
             this._Port.Write(data, 0, data.Length);
             return data.Length;

@@ -209,7 +209,7 @@ namespace wDeviceWin.PortDrivers
             }
 
             // Without RTS handshake the write waits with no time limit.
-            _Port.WriteTimeout = -1;
+            _Port.WriteTimeout = SerialPort.InfiniteTimeout;
             await _Port.BaseStream.WriteAsync(data, 0, data.Length, cancellationToken);
             return data.Length;
         }

@@ -36,7 +36,7 @@ namespace wDeviceWin.PortDrivers
                 OpenResult result = await base.OpenAsync(maxWait, cancellationToken);
                 if (result == OpenResult.Success)
                 {
-                    _closeTimer.Change(5000, -1);
+                    _closeTimer.Change(5000, Timeout.Infinite);
                     // Subscribed while the port is open only; CloseAsyncInternal unsubscribes.
                     AppDomain.CurrentDomain.ProcessExit -= CurrentDomain_ProcessExit;
                     AppDomain.CurrentDomain.ProcessExit += CurrentDomain_ProcessExit;
@@ -158,7 +158,7 @@ namespace wDeviceWin.PortDrivers
             }
 
             if (restartTimer)
-                _closeTimer.Change(1000, -1);
+                _closeTimer.Change(1000, Timeout.Infinite);
         }
 
         // Quickly shut down serial port when application is exited.

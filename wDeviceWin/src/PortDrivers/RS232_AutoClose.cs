@@ -36,7 +36,7 @@ namespace wDeviceWin.PortDrivers
                 OpenResult openResult = base.Open(maxWait);
                 if (openResult == OpenResult.Success)
                 {
-                    _CloseTimer.Change(5000, -1);
+                    _CloseTimer.Change(5000, System.Threading.Timeout.Infinite);
                     // Subscribed while the port is open only; the timer callback unsubscribes
                     // once it stops.
                     AppDomain.CurrentDomain.ProcessExit -= CurrentDomain_ProcessExit;
@@ -99,7 +99,7 @@ namespace wDeviceWin.PortDrivers
                 catch (Exception) { restartTimer = IsOpen; }
 
                 if (restartTimer)
-                    _CloseTimer.Change(1000, -1);
+                    _CloseTimer.Change(1000, System.Threading.Timeout.Infinite);
                 else
                     AppDomain.CurrentDomain.ProcessExit -= CurrentDomain_ProcessExit;
             }

@@ -31,7 +31,7 @@ public class TCPAsync_AutoClose : TCPAsync
             var result = await base.OpenAsync(maxWait, cancellationToken);
             if (result is Port.OpenResult.OK)
             {
-                _closeTimer.Change(5000, -1);
+                _closeTimer.Change(5000, Timeout.Infinite);
 
                 // Runs a final close check at process exit so that the connection is not left
                 // open; subscribed while the port is open only, CloseAsyncInternal unsubscribes.
@@ -162,7 +162,7 @@ public class TCPAsync_AutoClose : TCPAsync
             restartTimer = true;
         }
 
-        if (restartTimer) _closeTimer.Change(1000, -1);
+        if (restartTimer) _closeTimer.Change(1000, Timeout.Infinite);
     }
 
     private bool IsInvalid()

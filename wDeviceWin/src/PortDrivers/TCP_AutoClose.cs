@@ -121,9 +121,9 @@ public class TCP_AutoClose : TCP
                     restartTimer = false; InternalClose();
                 }
             }
-            catch (Exception) { restartTimer = IsOpen; } // closeing and opening as disconnect might cause exceptions
+            catch (Exception) { restartTimer = IsOpen; } // closing and opening as disconnect might cause exceptions
 
-            if (restartTimer) _CloseTimer.Change(1000, -1);
+            if (restartTimer) _CloseTimer.Change(1000, Timeout.Infinite);
             else AppDomain.CurrentDomain.ProcessExit -= CurrentDomain_ProcessExit;
         }
     }

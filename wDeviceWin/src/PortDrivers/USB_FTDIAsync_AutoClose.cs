@@ -26,7 +26,7 @@ namespace wDeviceWin.PortDrivers
                 var x = await base.OpenAsync(maxWait, cancellationToken);
                 if (x == OpenResult.NewlyOpened)
                 {
-                    _closeTimer.Change(5000, -1);
+                    _closeTimer.Change(5000, Timeout.Infinite);
 
                     // Subscribed while the port is open only; CloseAsyncInternal unsubscribes.
                     AppDomain.CurrentDomain.ProcessExit -= CurrentDomain_ProcessExit;
@@ -147,7 +147,7 @@ namespace wDeviceWin.PortDrivers
 
             if (restartTimer)
             {
-                _closeTimer.Change(1000, -1);
+                _closeTimer.Change(1000, Timeout.Infinite);
             }
         }
 

@@ -36,7 +36,7 @@ namespace wDeviceWin.PortDrivers
                 var x = base.Open(maxWait);
                 if (x == OpenResult.NewlyOpened)
                 {
-                    _CloseTimer.Change(5000, -1);
+                    _CloseTimer.Change(5000, Timeout.Infinite);
 
                     // Subscribed while the port is open only; the timer callback unsubscribes
                     // once it stops.
@@ -100,7 +100,7 @@ namespace wDeviceWin.PortDrivers
 
                 if (restartTimer)
                 {
-                    _CloseTimer.Change(1000, -1);
+                    _CloseTimer.Change(1000, Timeout.Infinite);
                 }
                 else
                 {

@@ -59,7 +59,7 @@ namespace wDeviceWin.PortDrivers
                 _Port.Open();
 
                 if (_Port.IsOpen)
-                    return Port.OpenResult.Success;
+                    return Port.OpenResult.OK;
                 else
                     return Port.OpenResult.PortException;
             }

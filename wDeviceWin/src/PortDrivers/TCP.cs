@@ -82,7 +82,7 @@ namespace wDeviceWin.PortDrivers
 
             if (_Socket.Connected)
             {
-                return OpenResult.Success;
+                return OpenResult.OK;
             }
             else
             {

@@ -24,7 +24,7 @@ namespace wDeviceWin.PortDrivers
             try
             {
                 var x = await base.OpenAsync(maxWait, cancellationToken);
-                if (x == OpenResult.NewlyOpened)
+                if (x == OpenResult.OK)
                 {
                     _closeTimer.Change(5000, Timeout.Infinite);
 

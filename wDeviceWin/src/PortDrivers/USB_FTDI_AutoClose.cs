@@ -34,7 +34,7 @@ namespace wDeviceWin.PortDrivers
             lock (_Sync)
             {
                 var x = base.Open(maxWait);
-                if (x == OpenResult.NewlyOpened)
+                if (x == OpenResult.OK)
                 {
                     _CloseTimer.Change(5000, Timeout.Infinite);
 

@@ -151,7 +151,7 @@ namespace wDeviceWin
             using (MemoryStream ms = new MemoryStream())
             {
                 // Write discovery port
-                new RoModbusProtocoll().WriteMessageToStream(true, (byte)(int)ModbusFunc.DISCOVER, new byte[0], ms);
+                new RoModbusProtocoll().WriteMessageToStream(true, (byte)ModbusFunc.DISCOVER, new byte[0], ms);
                 data = ms.ToArray();
             }
             return data;
@@ -221,7 +221,7 @@ namespace wDeviceWin
                 .Where(i => IPAddress.IsLoopback(BCIP) ? i.NetworkInterfaceType == NetworkInterfaceType.Loopback : (i.NetworkInterfaceType == NetworkInterfaceType.Ethernet || i.NetworkInterfaceType == NetworkInterfaceType.Wireless80211))
                 .Where(i => i.OperationalStatus == OperationalStatus.Up)
                 .Where(i => i.GetIPProperties().GetIPv4Properties() != null)
-                .Where(i => i.GetIPProperties().UnicastAddresses.Any(ua => object.Equals(ua.Address, new System.Net.IPAddress(interfaceAddr.GetAddressBytes())))) // Filter by specific IP address
+                .Where(i => i.GetIPProperties().UnicastAddresses.Any(ua => object.Equals(ua.Address, new IPAddress(interfaceAddr.GetAddressBytes())))) // Filter by specific IP address
                 .FirstOrDefault();
 
             // If no up Ethernet or WLAN interface carries this address, the result is an empty
@@ -235,7 +235,7 @@ namespace wDeviceWin
                 if (bindClient)
                 {
                     // Bind to the specified IP address
-                    sender.Client.Bind(new IPEndPoint(new System.Net.IPAddress(interfaceAddr.GetAddressBytes()), 0));
+                    sender.Client.Bind(new IPEndPoint(new IPAddress(interfaceAddr.GetAddressBytes()), 0));
                 }
 
                 // Now, setup a discovery package
@@ -243,7 +243,7 @@ namespace wDeviceWin
                 using (MemoryStream ms = new MemoryStream())
                 {
                     // Write discovery port 
-                    new RoModbusProtocoll().WriteMessageToStream(true, (byte)(int)ModbusFunc.DISCOVER, new byte[0], ms);
+                    new RoModbusProtocoll().WriteMessageToStream(true, (byte)ModbusFunc.DISCOVER, new byte[0], ms);
                     data = ms.ToArray();
                 }
                 sender.Send(data, data.Length, new IPEndPoint(BCIP, MCPORT));
@@ -297,7 +297,7 @@ namespace wDeviceWin
               .Where(i => IPAddress.IsLoopback(BCIP) ? i.NetworkInterfaceType == NetworkInterfaceType.Loopback : (i.NetworkInterfaceType == NetworkInterfaceType.Ethernet || i.NetworkInterfaceType == NetworkInterfaceType.Wireless80211))
               .Where(i => i.OperationalStatus == OperationalStatus.Up)
               .Where(i => i.GetIPProperties().GetIPv4Properties() != null)
-              .Where(i => i.GetIPProperties().UnicastAddresses.Any(ua => object.Equals(ua.Address, new System.Net.IPAddress(cfg.LocalInterfaceAddres.GetAddressBytes()))))
+              .Where(i => i.GetIPProperties().UnicastAddresses.Any(ua => object.Equals(ua.Address, new IPAddress(cfg.LocalInterfaceAddres.GetAddressBytes()))))
               .FirstOrDefault();
 
             if (iface != null)
@@ -308,12 +308,12 @@ namespace wDeviceWin
 
                 // Select current interface to make multicastening
                 sender.Client.SetSocketOption(SocketOptionLevel.IP, SocketOptionName.MulticastInterface, IPAddress.HostToNetworkOrder(iface.GetIPProperties().GetIPv4Properties().Index));
-                if (!IPAddress.IsLoopback(MCIP)) sender.JoinMulticastGroup(MCIP, new System.Net.IPAddress(cfg.LocalInterfaceAddres.GetAddressBytes()));
+                if (!IPAddress.IsLoopback(MCIP)) sender.JoinMulticastGroup(MCIP, new IPAddress(cfg.LocalInterfaceAddres.GetAddressBytes()));
 
                 if (bindClient)
                 {
                     // Bind to random free port
-                    sender.Client.Bind(new IPEndPoint(new System.Net.IPAddress(cfg.LocalInterfaceAddres.GetAddressBytes()), 0));
+                    sender.Client.Bind(new IPEndPoint(new IPAddress(cfg.LocalInterfaceAddres.GetAddressBytes()), 0));
                 }
 
                 // Network limit for a multicast is 64
@@ -327,7 +327,7 @@ namespace wDeviceWin
                     // The payload holds whatever cfg contains at this moment, so edit cfg before
                     // calling.
                     byte[] setupConfig = cfg.SerializeWriteParameter();
-                    protocoll.WriteMessageToStream(true, (byte)(int)ModbusFunc.CONFIG, setupConfig, ms);
+                    protocoll.WriteMessageToStream(true, (byte)ModbusFunc.CONFIG, setupConfig, ms);
                     data = ms.ToArray();
                 }
 

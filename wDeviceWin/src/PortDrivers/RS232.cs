@@ -108,8 +108,8 @@ namespace wDeviceWin.PortDrivers
 
         public override int Write(byte[] data)
         {
-            if (this._Port == null) return (int)-1;
-            if (!this._Port.IsOpen) return (int)-1;
+            if (this._Port == null) return -1;
+            if (!this._Port.IsOpen) return -1;
             // Chceck for another data on Port
             // If there are some chars in queue, the remote device can 
             // send unrequested data or the last communication crashes
@@ -127,7 +127,7 @@ namespace wDeviceWin.PortDrivers
                 // Clock (1200 baud / 1000ms = 1.2), 1.1 safty timeout
                 int clockToSend = (int)Math.Ceiling(
                     (float)(data.Length * (this._Port.DataBits + (int)this._Port.StopBits + 1)) /
-                        (float)this._Port.BaudRate    * 1100);
+                        this._Port.BaudRate * 1100);
 
                 // When using RTS/CTS, the stream can crash, if read access with a exterior timeout.
                 // The serial device cant cache all send resources and will run to a buggy state.
@@ -141,14 +141,14 @@ namespace wDeviceWin.PortDrivers
 
         public override int Read(int length, ref byte[] data, int timeout)
         {
-            if (this._Port == null) return (int)-1;
-            if (!this._Port.IsOpen) return (int)-1;
+            if (this._Port == null) return -1;
+            if (!this._Port.IsOpen) return -1;
 
             // Polls every 1 ms until length bytes are buffered. If they never arrive, the result
             // is -1 and a partial reply stays buffered until the next Write discards it. data must
             // hold at least length bytes.
             int start = Environment.TickCount;
-            while (this._Port.BytesToRead < length && !Ticks.TimedOut(start, (int)timeout))
+            while (this._Port.BytesToRead < length && !Ticks.TimedOut(start, timeout))
             {
                 System.Threading.Thread.Sleep(1);
             }
@@ -168,7 +168,7 @@ namespace wDeviceWin.PortDrivers
             if (this._Port == null) return new byte[0];
             if (!this._Port.IsOpen) return new byte[0];
             int start = Environment.TickCount;
-            while (this._Port.BytesToRead < 1 && !Ticks.TimedOut(start, (int)timeout))
+            while (this._Port.BytesToRead < 1 && !Ticks.TimedOut(start, timeout))
             {
                 System.Threading.Thread.Sleep(1);
             }

@@ -201,7 +201,7 @@ namespace wDeviceWin.PortDrivers
                 // Write timeout is the transmit time of the frame plus 10%. Each byte costs data
                 // bits plus stop bits plus one start bit, so 10 bytes at 9600 baud with 8N1 give
                 // 10*10/9600*1100, rounded up to 12 ms.
-                int extraDelayMs = (int) Math.Ceiling((float)(data.Length * (_Port.DataBits + (int)_Port.StopBits + 1)) / (float) _Port.BaudRate * 1100);
+                int extraDelayMs = (int)Math.Ceiling((float)(data.Length * (_Port.DataBits + (int)_Port.StopBits + 1)) / _Port.BaudRate * 1100);
                 _Port.WriteTimeout = extraDelayMs;
 
                 await _Port.BaseStream.WriteAsync(data, 0, data.Length, cancellationToken);

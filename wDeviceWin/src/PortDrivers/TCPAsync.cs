@@ -28,8 +28,8 @@ public class TCPAsync : PortBaseAsync
     {
         get
         {
-            if (_socket == null) return (false);
-            return (_socket.Connected);
+            if (_socket == null) return false;
+            return _socket.Connected;
         }
     }
 
@@ -51,7 +51,7 @@ public class TCPAsync : PortBaseAsync
         }
     }
 
-    public override async Task<Port.OpenResult> OpenAsync(int maxWait, System.Threading.CancellationToken cancellationToken)
+    public override async Task<Port.OpenResult> OpenAsync(int maxWait, CancellationToken cancellationToken)
     {
         var result = Port.OpenResult.OK;
 
@@ -84,7 +84,7 @@ public class TCPAsync : PortBaseAsync
         return result;
     }
 
-    public override async Task CloseAsync(System.Threading.CancellationToken cancellationToken, bool forceClose = false)
+    public override async Task CloseAsync(CancellationToken cancellationToken, bool forceClose = false)
     {
         // Closing an already closed port does nothing, so the method can be called repeatedly.
         if (_socket == null) return;
@@ -109,7 +109,7 @@ public class TCPAsync : PortBaseAsync
         _socket = null;
     }
 
-    public override async Task<int> WriteAsync(byte[] data, System.Threading.CancellationToken cancellationToken)
+    public override async Task<int> WriteAsync(byte[] data, CancellationToken cancellationToken)
     {
         // Returns -1 when not connected, which keeps failure distinct from a send that wrote 0
         // bytes.
@@ -125,7 +125,7 @@ public class TCPAsync : PortBaseAsync
         return await _socket.SendAsync(data, cancellationToken);
     }
 
-    public override async Task<byte[]> ReadAsync(int length, int timeout, System.Threading.CancellationToken cancellationToken)
+    public override async Task<byte[]> ReadAsync(int length, int timeout, CancellationToken cancellationToken)
     {
         if (_socket == null) return [];
         if (_socket.Connected is false) return [];
@@ -159,7 +159,7 @@ public class TCPAsync : PortBaseAsync
         return [];
     }
 
-    public override async Task<byte[]> ReadAvailableAsync(int timeout, System.Threading.CancellationToken cancellationToken)
+    public override async Task<byte[]> ReadAvailableAsync(int timeout, CancellationToken cancellationToken)
     {
         if (_socket == null) return [];
         if (_socket.Connected is false) return [];

@@ -22,7 +22,7 @@ public class TCPAsync_AutoClose : TCPAsync
         _closeTimer = new Timer(TimerCloseCb);
     }
 
-    public override async Task<Port.OpenResult> OpenAsync(int maxWait, System.Threading.CancellationToken cancellationToken)
+    public override async Task<Port.OpenResult> OpenAsync(int maxWait, CancellationToken cancellationToken)
     {
         await _barrier.WaitAsync(cancellationToken);
 
@@ -47,7 +47,7 @@ public class TCPAsync_AutoClose : TCPAsync
         }
     }
 
-    public override async Task<byte[]> ReadAsync(int length, int timeout, System.Threading.CancellationToken cancellationToken)
+    public override async Task<byte[]> ReadAsync(int length, int timeout, CancellationToken cancellationToken)
     {
         await _barrier.WaitAsync(cancellationToken);
         try
@@ -64,7 +64,7 @@ public class TCPAsync_AutoClose : TCPAsync
         }
     }
 
-    public override async Task<byte[]> ReadAvailableAsync(int timeout, System.Threading.CancellationToken cancellationToken)
+    public override async Task<byte[]> ReadAvailableAsync(int timeout, CancellationToken cancellationToken)
     {
         await _barrier.WaitAsync(cancellationToken);
         try
@@ -79,7 +79,7 @@ public class TCPAsync_AutoClose : TCPAsync
         }
     }
 
-    public override async Task<int> WriteAsync(byte[] data, System.Threading.CancellationToken cancellationToken)
+    public override async Task<int> WriteAsync(byte[] data, CancellationToken cancellationToken)
     {
         await _barrier.WaitAsync(cancellationToken);
         try
@@ -94,7 +94,7 @@ public class TCPAsync_AutoClose : TCPAsync
         }
     }
 
-    public override async Task CloseAsync(System.Threading.CancellationToken cancellationToken, bool forceClose = false)
+    public override async Task CloseAsync(CancellationToken cancellationToken, bool forceClose = false)
     {
         // Ordinary close requests are ignored. Only a forced close or the idle timer closes the
         // socket, which lets callers reuse one connection.
@@ -115,7 +115,7 @@ public class TCPAsync_AutoClose : TCPAsync
     /// Closes without taking _barrier, so callers must already hold it. Taking it here would
     /// deadlock because SemaphoreSlim is not reentrant.
     /// </summary>
-    private async Task CloseAsyncInternal(System.Threading.CancellationToken cancellationToken)
+    private async Task CloseAsyncInternal(CancellationToken cancellationToken)
     {
         await base.CloseAsync(cancellationToken, forceClose: true);
         AppDomain.CurrentDomain.ProcessExit -= CurrentDomain_ProcessExit;

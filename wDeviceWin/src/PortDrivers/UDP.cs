@@ -38,7 +38,7 @@ public class UDP : PortBase
         {
             var arr = _Address.Split(new char[] { ':' }, StringSplitOptions.RemoveEmptyEntries);
             _Address = arr[0];
-            _UdpPort = System.Int32.Parse(arr[1]);
+            _UdpPort = int.Parse(arr[1]);
         }
     }
 

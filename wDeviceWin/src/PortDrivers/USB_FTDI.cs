@@ -115,7 +115,7 @@ namespace wDeviceWin.PortDrivers
 		/// At most one of these is set. If the constructor could parse neither form, both stay null
 		/// and Open reports NotFound.
 		/// </summary>
-		private Int32 ? _PortLocationID;
+		private Int32? _PortLocationID;
 		private string? _PortSerial;
 		/// <summary>
 		/// IntPtr.Zero means closed. IsOpen and every I/O method rely on this, so it must be reset
@@ -173,7 +173,7 @@ namespace wDeviceWin.PortDrivers
 				if (_PortLocationID != null)
 				{
 					// A location ID is preferred over the serial number when forming the address.
-					return (((Int32)_PortLocationID)).ToString();
+					return _PortLocationID.Value.ToString();
 				}
 				if (_PortSerial != null)
 				{

@@ -107,7 +107,7 @@ namespace wDeviceWin.PortDrivers
 
 
 
-		private Int32 ? _PortLocationID;
+		private Int32? _PortLocationID;
 		private string? _PortSerial;
 		private nint _FtHandle;
 
@@ -156,7 +156,7 @@ namespace wDeviceWin.PortDrivers
 			{
 				if (_PortLocationID != null)
 				{
-					return (((Int32)_PortLocationID)).ToString();
+					return _PortLocationID.Value.ToString();
 				}
 				if (_PortSerial != null)
 				{
@@ -308,9 +308,7 @@ namespace wDeviceWin.PortDrivers
 			CheckThrowFTStatus(FT_Read(_FtHandle, buffer, length, ref readCount));
 
 			// Trims to what arrived. A timeout yields a shorter array without an exception.
-			buffer = buffer[..readCount];
-
-			return buffer;
+			return buffer[..readCount];
 		}
 
 		public override async Task<byte[]> ReadAvailableAsync(int timeout, CancellationToken cancellationToken)

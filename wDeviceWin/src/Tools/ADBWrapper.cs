@@ -81,7 +81,7 @@ namespace wDeviceWin.Tools
 
         public static string GetAndroidId()
         {
-            var str = RunAdbCommand($"shell settings get secure android_id");
+            var str = RunAdbCommand("shell settings get secure android_id");
 
             if (str.Contains("not found"))
                 return null;

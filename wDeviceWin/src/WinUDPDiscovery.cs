@@ -174,12 +174,12 @@ namespace wDeviceWin
                     // 26-byte body (11 + 26 = 37); other sizes are dropped without notice.
                     if (b.Length == 37)
                     {
-                        byte[] deservBuffer = new byte[26];
-                        Array.Copy(b, 11, deservBuffer, 0, 26);
+                        byte[] deserializeBuffer = new byte[26];
+                        Array.Copy(b, 11, deserializeBuffer, 0, 26);
                         // Records which local address saw the reply, so that WriteConfig can later
                         // pick the same interface.
                         UdpDiscoveryAnswer answer = new UdpDiscoveryAnswer { LocalInterfaceAddres = new wDevicePortable.Model.IPAddress(ip.Address.GetAddressBytes()) };
-                        answer.DeserializeReadAnswer(deservBuffer);
+                        answer.DeserializeReadAnswer(deserializeBuffer);
 
                         lock (result) result.Add(answer);
                     }
@@ -187,10 +187,10 @@ namespace wDeviceWin
                     {
                         // Second layout: the same 11-byte header plus a 29-byte body (11 + 29 =
                         // 40), read by DeserializeReadAnswerV2.
-                        byte[] deservBuffer = new byte[29];
-                        Array.Copy(b, 11, deservBuffer, 0, 29);
+                        byte[] deserializeBuffer = new byte[29];
+                        Array.Copy(b, 11, deserializeBuffer, 0, 29);
                         UdpDiscoveryAnswer answer = new UdpDiscoveryAnswer { LocalInterfaceAddres = new wDevicePortable.Model.IPAddress(ip.Address.GetAddressBytes()) };
-                        answer.DeserializeReadAnswerV2(deservBuffer);
+                        answer.DeserializeReadAnswerV2(deserializeBuffer);
 
                         lock (result) result.Add(answer);
                     }
@@ -259,18 +259,18 @@ namespace wDeviceWin
                         byte[] b = sender.Receive(ref ep);
                         if (b.Length == 37)
                         {
-                            byte[] deservBuffer = new byte[26];
-                            Array.Copy(b, 11, deservBuffer, 0, 26);
+                            byte[] deserializeBuffer = new byte[26];
+                            Array.Copy(b, 11, deserializeBuffer, 0, 26);
                             UdpDiscoveryAnswer answer = new UdpDiscoveryAnswer { LocalInterfaceAddres = interfaceAddr };
-                            answer.DeserializeReadAnswer(deservBuffer);
+                            answer.DeserializeReadAnswer(deserializeBuffer);
                             lock (result) result.Add(answer);
                         }
                         else if (b.Length == 40)
                         {
-                            byte[] deservBuffer = new byte[29];
-                            Array.Copy(b, 11, deservBuffer, 0, 29);
+                            byte[] deserializeBuffer = new byte[29];
+                            Array.Copy(b, 11, deserializeBuffer, 0, 29);
                             UdpDiscoveryAnswer answer = new UdpDiscoveryAnswer { LocalInterfaceAddres = interfaceAddr };
-                            answer.DeserializeReadAnswerV2(deservBuffer);
+                            answer.DeserializeReadAnswerV2(deserializeBuffer);
                             lock (result) result.Add(answer);
                         }
                     }

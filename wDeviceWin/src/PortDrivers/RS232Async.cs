@@ -103,7 +103,7 @@ namespace wDeviceWin.PortDrivers
         }
 
         // Close
-        public override async Task CloseAsync(CancellationToken cancellationToken, bool forcedlose = false)
+        public override async Task CloseAsync(CancellationToken cancellationToken, bool forceClose = false)
         {
             await Task.Yield();
 
@@ -201,8 +201,8 @@ namespace wDeviceWin.PortDrivers
                 // Write timeout is the transmit time of the frame plus 10%. Each byte costs data
                 // bits plus stop bits plus one start bit, so 10 bytes at 9600 baud with 8N1 give
                 // 10*10/9600*1100, rounded up to 12 ms.
-                int extraDelayMs = (int)Math.Ceiling((float)(data.Length * (_Port.DataBits + (int)_Port.StopBits + 1)) / _Port.BaudRate * 1100);
-                _Port.WriteTimeout = extraDelayMs;
+                int writeTimeoutMs = (int)Math.Ceiling((float)(data.Length * (_Port.DataBits + (int)_Port.StopBits + 1)) / _Port.BaudRate * 1100);
+                _Port.WriteTimeout = writeTimeoutMs;
 
                 await _Port.BaseStream.WriteAsync(data, 0, data.Length, cancellationToken);
                 return data.Length;

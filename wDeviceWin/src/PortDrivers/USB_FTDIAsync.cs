@@ -242,7 +242,7 @@ namespace wDeviceWin.PortDrivers
 		/// <summary>
 		/// The forced flag is ignored, so any call closes an open port.
 		/// </summary>
-		public override async Task CloseAsync(CancellationToken cancellationToken, bool forcedlose = false)
+		public override async Task CloseAsync(CancellationToken cancellationToken, bool forceClose = false)
 		{
 			await Task.Yield();
 

@@ -14,18 +14,18 @@ namespace wDeviceWin.PortDrivers.Extra{
 				{
 					host = host.Split(':')[0];
 				}
-				using Ping p = new Ping();
+				using Ping ping = new Ping();
                 
 				
-                PingReply r = p.Send(host,5000);
+                PingReply reply = ping.Send(host,5000);
               
-                if (r.Status != IPStatus.Success)
+                if (reply.Status != IPStatus.Success)
 				{
 					return false;
 				}
-				string[] loginCooke = GetFirstCooke(host);
-				string[] postCooke = GetLoginCooke(host, loginCooke[0], loginCooke[1]);
-				return PostReboot(host, postCooke[0], postCooke[1]) == HttpStatusCode.RedirectMethod;
+				string[] loginCookie = GetFirstCookie(host);
+				string[] sessionCookie = GetLoginCookie(host, loginCookie[0], loginCookie[1]);
+				return PostReboot(host, sessionCookie[0], sessionCookie[1]) == HttpStatusCode.RedirectMethod;
 			}
 			catch (Exception)
 			{
@@ -34,7 +34,7 @@ namespace wDeviceWin.PortDrivers.Extra{
 			}
 		}
 
-        private static string[] GetFirstCooke(string host)
+        private static string[] GetFirstCookie(string host)
         {
 			string url = string.Format("http://{0}/login.htm", host);
 			HttpWebRequest req = WebRequest.Create(url) as HttpWebRequest;
@@ -50,7 +50,7 @@ namespace wDeviceWin.PortDrivers.Extra{
 			return new string[] { cookieKey, cookieValue };
         }
 
-		private static string[] GetLoginCooke(string host, string cookieKey, string cookieValue)
+		private static string[] GetLoginCookie(string host, string cookieKey, string cookieValue)
 		{
 			// prepare post data;
 			StringBuilder data = new StringBuilder();
@@ -80,14 +80,14 @@ namespace wDeviceWin.PortDrivers.Extra{
 			}
 
 			using HttpWebResponse resp = req.GetResponse() as HttpWebResponse;
-			string c = resp.Headers.Get("Set-Cookie");
-			string[] ca = c.Split(new string[] { ";" }, StringSplitOptions.RemoveEmptyEntries)[0].Split(new string[] { "=" }, StringSplitOptions.RemoveEmptyEntries);
-			string key = ca[0];
-			string value = ca[1];
+			string setCookie = resp.Headers.Get("Set-Cookie");
+			string[] cookieArray = setCookie.Split(new string[] { ";" }, StringSplitOptions.RemoveEmptyEntries)[0].Split(new string[] { "=" }, StringSplitOptions.RemoveEmptyEntries);
+			string key = cookieArray[0];
+			string value = cookieArray[1];
 			return new string[] { key, value };
 		}
 
-		private static HttpStatusCode PostReboot(string host, string cookeKey, string cookeValue)
+		private static HttpStatusCode PostReboot(string host, string cookieKey, string cookieValue)
 		{
 			// prepare post data;
 			StringBuilder data = new StringBuilder();
@@ -98,14 +98,14 @@ namespace wDeviceWin.PortDrivers.Extra{
 			/////////////////////////////////////////////////////
 			/// then go:
 			/////////////////////////////////////////////////
-			string url1 = string.Format("http://{0}/Forms/reboot_1", host);
-			HttpWebRequest req = WebRequest.Create(url1) as HttpWebRequest;
+			string url = string.Format("http://{0}/Forms/reboot_1", host);
+			HttpWebRequest req = WebRequest.Create(url) as HttpWebRequest;
 			req.Timeout = 5000;
 			req.Method = "POST";
 			req.AllowAutoRedirect = false;
 			req.ContentType = "application/x-www-form-urlencoded";
 			req.CookieContainer = new CookieContainer();
-			req.CookieContainer.Add(new Cookie(cookeKey, cookeValue, "/", host));
+			req.CookieContainer.Add(new Cookie(cookieKey, cookieValue, "/", host));
 			using (var requestStream = req.GetRequestStream())
 			{
 				requestStream.Write(postData, 0, postData.Length);

@@ -192,16 +192,16 @@ namespace wDeviceWin.PortDrivers
         /// "?-?" matches only single-character bus and port names, so devices behind hubs are not
         /// examined.
         /// </summary>
-        public static string GetExactlyOneAmb8665DongleLinuxBeaglebord()
+        public static string GetExactlyOneAmb8665DongleLinuxBeagleboard()
         {
             // Only if there is exactly one ttyUSB device, it can be identified as the dongle.
-            var fi = System.IO.Directory.GetFiles("/dev", "ttyUSB*");
-            if (fi.Length == 1)
+            var ttyUsbFiles = System.IO.Directory.GetFiles("/dev", "ttyUSB*");
+            if (ttyUsbFiles.Length == 1)
             {
                 // Look at all USB product strings and count the matching dongles.
                 // If exactly one is found, return this device.
                 var dir = System.IO.Directory.GetDirectories("/sys/bus/usb/devices", "?-?");
-                int gf = 0;
+                int dongleCount = 0;
                 foreach (var d in dir)
                 {
                     string fname = System.IO.Path.Combine(d, "product");
@@ -210,11 +210,11 @@ namespace wDeviceWin.PortDrivers
                         // read USB product string, check for the dongle
                         var prod = System.IO.File.ReadAllText(fname).Trim();
 
-                        if (prod.StartsWith("AMB8665-RO1")) { gf++; }
-                        if (prod.StartsWith("AMB9665-RO1")) { gf++; }
+                        if (prod.StartsWith("AMB8665-RO1")) { dongleCount++; }
+                        if (prod.StartsWith("AMB9665-RO1")) { dongleCount++; }
                     }
                 }
-                if (gf == 1) { return fi[0]; }
+                if (dongleCount == 1) { return ttyUsbFiles[0]; }
             }
             return null;
         }
@@ -226,8 +226,8 @@ namespace wDeviceWin.PortDrivers
         public static string GetAmbDongleTypeLinux()
         {
             string ret = "";
-            var fi = System.IO.Directory.GetFiles("/dev", "ttyUSB*");
-            if (fi.Length == 1)
+            var ttyUsbFiles = System.IO.Directory.GetFiles("/dev", "ttyUSB*");
+            if (ttyUsbFiles.Length == 1)
             {
                 var dir = System.IO.Directory.GetDirectories("/sys/bus/usb/devices", "?-?");
                 foreach (var d in dir)

@@ -52,10 +52,10 @@ public class UDP : PortBase
             // Subnet-directed broadcast addresses do not enable it.
             if (_Address.Equals("255.255.255.255")) _Udp.EnableBroadcast = true;
 
-            var b = _EndPoint.Address.GetAddressBytes()[0];
+            var firstOctet = _EndPoint.Address.GetAddressBytes()[0];
             // First octet 224 to 239 is the IPv4 multicast range, so the group is joined when the
             // target is a multicast address.
-            if (b is >= 224 and <= 239) _Udp.JoinMulticastGroup(_EndPoint.Address);
+            if (firstOctet is >= 224 and <= 239) _Udp.JoinMulticastGroup(_EndPoint.Address);
 
             return Port.OpenResult.OK;
         }

@@ -538,23 +538,23 @@ namespace wDeviceWin.PortDrivers
 			var info = GetDeviceInfoList();
 			// Matches by description prefix. A device whose description starts with the name plus
 			// a suffix also counts.
-			var l = info.Where(
+			var matches = info.Where(
 				(ud) => ud.Description.StartsWith(name)
 			).ToList();
 
 			// Only an unambiguous single match yields an address.
-			if (l.Count() == 1)
+			if (matches.Count == 1)
 			{
-				var r = l[0];
+				var match = matches[0];
 
-				if (r.LocId != 0)
+				if (match.LocId != 0)
 				{
-					return r.LocId.ToString();
+					return match.LocId.ToString();
 				}
 
-				if (String.IsNullOrEmpty(r.SerialNumber) == false)
+				if (String.IsNullOrEmpty(match.SerialNumber) == false)
 				{
-					return $"SN_{r.SerialNumber}";
+					return $"SN_{match.SerialNumber}";
 				}
 
 				// "0" is returned when the one match has neither location nor serial number.

@@ -23,8 +23,8 @@ namespace wDeviceWin.PortDrivers
             await _barrier.WaitAsync(cancellationToken);
             try
             {
-                var x = await base.OpenAsync(maxWait, cancellationToken);
-                if (x == OpenResult.OK)
+                var openResult = await base.OpenAsync(maxWait, cancellationToken);
+                if (openResult == OpenResult.OK)
                 {
                     _closeTimer.Change(5000, Timeout.Infinite);
 
@@ -33,7 +33,7 @@ namespace wDeviceWin.PortDrivers
                     AppDomain.CurrentDomain.ProcessExit += CurrentDomain_ProcessExit;
                 }
 
-                return x;
+                return openResult;
             }
             finally
             {

@@ -33,8 +33,8 @@ namespace wDeviceWin.PortDrivers
         {
             lock (_Sync)
             {
-                var x = base.Open(maxWait);
-                if (x == OpenResult.OK)
+                var openResult = base.Open(maxWait);
+                if (openResult == OpenResult.OK)
                 {
                     _CloseTimer.Change(5000, Timeout.Infinite);
 
@@ -43,7 +43,7 @@ namespace wDeviceWin.PortDrivers
                     AppDomain.CurrentDomain.ProcessExit -= CurrentDomain_ProcessExit;
                     AppDomain.CurrentDomain.ProcessExit += CurrentDomain_ProcessExit;
                 }
-                return x;
+                return openResult;
             }
         }
 

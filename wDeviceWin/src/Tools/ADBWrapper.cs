@@ -143,7 +143,7 @@ namespace wDeviceWin.Tools
             startInfo.RedirectStandardOutput = true;
             using (Process exeProcess = Process.Start(startInfo))
             {
-                exeProcess.OutputDataReceived += P_OutputDataReceived;
+                exeProcess.OutputDataReceived += ExeProcess_OutputDataReceived;
                 exeProcess.BeginOutputReadLine();
                 // WaitForExit with no timeout also waits for the redirected output to drain, so
                 // the buffer is complete when it returns. If adb hangs, this call hangs too.
@@ -152,7 +152,7 @@ namespace wDeviceWin.Tools
             return _ProcOutString;
         }
 
-        private static void P_OutputDataReceived(object sender, DataReceivedEventArgs e)
+        private static void ExeProcess_OutputDataReceived(object sender, DataReceivedEventArgs e)
         {
             if (e.Data != null)
             {

@@ -9,4 +9,3 @@ namespace wDevicePortable.Driver.Overview { internal static class NamespaceMarke
 namespace wDevicePortable.Driver.TLVCommand { internal static class NamespaceMarker { } }
 namespace wDevicePortable.Driver.USBInterface { internal static class NamespaceMarker { } }
 namespace wDevicePortable.Driver.View { internal static class NamespaceMarker { } }
-namespace wDeviceWin.Core { internal static class NamespaceMarker { } }

@@ -2,7 +2,6 @@ using System;
 using System.Threading;
 using System.Threading.Tasks;
 using static wDevicePortable.PortDriver.Port;
-using wDeviceWin.Core;
 
 namespace wDeviceWin.PortDrivers
 {

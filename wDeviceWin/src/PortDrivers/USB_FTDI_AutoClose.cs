@@ -1,7 +1,6 @@
 using System;
 using System.Threading;
 using static wDevicePortable.PortDriver.Port;
-using wDeviceWin.Core;
 
 namespace wDeviceWin.PortDrivers
 {

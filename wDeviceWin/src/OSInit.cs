@@ -1,7 +1,7 @@
 namespace wDeviceWin
 {
     /// <summary>
-    /// OS Implmentation fo Windows.
+    /// OS implementation for Windows.
     /// </summary>
     public static class OSInit
     {

@@ -30,7 +30,7 @@ namespace wDeviceWin
         /// Group joined on each socket, although the requests themselves go to the limited
         /// broadcast address, not to this group. WDEVICE_UDP_MULTICAST=127.0.0.1 joins no group (runs and tests).
         /// </summary>
-        private static readonly IPAddress MCIP = IPAddress.Parse(Environment.GetEnvironmentVariable("WDEVICE_UDP_MULTICAST") ?? "224.0.5.128");            // Multicast ip-adesse
+        private static readonly IPAddress MCIP = IPAddress.Parse(Environment.GetEnvironmentVariable("WDEVICE_UDP_MULTICAST") ?? "224.0.5.128");            // Multicast ip address
         /// <summary>
         /// Destination of every request; WDEVICE_UDP_BROADCAST=127.0.0.1 keeps discovery on the loopback interface.
         /// </summary>
@@ -81,13 +81,13 @@ namespace wDeviceWin
                 // Get the interface properties
                 var props = iface.GetIPProperties().GetIPv4Properties();
 
-                // Ignore all interfaces that not support ipv4
+                // Ignore all interfaces that do not support ipv4
                 if (props == null) return;
                                       
                 // Any failure, including setup or send, just yields no answers for this interface.
                 try
                 {
-                    // Create a upd client.
+                    // Create a udp client.
                     using (UdpClient sender = new UdpClient())
                     {
                         ConfigureUdpClientForMulticast(sender, props, ip, bindClient);
@@ -100,7 +100,7 @@ namespace wDeviceWin
                         // Send broadcast package on port 502
                         sender.Send(data, data.Length, new IPEndPoint(BCIP, MCPORT));
 
-                        // Set the receive timeput and receive all discoverd clients
+                        // Set the receive timeout and receive all discovered clients
                         sender.Client.ReceiveTimeout = receiveTimeout;
                         // Each reply restarts the receive wait, so this returns only after
                         // receiveTimeout passes with no reply.
@@ -121,7 +121,7 @@ namespace wDeviceWin
         {
             sender.EnableBroadcast = true;
 
-            // Select current interface to make multicastening
+            // Select current interface for multicasting
             sender.Client.SetSocketOption(SocketOptionLevel.IP, SocketOptionName.MulticastInterface,
                 IPAddress.HostToNetworkOrder(props.Index));
 
@@ -150,7 +150,7 @@ namespace wDeviceWin
             byte[] data;
             using (MemoryStream ms = new MemoryStream())
             {
-                // Write discovery port
+                // Write discovery package
                 new RoModbusProtocoll().WriteMessageToStream(true, (byte)ModbusFunc.DISCOVER, new byte[0], ms);
                 data = ms.ToArray();
             }
@@ -166,7 +166,7 @@ namespace wDeviceWin
             {
                 try
                 {
-                    // Wait fo answer from remote
+                    // Wait for answer from remote
                     IPEndPoint ep = new IPEndPoint(IPAddress.Any, 0);
                     byte[] b = sender.Receive(ref ep);
 
@@ -242,13 +242,13 @@ namespace wDeviceWin
                 byte[] data = null;
                 using (MemoryStream ms = new MemoryStream())
                 {
-                    // Write discovery port 
+                    // Write discovery package 
                     new RoModbusProtocoll().WriteMessageToStream(true, (byte)ModbusFunc.DISCOVER, new byte[0], ms);
                     data = ms.ToArray();
                 }
                 sender.Send(data, data.Length, new IPEndPoint(BCIP, MCPORT));
 
-                // Set the receive timeput and receive all discovered clients
+                // Set the receive timeout and receive all discovered clients
                 sender.Client.ReceiveTimeout = 2000;
                 while (true)
                 {
@@ -302,11 +302,11 @@ namespace wDeviceWin
 
             if (iface != null)
             {
-                // Create a upd client.
+                // Create a udp client.
                 using UdpClient sender = new UdpClient();
                 sender.EnableBroadcast = true;
 
-                // Select current interface to make multicastening
+                // Select current interface for multicasting
                 sender.Client.SetSocketOption(SocketOptionLevel.IP, SocketOptionName.MulticastInterface, IPAddress.HostToNetworkOrder(iface.GetIPProperties().GetIPv4Properties().Index));
                 if (!IPAddress.IsLoopback(MCIP)) sender.JoinMulticastGroup(MCIP, new IPAddress(cfg.LocalInterfaceAddres.GetAddressBytes()));
 

@@ -81,7 +81,7 @@ namespace wDeviceWin.PortDrivers
         {
             if (this._Port == null) return;
 
-            // Parse the config strring and set the port from the given string
+            // Parse the config string and set the port from the given string
             // 19200,8,n,1
             string[] cfg = config.Split(',');
 
@@ -110,7 +110,7 @@ namespace wDeviceWin.PortDrivers
         {
             if (this._Port == null) return -1;
             if (!this._Port.IsOpen) return -1;
-            // Chceck for another data on Port
+            // Check for other data on the port
             // If there are some chars in queue, the remote device can 
             // send unrequested data or the last communication crashes
             while (this._Port.BytesToRead > 0)
@@ -121,10 +121,10 @@ namespace wDeviceWin.PortDrivers
 
             // Frame time in ms with a 10% margin, using data bits + StopBits value + 1 start bit
             // per char. E.g. 20 bytes at 19200 8N1: 20*10/19200*1100 ≈ 11.46, rounded up to 12 ms.
-            // Without RTS, -1 means the write blocks until it is done.
+            // Without RTS, an infinite write timeout makes the write block until it is done.
             if (this._Port.Handshake == Handshake.RequestToSend || this._Port.Handshake == Handshake.RequestToSendXOnXOff)
             {
-                // Clock (1200 baud / 1000ms = 1.2), 1.1 safty timeout
+                // Clock (1200 baud / 1000ms = 1.2), 1.1 safety timeout
                 int clockToSend = (int)Math.Ceiling(
                     (float)(data.Length * (this._Port.DataBits + (int)this._Port.StopBits + 1)) /
                         this._Port.BaudRate * 1100);

@@ -15,11 +15,10 @@ namespace wDeviceWin.PortDrivers.Extra{
 					host = host.Split(':')[0];
 				}
 				using Ping ping = new Ping();
-                
-				
-                PingReply reply = ping.Send(host,5000);
-              
-                if (reply.Status != IPStatus.Success)
+
+				PingReply reply = ping.Send(host,5000);
+
+				if (reply.Status != IPStatus.Success)
 				{
 					return false;
 				}
@@ -34,8 +33,8 @@ namespace wDeviceWin.PortDrivers.Extra{
 			}
 		}
 
-        private static string[] GetFirstCookie(string host)
-        {
+		private static string[] GetFirstCookie(string host)
+		{
 			string url = string.Format("http://{0}/login.htm", host);
 			HttpWebRequest req = WebRequest.Create(url) as HttpWebRequest;
 			req.Timeout = 5000;
@@ -48,7 +47,7 @@ namespace wDeviceWin.PortDrivers.Extra{
 			string cookieKey = cookieArray[0];
 			string cookieValue = cookieArray[1];
 			return new string[] { cookieKey, cookieValue };
-        }
+		}
 
 		private static string[] GetLoginCookie(string host, string cookieKey, string cookieValue)
 		{

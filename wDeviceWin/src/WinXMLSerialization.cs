@@ -20,7 +20,7 @@ namespace wDeviceWin
             {
                 xmlTextWriter.Formatting = Formatting.Indented;
 
-                // Serialisiere
+                // Serialize
                 XmlSerializer serializer = new XmlSerializer(obj.GetType());
                 serializer.Serialize(xmlTextWriter, obj);
                 // Closing the writer flushes the buffered XML into memoryStream; ToArray still
@@ -56,29 +56,29 @@ namespace wDeviceWin
 
         public byte[] Compress(byte[] data)
         {
-            using (MemoryStream fileToCompress = new MemoryStream())
+            using (MemoryStream compressedData = new MemoryStream())
             using (MemoryStream memoryStreamDataToCompress = new MemoryStream(data))
-            using (DeflateStream compressionStream = new DeflateStream(fileToCompress, CompressionMode.Compress))
+            using (DeflateStream compressionStream = new DeflateStream(compressedData, CompressionMode.Compress))
             {
                 memoryStreamDataToCompress.CopyTo(compressionStream);
                 // The Deflate stream must be closed before ToArray, or its final block is not yet
                 // written.
                 compressionStream.Close();
 
-                return fileToCompress.ToArray();
+                return compressedData.ToArray();
             }
         }
 
         public byte[] Decompress(byte[] data)
         {
-            using (MemoryStream decompressOn = new MemoryStream())
+            using (MemoryStream decompressedData = new MemoryStream())
             using (MemoryStream memoryStreamToDecompress = new MemoryStream(data))
             using (DeflateStream decompressStream = new DeflateStream(memoryStreamToDecompress, CompressionMode.Decompress))
             {
-                decompressStream.CopyTo(decompressOn);
+                decompressStream.CopyTo(decompressedData);
                 decompressStream.Close();
 
-                return decompressOn.ToArray();
+                return decompressedData.ToArray();
             }
         }
 
@@ -89,10 +89,10 @@ namespace wDeviceWin
             if (src == null) return default(T);
 
             // Create byte buffer for serialisation of source
-            byte[] bufferReadAllToComm = XMLSerialize(false, src);
+            byte[] serializedBuffer = XMLSerialize(false, src);
 
             // Create the target and copy by deserialisation, as the runtime type that was serialised
-            return (T)this.XMLDeSerialize(false, bufferReadAllToComm, src.GetType());
+            return (T)this.XMLDeSerialize(false, serializedBuffer, src.GetType());
         }
     }
 }

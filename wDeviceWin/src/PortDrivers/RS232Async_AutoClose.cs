@@ -140,7 +140,7 @@ namespace wDeviceWin.PortDrivers
 
                     // If the port is already closed, the timer is not re-armed, so checking stops
                     // until the next successful open.
-                    if (!IsOpen & restartTimer)
+                    if (!IsOpen && restartTimer)
                     {
                         restartTimer = false;
                         await CloseAsyncInternal(default);

@@ -90,7 +90,7 @@ namespace wDeviceWin.PortDrivers
                         InternalClose();
                     }
 
-                    if (!IsOpen & restartTimer)
+                    if (!IsOpen && restartTimer)
                     {
                         restartTimer = false;
                         InternalClose();

@@ -4,8 +4,8 @@ namespace wDevicePortable.PortDriver
     /// <summary>Common base of all port drivers; its nested types reach the drivers by inheritance.</summary>
     public abstract class Port
     {
-        /// <summary>Result of an open.</summary>
-        public enum OpenResult { OK = 0, Error, Exception, PortException, NotFound }
+        /// <summary>Result of an open; OK, Ok, Success and NewlyOpened are one value (the drivers use all four).</summary>
+        public enum OpenResult { OK = 0, Ok = OK, Success = OK, NewlyOpened = OK, Error, Exception, PortException, NotFound }
 
         public static class Ticks
         {

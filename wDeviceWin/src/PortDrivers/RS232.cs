@@ -42,7 +42,7 @@ namespace wDeviceWin.PortDrivers
                 this._Port = new SerialPort(this._Address, 19200, Parity.None, 8, StopBits.One);
                 this._Port.Open();
                 if (this._Port.IsOpen)
-                    return Port.OpenResult.OK;
+                    return Port.OpenResult.Ok;
                 return Port.OpenResult.Exception;
             }
             catch (Exception)

@@ -59,7 +59,7 @@ namespace wDeviceWin.PortDrivers
                 _Port.Open();
 
                 if (_Port.IsOpen)
-                    return Port.OpenResult.OK;
+                    return Port.OpenResult.Success;
                 else
                     return Port.OpenResult.PortException;
             }

@@ -34,7 +34,7 @@ namespace wDeviceWin.PortDrivers
             try
             {
                 OpenResult result = await base.OpenAsync(maxWait, cancellationToken);
-                if (result == OpenResult.OK)
+                if (result == OpenResult.Success)
                 {
                     _closeTimer.Change(5000, Timeout.Infinite);
                     // Subscribed while the port is open only; CloseAsyncInternal unsubscribes.

@@ -34,7 +34,7 @@ namespace wDeviceWin.PortDrivers
             lock (_Sync)
             {
                 OpenResult openResult = base.Open(maxWait);
-                if (openResult == OpenResult.OK)
+                if (openResult == OpenResult.Success)
                 {
                     _CloseTimer.Change(5000, System.Threading.Timeout.Infinite);
                     // Subscribed while the port is open only; the timer callback unsubscribes

@@ -82,7 +82,7 @@ namespace wDeviceWin.PortDrivers
 
             if (_Socket.Connected)
             {
-                return OpenResult.OK;
+                return OpenResult.Success;
             }
             else
             {

@@ -23,7 +23,7 @@ namespace wDeviceWin.PortDrivers
             try
             {
                 var openResult = await base.OpenAsync(maxWait, cancellationToken);
-                if (openResult == OpenResult.OK)
+                if (openResult == OpenResult.NewlyOpened)
                 {
                     _closeTimer.Change(5000, Timeout.Infinite);
 

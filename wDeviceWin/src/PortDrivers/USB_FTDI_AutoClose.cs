@@ -33,7 +33,7 @@ namespace wDeviceWin.PortDrivers
             lock (_Sync)
             {
                 var openResult = base.Open(maxWait);
-                if (openResult == OpenResult.OK)
+                if (openResult == OpenResult.NewlyOpened)
                 {
                     _CloseTimer.Change(5000, Timeout.Infinite);
 

@@ -192,7 +192,7 @@ namespace wDeviceWin.PortDrivers
         /// "?-?" matches only single-character bus and port names, so devices behind hubs are not
         /// examined.
         /// </summary>
-        public static string GetExactlyOneAmb8665DongleLinuxBeagleboard()
+        public static string GetExactlyOneAmb8665DongleLinuxBeaglebord()
         {
             // Only if there is exactly one ttyUSB device, it can be identified as the dongle.
             var ttyUsbFiles = System.IO.Directory.GetFiles("/dev", "ttyUSB*");

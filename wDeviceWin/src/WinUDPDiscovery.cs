@@ -30,7 +30,7 @@ namespace wDeviceWin
         /// Group joined on each socket, although the requests themselves go to the limited
         /// broadcast address, not to this group. WDEVICE_UDP_MULTICAST=127.0.0.1 joins no group (runs and tests).
         /// </summary>
-        private static readonly IPAddress MCIP = IPAddress.Parse(Environment.GetEnvironmentVariable("WDEVICE_UDP_MULTICAST") ?? "224.0.5.128");            // Multicast ip-adesse
+        private static readonly IPAddress MCIP = IPAddress.Parse(Environment.GetEnvironmentVariable("WDEVICE_UDP_MULTICAST") ?? "224.0.5.128");            // Multicast ip address
         /// <summary>
         /// Destination of every request; WDEVICE_UDP_BROADCAST=127.0.0.1 keeps discovery on the loopback interface.
         /// </summary>
@@ -81,13 +81,13 @@ namespace wDeviceWin
                 // Get the interface properties
                 var props = iface.GetIPProperties().GetIPv4Properties();
 
-                // Ignore all interfaces that not support ipv4
+                // Ignore all interfaces that do not support ipv4
                 if (props == null) return;
                                       
                 // Any failure, including setup or send, just yields no answers for this interface.
                 try
                 {
-                    // Create a upd client.
+                    // Create a udp client.
                     using (UdpClient sender = new UdpClient())
                     {
                         ConfigureUdpClientForMulticast(sender, props, ip, bindClient);
@@ -100,7 +100,7 @@ namespace wDeviceWin
                         // Send broadcast package on port 502
                         sender.Send(data, data.Length, new IPEndPoint(BCIP, MCPORT));
 
-                        // Set the receive timeput and receive all discoverd clients
+                        // Set the receive timeout and receive all discovered clients
                         sender.Client.ReceiveTimeout = receiveTimeout;
                         // Each reply restarts the receive wait, so this returns only after
                         // receiveTimeout passes with no reply.
@@ -121,7 +121,7 @@ namespace wDeviceWin
         {
             sender.EnableBroadcast = true;
 
-            // Select current interface to make multicastening
+            // Select current interface for multicasting
             sender.Client.SetSocketOption(SocketOptionLevel.IP, SocketOptionName.MulticastInterface,
                 IPAddress.HostToNetworkOrder(props.Index));
 
@@ -150,8 +150,8 @@ namespace wDeviceWin
             byte[] data;
             using (MemoryStream ms = new MemoryStream())
             {
-                // Write discovery port
-                new RoModbusProtocoll().WriteMessageToStream(true, (byte)(int)ModbusFunc.DISCOVER, new byte[0], ms);
+                // Write discovery package
+                new RoModbusProtocoll().WriteMessageToStream(true, (byte)ModbusFunc.DISCOVER, new byte[0], ms);
                 data = ms.ToArray();
             }
             return data;
@@ -166,7 +166,7 @@ namespace wDeviceWin
             {
                 try
                 {
-                    // Wait fo answer from remote
+                    // Wait for answer from remote
                     IPEndPoint ep = new IPEndPoint(IPAddress.Any, 0);
                     byte[] b = sender.Receive(ref ep);
 
@@ -174,12 +174,12 @@ namespace wDeviceWin
                     // 26-byte body (11 + 26 = 37); other sizes are dropped without notice.
                     if (b.Length == 37)
                     {
-                        byte[] deservBuffer = new byte[26];
-                        Array.Copy(b, 11, deservBuffer, 0, 26);
+                        byte[] deserializeBuffer = new byte[26];
+                        Array.Copy(b, 11, deserializeBuffer, 0, 26);
                         // Records which local address saw the reply, so that WriteConfig can later
                         // pick the same interface.
                         UdpDiscoveryAnswer answer = new UdpDiscoveryAnswer { LocalInterfaceAddres = new wDevicePortable.Model.IPAddress(ip.Address.GetAddressBytes()) };
-                        answer.DeserializeReadAnswer(deservBuffer);
+                        answer.DeserializeReadAnswer(deserializeBuffer);
 
                         lock (result) result.Add(answer);
                     }
@@ -187,10 +187,10 @@ namespace wDeviceWin
                     {
                         // Second layout: the same 11-byte header plus a 29-byte body (11 + 29 =
                         // 40), read by DeserializeReadAnswerV2.
-                        byte[] deservBuffer = new byte[29];
-                        Array.Copy(b, 11, deservBuffer, 0, 29);
+                        byte[] deserializeBuffer = new byte[29];
+                        Array.Copy(b, 11, deserializeBuffer, 0, 29);
                         UdpDiscoveryAnswer answer = new UdpDiscoveryAnswer { LocalInterfaceAddres = new wDevicePortable.Model.IPAddress(ip.Address.GetAddressBytes()) };
-                        answer.DeserializeReadAnswerV2(deservBuffer);
+                        answer.DeserializeReadAnswerV2(deserializeBuffer);
 
                         lock (result) result.Add(answer);
                     }
@@ -221,7 +221,7 @@ namespace wDeviceWin
                 .Where(i => IPAddress.IsLoopback(BCIP) ? i.NetworkInterfaceType == NetworkInterfaceType.Loopback : (i.NetworkInterfaceType == NetworkInterfaceType.Ethernet || i.NetworkInterfaceType == NetworkInterfaceType.Wireless80211))
                 .Where(i => i.OperationalStatus == OperationalStatus.Up)
                 .Where(i => i.GetIPProperties().GetIPv4Properties() != null)
-                .Where(i => i.GetIPProperties().UnicastAddresses.Any(ua => object.Equals(ua.Address, new System.Net.IPAddress(interfaceAddr.GetAddressBytes())))) // Filter by specific IP address
+                .Where(i => i.GetIPProperties().UnicastAddresses.Any(ua => object.Equals(ua.Address, new IPAddress(interfaceAddr.GetAddressBytes())))) // Filter by specific IP address
                 .FirstOrDefault();
 
             // If no up Ethernet or WLAN interface carries this address, the result is an empty
@@ -235,20 +235,20 @@ namespace wDeviceWin
                 if (bindClient)
                 {
                     // Bind to the specified IP address
-                    sender.Client.Bind(new IPEndPoint(new System.Net.IPAddress(interfaceAddr.GetAddressBytes()), 0));
+                    sender.Client.Bind(new IPEndPoint(new IPAddress(interfaceAddr.GetAddressBytes()), 0));
                 }
 
                 // Now, setup a discovery package
                 byte[] data = null;
                 using (MemoryStream ms = new MemoryStream())
                 {
-                    // Write discovery port 
-                    new RoModbusProtocoll().WriteMessageToStream(true, (byte)(int)ModbusFunc.DISCOVER, new byte[0], ms);
+                    // Write discovery package 
+                    new RoModbusProtocoll().WriteMessageToStream(true, (byte)ModbusFunc.DISCOVER, new byte[0], ms);
                     data = ms.ToArray();
                 }
                 sender.Send(data, data.Length, new IPEndPoint(BCIP, MCPORT));
 
-                // Set the receive timeput and receive all discovered clients
+                // Set the receive timeout and receive all discovered clients
                 sender.Client.ReceiveTimeout = 2000;
                 while (true)
                 {
@@ -259,18 +259,18 @@ namespace wDeviceWin
                         byte[] b = sender.Receive(ref ep);
                         if (b.Length == 37)
                         {
-                            byte[] deservBuffer = new byte[26];
-                            Array.Copy(b, 11, deservBuffer, 0, 26);
+                            byte[] deserializeBuffer = new byte[26];
+                            Array.Copy(b, 11, deserializeBuffer, 0, 26);
                             UdpDiscoveryAnswer answer = new UdpDiscoveryAnswer { LocalInterfaceAddres = interfaceAddr };
-                            answer.DeserializeReadAnswer(deservBuffer);
+                            answer.DeserializeReadAnswer(deserializeBuffer);
                             lock (result) result.Add(answer);
                         }
                         else if (b.Length == 40)
                         {
-                            byte[] deservBuffer = new byte[29];
-                            Array.Copy(b, 11, deservBuffer, 0, 29);
+                            byte[] deserializeBuffer = new byte[29];
+                            Array.Copy(b, 11, deserializeBuffer, 0, 29);
                             UdpDiscoveryAnswer answer = new UdpDiscoveryAnswer { LocalInterfaceAddres = interfaceAddr };
-                            answer.DeserializeReadAnswerV2(deservBuffer);
+                            answer.DeserializeReadAnswerV2(deserializeBuffer);
                             lock (result) result.Add(answer);
                         }
                     }
@@ -297,23 +297,23 @@ namespace wDeviceWin
               .Where(i => IPAddress.IsLoopback(BCIP) ? i.NetworkInterfaceType == NetworkInterfaceType.Loopback : (i.NetworkInterfaceType == NetworkInterfaceType.Ethernet || i.NetworkInterfaceType == NetworkInterfaceType.Wireless80211))
               .Where(i => i.OperationalStatus == OperationalStatus.Up)
               .Where(i => i.GetIPProperties().GetIPv4Properties() != null)
-              .Where(i => i.GetIPProperties().UnicastAddresses.Any(ua => object.Equals(ua.Address, new System.Net.IPAddress(cfg.LocalInterfaceAddres.GetAddressBytes()))))
+              .Where(i => i.GetIPProperties().UnicastAddresses.Any(ua => object.Equals(ua.Address, new IPAddress(cfg.LocalInterfaceAddres.GetAddressBytes()))))
               .FirstOrDefault();
 
             if (iface != null)
             {
-                // Create a upd client.
+                // Create a udp client.
                 using UdpClient sender = new UdpClient();
                 sender.EnableBroadcast = true;
 
-                // Select current interface to make multicastening
+                // Select current interface for multicasting
                 sender.Client.SetSocketOption(SocketOptionLevel.IP, SocketOptionName.MulticastInterface, IPAddress.HostToNetworkOrder(iface.GetIPProperties().GetIPv4Properties().Index));
-                if (!IPAddress.IsLoopback(MCIP)) sender.JoinMulticastGroup(MCIP, new System.Net.IPAddress(cfg.LocalInterfaceAddres.GetAddressBytes()));
+                if (!IPAddress.IsLoopback(MCIP)) sender.JoinMulticastGroup(MCIP, new IPAddress(cfg.LocalInterfaceAddres.GetAddressBytes()));
 
                 if (bindClient)
                 {
                     // Bind to random free port
-                    sender.Client.Bind(new IPEndPoint(new System.Net.IPAddress(cfg.LocalInterfaceAddres.GetAddressBytes()), 0));
+                    sender.Client.Bind(new IPEndPoint(new IPAddress(cfg.LocalInterfaceAddres.GetAddressBytes()), 0));
                 }
 
                 // Network limit for a multicast is 64
@@ -327,7 +327,7 @@ namespace wDeviceWin
                     // The payload holds whatever cfg contains at this moment, so edit cfg before
                     // calling.
                     byte[] setupConfig = cfg.SerializeWriteParameter();
-                    protocoll.WriteMessageToStream(true, (byte)(int)ModbusFunc.CONFIG, setupConfig, ms);
+                    protocoll.WriteMessageToStream(true, (byte)ModbusFunc.CONFIG, setupConfig, ms);
                     data = ms.ToArray();
                 }
 

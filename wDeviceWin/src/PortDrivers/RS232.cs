@@ -81,7 +81,7 @@ namespace wDeviceWin.PortDrivers
         {
             if (this._Port == null) return;
 
-            // Parse the config strring and set the port from the given string
+            // Parse the config string and set the port from the given string
             // 19200,8,n,1
             string[] cfg = config.Split(',');
 
@@ -108,9 +108,9 @@ namespace wDeviceWin.PortDrivers
 
         public override int Write(byte[] data)
         {
-            if (this._Port == null) return (int)-1;
-            if (!this._Port.IsOpen) return (int)-1;
-            // Chceck for another data on Port
+            if (this._Port == null) return -1;
+            if (!this._Port.IsOpen) return -1;
+            // Check for other data on the port
             // If there are some chars in queue, the remote device can 
             // send unrequested data or the last communication crashes
             while (this._Port.BytesToRead > 0)
@@ -121,19 +121,19 @@ namespace wDeviceWin.PortDrivers
 
             // Frame time in ms with a 10% margin, using data bits + StopBits value + 1 start bit
             // per char. E.g. 20 bytes at 19200 8N1: 20*10/19200*1100 ≈ 11.46, rounded up to 12 ms.
-            // Without RTS, -1 means the write blocks until it is done.
+            // Without RTS, an infinite write timeout makes the write block until it is done.
             if (this._Port.Handshake == Handshake.RequestToSend || this._Port.Handshake == Handshake.RequestToSendXOnXOff)
             {
-                // Clock (1200 baud / 1000ms = 1.2), 1.1 safty timeout
+                // Clock (1200 baud / 1000ms = 1.2), 1.1 safety timeout
                 int clockToSend = (int)Math.Ceiling(
                     (float)(data.Length * (this._Port.DataBits + (int)this._Port.StopBits + 1)) /
-                        (float)this._Port.BaudRate    * 1100);
+                        this._Port.BaudRate * 1100);
 
                 // When using RTS/CTS, the stream can crash, if read access with a exterior timeout.
                 // The serial device cant cache all send resources and will run to a buggy state.
                 this._Port.WriteTimeout = clockToSend;
             }
-            else { this._Port.WriteTimeout = -1; }
+            else { this._Port.WriteTimeout = SerialPort.InfiniteTimeout; }
 
             this._Port.Write(data, 0, data.Length);
             return data.Length;
@@ -141,14 +141,14 @@ namespace wDeviceWin.PortDrivers
 
         public override int Read(int length, ref byte[] data, int timeout)
         {
-            if (this._Port == null) return (int)-1;
-            if (!this._Port.IsOpen) return (int)-1;
+            if (this._Port == null) return -1;
+            if (!this._Port.IsOpen) return -1;
 
             // Polls every 1 ms until length bytes are buffered. If they never arrive, the result
             // is -1 and a partial reply stays buffered until the next Write discards it. data must
             // hold at least length bytes.
             int start = Environment.TickCount;
-            while (this._Port.BytesToRead < length && !Ticks.TimedOut(start, (int)timeout))
+            while (this._Port.BytesToRead < length && !Ticks.TimedOut(start, timeout))
             {
                 System.Threading.Thread.Sleep(1);
             }
@@ -168,7 +168,7 @@ namespace wDeviceWin.PortDrivers
             if (this._Port == null) return new byte[0];
             if (!this._Port.IsOpen) return new byte[0];
             int start = Environment.TickCount;
-            while (this._Port.BytesToRead < 1 && !Ticks.TimedOut(start, (int)timeout))
+            while (this._Port.BytesToRead < 1 && !Ticks.TimedOut(start, timeout))
             {
                 System.Threading.Thread.Sleep(1);
             }
@@ -195,13 +195,13 @@ namespace wDeviceWin.PortDrivers
         public static string GetExactlyOneAmb8665DongleLinuxBeaglebord()
         {
             // Only if there is exactly one ttyUSB device, it can be identified as the dongle.
-            var fi = System.IO.Directory.GetFiles("/dev", "ttyUSB*");
-            if (fi.Length == 1)
+            var ttyUsbFiles = System.IO.Directory.GetFiles("/dev", "ttyUSB*");
+            if (ttyUsbFiles.Length == 1)
             {
                 // Look at all USB product strings and count the matching dongles.
                 // If exactly one is found, return this device.
                 var dir = System.IO.Directory.GetDirectories("/sys/bus/usb/devices", "?-?");
-                int gf = 0;
+                int dongleCount = 0;
                 foreach (var d in dir)
                 {
                     string fname = System.IO.Path.Combine(d, "product");
@@ -210,11 +210,11 @@ namespace wDeviceWin.PortDrivers
                         // read USB product string, check for the dongle
                         var prod = System.IO.File.ReadAllText(fname).Trim();
 
-                        if (prod.StartsWith("AMB8665-RO1")) { gf++; }
-                        if (prod.StartsWith("AMB9665-RO1")) { gf++; }
+                        if (prod.StartsWith("AMB8665-RO1")) { dongleCount++; }
+                        if (prod.StartsWith("AMB9665-RO1")) { dongleCount++; }
                     }
                 }
-                if (gf == 1) { return fi[0]; }
+                if (dongleCount == 1) { return ttyUsbFiles[0]; }
             }
             return null;
         }
@@ -226,8 +226,8 @@ namespace wDeviceWin.PortDrivers
         public static string GetAmbDongleTypeLinux()
         {
             string ret = "";
-            var fi = System.IO.Directory.GetFiles("/dev", "ttyUSB*");
-            if (fi.Length == 1)
+            var ttyUsbFiles = System.IO.Directory.GetFiles("/dev", "ttyUSB*");
+            if (ttyUsbFiles.Length == 1)
             {
                 var dir = System.IO.Directory.GetDirectories("/sys/bus/usb/devices", "?-?");
                 foreach (var d in dir)

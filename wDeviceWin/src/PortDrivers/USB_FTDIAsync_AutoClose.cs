@@ -2,7 +2,6 @@ using System;
 using System.Threading;
 using System.Threading.Tasks;
 using static wDevicePortable.PortDriver.Port;
-using wDeviceWin.Core;
 
 namespace wDeviceWin.PortDrivers
 {
@@ -23,17 +22,17 @@ namespace wDeviceWin.PortDrivers
             await _barrier.WaitAsync(cancellationToken);
             try
             {
-                var x = await base.OpenAsync(maxWait, cancellationToken);
-                if (x == OpenResult.NewlyOpened)
+                var openResult = await base.OpenAsync(maxWait, cancellationToken);
+                if (openResult == OpenResult.NewlyOpened)
                 {
-                    _closeTimer.Change(5000, -1);
+                    _closeTimer.Change(5000, Timeout.Infinite);
 
                     // Subscribed while the port is open only; CloseAsyncInternal unsubscribes.
                     AppDomain.CurrentDomain.ProcessExit -= CurrentDomain_ProcessExit;
                     AppDomain.CurrentDomain.ProcessExit += CurrentDomain_ProcessExit;
                 }
 
-                return x;
+                return openResult;
             }
             finally
             {
@@ -147,7 +146,7 @@ namespace wDeviceWin.PortDrivers
 
             if (restartTimer)
             {
-                _closeTimer.Change(1000, -1);
+                _closeTimer.Change(1000, Timeout.Infinite);
             }
         }
 

@@ -1,7 +1,6 @@
 using System;
 using System.Threading;
 using static wDevicePortable.PortDriver.Port;
-using wDeviceWin.Core;
 
 namespace wDeviceWin.PortDrivers
 {
@@ -33,17 +32,17 @@ namespace wDeviceWin.PortDrivers
         {
             lock (_Sync)
             {
-                var x = base.Open(maxWait);
-                if (x == OpenResult.NewlyOpened)
+                var openResult = base.Open(maxWait);
+                if (openResult == OpenResult.NewlyOpened)
                 {
-                    _CloseTimer.Change(5000, -1);
+                    _CloseTimer.Change(5000, Timeout.Infinite);
 
                     // Subscribed while the port is open only; the timer callback unsubscribes
                     // once it stops.
                     AppDomain.CurrentDomain.ProcessExit -= CurrentDomain_ProcessExit;
                     AppDomain.CurrentDomain.ProcessExit += CurrentDomain_ProcessExit;
                 }
-                return x;
+                return openResult;
             }
         }
 
@@ -100,7 +99,7 @@ namespace wDeviceWin.PortDrivers
 
                 if (restartTimer)
                 {
-                    _CloseTimer.Change(1000, -1);
+                    _CloseTimer.Change(1000, Timeout.Infinite);
                 }
                 else
                 {

@@ -5,7 +5,7 @@ using Brasatra.RMS.App.Client.Tools.Firmware;
 using Brasatra.RMS.App.Client.Tools.Support;
 using Brasatra.RMS.App.Client.ViewModel.Connection;
 using Brasatra.RMS.App.Client.ViewModel.Device;
-using Brasatra.RMS.App.Client.ViewModel.Device.DeviceManger;
+using Brasatra.RMS.App.Client.ViewModel.Device.DeviceManager;
 using Brasatra.RMS.App.Client.ViewModel.Device.Search;
 using Brasatra.RMS.App.Client.ViewModel.Extras;
 using Microsoft.Extensions.DependencyInjection;

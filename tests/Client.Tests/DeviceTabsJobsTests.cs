@@ -7,7 +7,7 @@ using Brasatra.RMS.App.Client.Interfaces.Tools.FileCache;
 using Brasatra.RMS.App.Client.Tools.Firmware;
 using Brasatra.RMS.App.Client.ViewModel.Device;
 using Brasatra.RMS.App.Client.ViewModel.Device.Adjust;
-using Brasatra.RMS.App.Client.ViewModel.Device.DeviceManger;
+using Brasatra.RMS.App.Client.ViewModel.Device.DeviceManager;
 using Brasatra.RMS.App.Client.ViewModel.Device.Logfile;
 using Brasatra.RMS.App.Client.ViewModel.Device.MeasureChart;
 using Brasatra.RMS.App.Client.ViewModel.Device.MeasureHistory;

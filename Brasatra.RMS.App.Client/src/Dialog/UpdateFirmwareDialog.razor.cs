@@ -3,7 +3,7 @@ using Microsoft.AspNetCore.Components.Rendering;
 using Microsoft.AspNetCore.Components.Web;
 using Microsoft.Extensions.Localization;
 using MudBlazor;
-using Brasatra.RMS.App.Client.ViewModel.Device.DeviceManger;
+using Brasatra.RMS.App.Client.ViewModel.Device.DeviceManager;
 using Brasatra.RMS.App.Lib.Resources;
 using System.ComponentModel;
 

@@ -17,7 +17,7 @@ using Brasatra.RMS.App.Client.ViewModel.Connection;
 using Brasatra.RMS.App.Client.ViewModel.Device;
 using Brasatra.RMS.App.Client.ViewModel.Device.Adjust;
 using Brasatra.RMS.App.Client.ViewModel.Device.Connection;
-using Brasatra.RMS.App.Client.ViewModel.Device.DeviceManger;
+using Brasatra.RMS.App.Client.ViewModel.Device.DeviceManager;
 using Brasatra.RMS.App.Client.ViewModel.Device.Logfile;
 using Brasatra.RMS.App.Client.ViewModel.Device.MeasureChart;
 using Brasatra.RMS.App.Client.ViewModel.Device.MeasureHistory;

@@ -6,7 +6,7 @@ using Brasatra.RMS.App.Client.Extensions;
 using Brasatra.RMS.App.Client.Interfaces.Tools.Dialog;
 using Brasatra.RMS.App.Client.ViewModel.Base;
 using Brasatra.RMS.App.Client.ViewModel.Device;
-using Brasatra.RMS.App.Client.ViewModel.Device.DeviceManger;
+using Brasatra.RMS.App.Client.ViewModel.Device.DeviceManager;
 using Brasatra.RMS.App.Client.ViewModel.Extras;
 using Brasatra.RMS.App.Lib.ConfigurationStore.Interfaces;
 using Brasatra.RMS.App.Lib.Resources;

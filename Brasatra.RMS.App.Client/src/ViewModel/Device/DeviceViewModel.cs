@@ -1,7 +1,7 @@
 using System.Globalization;
 using Brasatra.RMS.App.Client.Tools.Firmware;
 using Brasatra.RMS.App.Client.ViewModel.Base;
-using Brasatra.RMS.App.Client.ViewModel.Device.DeviceManger;
+using Brasatra.RMS.App.Client.ViewModel.Device.DeviceManager;
 using Brasatra.RMS.App.Client.ViewModel.Device.MeasureHistory;
 using Brasatra.RMS.App.Lib.DeviceDriver.Interfaces;
 using Brasatra.RMS.App.Lib.DeviceDriver.Rms;

@@ -7,7 +7,7 @@ using Microsoft.Extensions.Localization;
 using Brasatra.RMS.App.Client.Components.Base;
 using Brasatra.RMS.App.Client.Interfaces.Tools;
 using Brasatra.RMS.App.Client.ViewModel.Device;
-using Brasatra.RMS.App.Client.ViewModel.Device.DeviceManger;
+using Brasatra.RMS.App.Client.ViewModel.Device.DeviceManager;
 using Brasatra.RMS.App.Lib.DevicePlatformService.Interfaces;
 using Brasatra.RMS.App.Lib.Resources;
 

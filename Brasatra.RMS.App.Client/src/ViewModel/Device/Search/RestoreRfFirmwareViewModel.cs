@@ -5,7 +5,7 @@ using System.Threading.Tasks;
 using wDevicePortable.Driver;
 using wDevicePortable.Driver.Enums;
 using Brasatra.RMS.App.Client.ViewModel.Base;
-using Brasatra.RMS.App.Client.ViewModel.Device.DeviceManger;
+using Brasatra.RMS.App.Client.ViewModel.Device.DeviceManager;
 using Brasatra.RMS.App.Lib.DeviceDriver.Interfaces;
 using Brasatra.RMS.App.Lib.DevicePlatformService.Interfaces;
 using Brasatra.RMS.Utilities.File;

@@ -1,4 +1,4 @@
-namespace Brasatra.RMS.App.Client.ViewModel.Device.DeviceManger;
+namespace Brasatra.RMS.App.Client.ViewModel.Device.DeviceManager;
 /// <summary>
 /// Progress report; ProgressPercent divides by MaxValue, so MaxValue must be non-zero.
 /// </summary>

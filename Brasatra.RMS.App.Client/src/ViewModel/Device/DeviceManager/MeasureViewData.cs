@@ -1,6 +1,6 @@
 using wDevicePortable.Driver.Enums;
 
-namespace Brasatra.RMS.App.Client.ViewModel.Device.DeviceManger;
+namespace Brasatra.RMS.App.Client.ViewModel.Device.DeviceManager;
 /// <summary>
 /// One display row of a measure point, with its value already formatted as text.
 /// </summary>

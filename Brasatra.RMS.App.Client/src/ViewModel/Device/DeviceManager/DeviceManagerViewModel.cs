@@ -23,7 +23,7 @@ using Brasatra.RMS.Utilities.TPL;
 using wDevicePortable.Driver.Measurement;
 using static wDevicePortable.PortDriver.RoModbusProtocoll;
 
-namespace Brasatra.RMS.App.Client.ViewModel.Device.DeviceManger
+namespace Brasatra.RMS.App.Client.ViewModel.Device.DeviceManager
 {
     /// <summary>
     /// Manages a single selected device: shows it in DeviceView, polls its measurements and status

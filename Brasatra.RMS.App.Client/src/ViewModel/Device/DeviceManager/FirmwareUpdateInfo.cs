@@ -3,7 +3,7 @@ using Brasatra.RMS.App.Client.ViewModel.Base;
 using Brasatra.RMS.Utilities.Extensions;
 using wDevicePortable.Driver.Enums;
 
-namespace Brasatra.RMS.App.Client.ViewModel.Device.DeviceManger;
+namespace Brasatra.RMS.App.Client.ViewModel.Device.DeviceManager;
 public class FirmwareUpdateInfo : BaseViewModel
 {
 	public int FirmwareId { get; set; }

@@ -170,7 +170,7 @@ public class DeviceTabsJobsTests(AppFixture app) : IClassFixture<AppFixture>
         await log.ReadAuditTrail();
         Assert.Contains("PowerOn", Encoding.Latin1.GetString(browser.Saved["DeviceAuditTrail.csv"]));
         Confirm(app.Get<IDialogService>(scope));
-        Assert.True((await log.DeleteLoggData()).success);
+        Assert.True((await log.DeleteLogData()).success);
         await log.Read();
         Assert.True(log.NoDataAvailable);
     }

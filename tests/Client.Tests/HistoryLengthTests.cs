@@ -22,8 +22,8 @@ public class HistoryLengthTests(AppFixture app) : IClassFixture<AppFixture>
         var history = app.Get<DevicesMeasureHistoryViewModel>(scope);
         MeasurementData At(DateTime time) => new() { MeasureTime = time, Values = [new() { Value = 20, ValueType = MeasurePointType.Temperature }] };
 
-        await history.AddMeasuredata(device!, At(DateTime.UtcNow.AddMinutes(-10)), false);
-        await history.AddMeasuredata(device!, At(DateTime.UtcNow), false);
+        await history.AddMeasureData(device!, At(DateTime.UtcNow.AddMinutes(-10)), false);
+        await history.AddMeasureData(device!, At(DateTime.UtcNow), false);
 
         var entry = Assert.Single((await history.GetHistory(100001))!.Values[0].Data);
         Assert.True(entry.TimeStampUtc > DateTime.UtcNow.AddMinutes(-1));

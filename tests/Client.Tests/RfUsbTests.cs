@@ -47,7 +47,7 @@ public class RfUsbTests(AppFixture app) : IClassFixture<AppFixture>
         await pairing.SetRespondPairing(true);
         await paired.Task.WaitAsync(TimeSpan.FromSeconds(20));
         var logger = Assert.Single(devices.Devices, d => d.Serial == 600001);
-        Assert.False(pairing.SearchInProgess);
+        Assert.False(pairing.SearchInProgress);
         Assert.InRange(Assert.Single((await logger.ReadMeasureData())!.Values).Value, 18f, 24f);
         Assert.Equal(Status.Ok, await logger.ReadProperties());
         Assert.IsType<PropertiesData2_RfLogger>(Assert.Single(logger.Properties));

@@ -52,13 +52,13 @@ public class DeviceViewModel : BaseViewModel, IDevice
 
     public event EventHandler? OnlineChanged;
 
-    public DeviceViewModel(IRmsDevice device, DevicesMeasureHistoryViewModel measureHistory, SoftApSettings? softApSettings, UdpDiscoveryAnswer? updDiscoveryAnswer)
+    public DeviceViewModel(IRmsDevice device, DevicesMeasureHistoryViewModel measureHistory, SoftApSettings? softApSettings, UdpDiscoveryAnswer? udpDiscoveryAnswer)
     {
         _device = device;
         _measureHistory = measureHistory;
         _identify = device.Identify;
         UseSoftApSettings = softApSettings;
-        UdpDiscoveryAnswer = updDiscoveryAnswer;
+        UdpDiscoveryAnswer = udpDiscoveryAnswer;
         FirmwareVersionString = _identify.FirmwareVersionString;
         // Only a device that has just answered carries a status.
         IsOnline = device.Status != null;
@@ -198,7 +198,7 @@ public class DeviceViewModel : BaseViewModel, IDevice
         }
 
         // The device's measure time is used only while its clock is in step with this one.
-        await _measureHistory.AddMeasuredata(this, data, ignoreDeviceMeasureTime: Status?.DeviceTimeDeviation?.Duration() > TimeSpan.FromSeconds(10));
+        await _measureHistory.AddMeasureData(this, data, ignoreDeviceMeasureTime: Status?.DeviceTimeDeviation?.Duration() > TimeSpan.FromSeconds(10));
         return data;
     }
 

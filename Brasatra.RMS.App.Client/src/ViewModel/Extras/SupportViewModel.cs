@@ -13,7 +13,7 @@ namespace Brasatra.RMS.App.Client.ViewModel.Extras
     {
         private readonly IStringLocalizer<Brasatra.RMS.App.Lib.Resources.App> _localizer;
         private readonly SupportSettings _settings;
-        private readonly IDevicePlatformService _plattformService;
+        private readonly IDevicePlatformService _platformService;
         private readonly INotificationCenterClientFactory _notificationCenterClientFactory;
 
         /// <summary>Email address entered by the user.</summary>
@@ -23,11 +23,11 @@ namespace Brasatra.RMS.App.Client.ViewModel.Extras
         /// <summary>Status or error message displayed after a send attempt.</summary>
         public string StatusMessage { get; set; } = string.Empty;
         /// <summary>Initialises the support view model.</summary>
-        public SupportViewModel(IStringLocalizer<Brasatra.RMS.App.Lib.Resources.App> localizer, SupportSettings settings, IDevicePlatformService plattformService, INotificationCenterClientFactory notificationCenterClientFactory)
+        public SupportViewModel(IStringLocalizer<Brasatra.RMS.App.Lib.Resources.App> localizer, SupportSettings settings, IDevicePlatformService platformService, INotificationCenterClientFactory notificationCenterClientFactory)
         {
             _localizer = localizer;
             _settings = settings;
-            _plattformService = plattformService;
+            _platformService = platformService;
             _notificationCenterClientFactory = notificationCenterClientFactory;
         }
 
@@ -102,7 +102,7 @@ namespace Brasatra.RMS.App.Client.ViewModel.Extras
         {
             var sb = new StringBuilder();
 
-            sb.Append("Version: ").AppendLine(_plattformService.GetAppVersion());
+            sb.Append("Version: ").AppendLine(_platformService.GetAppVersion());
             // Uses the entered SenderEmail, which passed MailAddress parsing above.
             sb.Append("Email: ").AppendLine(SenderEmail);
 

@@ -56,7 +56,7 @@ public partial class Logfile : BaseViewModelComponent<LogfileViewModel>
 
     private async Task DeleteLoggData()
     {
-        var (isSuccess, messageToDisplay) = await this.ViewModel.DeleteLoggData();
+        var (isSuccess, messageToDisplay) = await this.ViewModel.DeleteLogData();
         // Unlike SaveFile, the message is shown even when empty.
         this.Snackbar.Add(messageToDisplay, isSuccess ? Severity.Success : Severity.Error);
     }

@@ -26,7 +26,7 @@ public partial class PairRfDevice : BaseViewModelComponent<PairRfDeviceViewModel
     {
         Dispose();
         // The view model is scoped, so pairing would stay armed after leaving the tab.
-        if (ViewModel.SearchInProgess)
+        if (ViewModel.SearchInProgress)
         {
             await ViewModel.SetRespondPairing(false);
         }

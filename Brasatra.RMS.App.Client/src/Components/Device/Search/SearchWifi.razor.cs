@@ -59,7 +59,7 @@ public class SearchWifi : ComponentBase
         // field still sees the typed value.
         builder.AddComponentParameter(8, "Immediate", true);
         // Both fields are locked while a search runs so the filter cannot change mid-search.
-        builder.AddComponentParameter(9, "Disabled", context.SearchInProgess);
+        builder.AddComponentParameter(9, "Disabled", context.SearchInProgress);
         builder.AddComponentParameter(10, "Label", (string)Localize["Common.IpAddress"]);
         builder.AddComponentParameter(11, "HelperText", (string)Localize["Common.SearchOnSpecificIpAddress"]);
         builder.AddComponentParameter(12, "Variant", Variant.Outlined);
@@ -74,7 +74,7 @@ public class SearchWifi : ComponentBase
         builder.OpenComponent<MudTextField<int?>>(16);
         builder.AddComponentParameter(17, "data-testid", "searchby-serial-input");
         builder.AddComponentParameter(18, "Immediate", true);
-        builder.AddComponentParameter(19, "Disabled", context.SearchInProgess);
+        builder.AddComponentParameter(19, "Disabled", context.SearchInProgress);
         builder.AddComponentParameter(20, "Label", (string)Localize["Common.Serial"]);
         builder.AddComponentParameter(21, "HelperText", (string)Localize["Common.SearchByDeviceSerial"]);
         builder.AddComponentParameter(22, "Variant", Variant.Outlined);

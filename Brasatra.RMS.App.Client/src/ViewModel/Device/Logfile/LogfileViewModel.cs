@@ -233,7 +233,7 @@ public class LogfileViewModel : BaseViewModelConnected
         _readCancellationTokenSource?.Cancel();
     }
 
-    public async Task<(bool success, string message)> DeleteLoggData()
+    public async Task<(bool success, string message)> DeleteLogData()
     {
         bool result = false;
         string message;

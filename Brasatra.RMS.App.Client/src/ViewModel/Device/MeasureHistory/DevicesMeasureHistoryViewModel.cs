@@ -49,7 +49,7 @@ public class DevicesMeasureHistoryViewModel
 
   public event EventHandler<int> HistoryUpdated;
 
-  public async Task AddMeasuredata(DeviceViewModel device, MeasurementData measurementData, bool ignoreDeviceMeasureTime)
+  public async Task AddMeasureData(DeviceViewModel device, MeasurementData measurementData, bool ignoreDeviceMeasureTime)
   {
     await _barrier.WaitAsync();
     try
@@ -201,13 +201,13 @@ public class DevicesMeasureHistoryViewModel
     }
   }
 
-  public async Task<float> CalcTrend(int serial, MeasurePointType measuretype, int index, TimeSpan duration)
+  public async Task<float> CalcTrend(int serial, MeasurePointType measureType, int index, TimeSpan duration)
   {
     DeviceHistory? deviceHistory = await GetHistory(serial);
     if (deviceHistory != null)
     {
       // The index counts only series of the requested type. An index outside that range throws.
-      return CalcTrend(deviceHistory.Values.Where(x => x.Type == measuretype).ToList()[index].Data, (int)duration.TotalSeconds);
+      return CalcTrend(deviceHistory.Values.Where(x => x.Type == measureType).ToList()[index].Data, (int)duration.TotalSeconds);
     }
     return float.NaN;
   }

@@ -63,7 +63,7 @@ namespace Brasatra.RMS.App.Client.ViewModel.Device.Search
 			}
 		}
 
-		public bool SearchInProgess
+		public bool SearchInProgress
 		{
 			get => GetValue<bool>();
 			set => SetValue(value);
@@ -94,7 +94,7 @@ namespace Brasatra.RMS.App.Client.ViewModel.Device.Search
 			}
 
 			_rf.SetRespondPairing(pairingEnabled);
-			SearchInProgess = pairingEnabled;
+			SearchInProgress = pairingEnabled;
 			if (pairingEnabled)
 			{
 				SetStep1PressKey();
@@ -106,7 +106,7 @@ namespace Brasatra.RMS.App.Client.ViewModel.Device.Search
 			}
 		}
 
-		public async Task OpenRestoreFimwareDialog()
+		public async Task OpenRestoreFirmwareDialog()
 		{
 			var parameters = new DialogParameters<RestoreRfFirmwareDialog>();
 			var options = new DialogOptions
@@ -161,7 +161,7 @@ namespace Brasatra.RMS.App.Client.ViewModel.Device.Search
 			DeviceViewModel devVm = new DeviceViewModel(dev!,
 				_measureHistory,
 				softApSettings: null,
-				updDiscoveryAnswer: null);
+				udpDiscoveryAnswer: null);
 
 			AsyncHelper.RunSync(async () =>
 			{

@@ -31,11 +31,11 @@ namespace Brasatra.RMS.App.Client.ViewModel.Device.Search
 		{
 			// The callback may run once per device found, before the await completes.
 			await _discoveryDiscovery.DiscoverRmsDevice(typeof(TCPAsync_AutoClose), parameter,
-				(dev, updDiscoveryAnswer) =>
+				(dev, udpDiscoveryAnswer) =>
 				{
 					RaiseDeviceFound(new DeviceViewModel(dev, MeasureHistory,
 						softApSettings: null,
-						updDiscoveryAnswer: updDiscoveryAnswer));
+						udpDiscoveryAnswer: udpDiscoveryAnswer));
 				});
 		}
 	}

@@ -26,9 +26,9 @@ public class SearchUsbViewModel : BaseSearchViewModel<string>
     {
         // A null target leaves the choice of ports to the discovery service, and each answer
         // becomes a view model that keeps the discovery answer for later network configuration.
-        await _discoveryDiscovery.DiscoverRmsDevice(typeof(USB_FTDIAsync_AutoClose), null, (dev, updDiscoveryAnswer) =>
+        await _discoveryDiscovery.DiscoverRmsDevice(typeof(USB_FTDIAsync_AutoClose), null, (dev, udpDiscoveryAnswer) =>
         {
-            RaiseDeviceFound(new DeviceViewModel(dev, MeasureHistory, null, updDiscoveryAnswer));
+            RaiseDeviceFound(new DeviceViewModel(dev, MeasureHistory, null, udpDiscoveryAnswer));
         });
     }
 }

@@ -101,9 +101,9 @@ public class SearchWifiViewModel : BaseSearchViewModel<SearchWifiParameter>
     private async Task SearchUdp(string? parameter = null)
     {
         await _discoveryDiscovery.DiscoverRmsDevice(typeof(TCPAsync_AutoClose), parameter,
-            (dev, updDiscoveryAnswer) =>
+            (dev, udpDiscoveryAnswer) =>
             {
-                RaiseDeviceFound(new DeviceViewModel(dev, MeasureHistory, null, updDiscoveryAnswer));
+                RaiseDeviceFound(new DeviceViewModel(dev, MeasureHistory, null, udpDiscoveryAnswer));
             });
     }
 
@@ -116,7 +116,7 @@ public class SearchWifiViewModel : BaseSearchViewModel<SearchWifiParameter>
             // For example, serial 1234 gives hosts "RMS-LOG-W-T10-D-1234" and "RMS-LOG-W-D-1234".
             var host = $"{deviceNameStart}{serial}";
             await _discoveryDiscovery.DiscoverRmsDevice(typeof(TCPAsync_AutoClose), host,
-                (dev, updDiscoveryAnswer) => { RaiseDeviceFound(new DeviceViewModel(dev, MeasureHistory, null, updDiscoveryAnswer)); });
+                (dev, udpDiscoveryAnswer) => { RaiseDeviceFound(new DeviceViewModel(dev, MeasureHistory, null, udpDiscoveryAnswer)); });
         }
     }
 

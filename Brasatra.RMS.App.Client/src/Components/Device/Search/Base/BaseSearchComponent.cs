@@ -74,7 +74,7 @@ namespace Brasatra.RMS.App.Client.Components.Device.Search.Base
 		protected override Task HandlePropertyChanged(string name)
 		{
 			// Only the in-progress flag causes a redraw here; other property changes are ignored.
-			if (name == nameof(BaseSearchViewModel<TSearchParameter>.SearchInProgess))
+			if (name == nameof(BaseSearchViewModel<TSearchParameter>.SearchInProgress))
 			{
 				// Goes through InvokeAsync because the notification may not arrive on the
 				// renderer's dispatcher.
@@ -92,7 +92,7 @@ namespace Brasatra.RMS.App.Client.Components.Device.Search.Base
 				_foundDevices.Clear();
 			}
 			DateTime startTime = DateTime.Now;
-			ViewModel.SearchInProgess = true;
+			ViewModel.SearchInProgress = true;
 			await ViewModel.StartSearch(GetSearchParameter is null
 				? null
 				: GetSearchParameter.Invoke());
@@ -103,7 +103,7 @@ namespace Brasatra.RMS.App.Client.Components.Device.Search.Base
 			{
 				await Task.Delay(800 - (int)ellapsed.TotalMilliseconds);
 			}
-			ViewModel.SearchInProgess = false;
+			ViewModel.SearchInProgress = false;
 			// Checked after the delay, so devices reported during the delay still count.
 			_nothingFound = _foundDevices.Count == 0;
 		}
@@ -184,7 +184,7 @@ namespace Brasatra.RMS.App.Client.Components.Device.Search.Base
 			builder.AddComponentParameter(1, "data-testid", "start-search");
 			builder.AddComponentParameter(2, "Style", "width:100%");
 			// Disabled while searching, so a second search cannot start before the first ends.
-			builder.AddComponentParameter(3, "Disabled", ViewModel.SearchInProgess);
+			builder.AddComponentParameter(3, "Disabled", ViewModel.SearchInProgress);
 			builder.AddComponentParameter(4, "Variant", Variant.Filled);
 			builder.AddComponentParameter(5, "Color", Color.Info);
 			builder.AddComponentParameter(6, "OnClick", EventCallback.Factory.Create<MouseEventArgs>(this, StartSearch));
@@ -212,7 +212,7 @@ namespace Brasatra.RMS.App.Client.Components.Device.Search.Base
 
 		private void BuildSearchButtonContent(RenderTreeBuilder builder)
 		{
-			if (ViewModel.SearchInProgess)
+			if (ViewModel.SearchInProgress)
 			{
 				builder.OpenComponent<MudProgressCircular>(0);
 				builder.AddComponentParameter(1, "Class", "ms-n1");

@@ -43,7 +43,7 @@ public abstract class BaseSearchViewModel<TSearchParameter> : BaseViewModel wher
         _dialogService = dialogService;
     }
 
-    public bool SearchInProgess
+    public bool SearchInProgress
     {
         get => GetValue<bool>();
         set => SetValue(value);

@@ -43,7 +43,7 @@ namespace Brasatra.RMS.App.Client.Components.Device.Search
                 content.AddComponentParameter(7, "Immediate", true);
                 // Locks the field while a search runs, so the address cannot change under a scan
                 // in progress.
-                content.AddComponentParameter(8, "Disabled", context.SearchInProgess);
+                content.AddComponentParameter(8, "Disabled", context.SearchInProgress);
                 content.AddComponentParameter(9, "Label", (string)Localize["Common.IpAddress"]);
                 content.AddComponentParameter(10, "HelperText", (string)Localize["Common.SearchOnSpecificIpAddress"]);
                 content.AddComponentParameter(11, "Variant", Variant.Outlined);

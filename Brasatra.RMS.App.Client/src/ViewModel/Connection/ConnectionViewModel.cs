@@ -650,7 +650,7 @@ public class ConnectionViewModel : BaseViewModelConnected, IDisposable
         {
             if (!await device.CheckDeviceSerial())
                 throw new ApplicationException(_localizer["Common.WrongDevice"]);
-            TestDataReset_LanDevices fac = new(); await device.Write(fac);
+            TestDataReset_LanDevices reset = new(); await device.Write(reset);
         }
     }
 

@@ -41,14 +41,14 @@ internal partial class PropertyViewGenerator
             bool browsable = info?.Browsable ?? true;
             bool password = info?.Password ?? false;
 
-            const char seperator = ',';
-            string checkValue = seperator + val.Name + seperator;
-            string hidden = seperator + hiddenCategories;
+            const char separator = ',';
+            string checkValue = separator + val.Name + separator;
+            string hidden = separator + hiddenCategories;
 
             // Entries in hiddenCategories end with a comma, such as "Network,Name,", and can name
             // a category or a property; only whole entries match. Properties without a category
             // are never listed.
-            if (browsable && !hidden.Contains(seperator + category + seperator) && !hidden.Contains(checkValue) && category != string.Empty)
+            if (browsable && !hidden.Contains(separator + category + separator) && !hidden.Contains(checkValue) && category != string.Empty)
             {
                 PropertyViewData propertyViewData = new PropertyViewData
                 {

@@ -103,16 +103,16 @@ public class AdjustViewData(UnitConverter unitConverter, IStringLocalizer<Brasat
 
 	private string GetAcquiredValues(AdjustInfoData adjustInfo)
 	{
-		List<string> aquiredValues = [];
+		List<string> acquiredValues = [];
 		// At most MaxAcquireCount references are shown, even when the device reports more.
 		if (adjustInfo.AcquiredCount > 0 && adjustInfo.AcquiredCount < 255)
 		{
-			foreach (var aquired in adjustInfo.Acquired.Take(Math.Min(adjustInfo.AcquiredCount, MaxAcquireCount)).Select(x => x.Reference).ToArray())
+			foreach (var acquired in adjustInfo.Acquired.Take(Math.Min(adjustInfo.AcquiredCount, MaxAcquireCount)).Select(x => x.Reference).ToArray())
 			{
-				aquiredValues.Add(_unitConverter.GetWithUnit(aquired, Type));
+				acquiredValues.Add(_unitConverter.GetWithUnit(acquired, Type));
 			}
 		}
-		return string.Join(", ", aquiredValues);
+		return string.Join(", ", acquiredValues);
 	}
 
 	private string ConvertArray(float[] values)

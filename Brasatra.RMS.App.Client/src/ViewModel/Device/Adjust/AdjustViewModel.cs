@@ -439,19 +439,19 @@ public class AdjustViewModel : BaseViewModelConnected, IAsyncDisposable
         }
 
         // Abbruch wenn kein Parameter vorhanden ist
-        var adjustViewModel = SelectedMeasurepoint;
-        if (adjustViewModel == null)
+        var measurepoint = SelectedMeasurepoint;
+        if (measurepoint == null)
         {
             throw new ApplicationException(_appLocalizer["Adjust.NoParameterSelected"]);
         }
 
         // Abbruch wenn kein Abgleich vorhanden ist
-        if (needAdjustInfo && !adjustViewModel.AdjustInfoExist)
+        if (needAdjustInfo && !measurepoint.AdjustInfoExist)
         {
             throw new ApplicationException(_appLocalizer["Adjust.NoAdjustInfo"]);
         }
 
-        return (device, adjustViewModel);
+        return (device, measurepoint);
     }
 
     /// <summary>
@@ -535,13 +535,13 @@ public class AdjustViewModel : BaseViewModelConnected, IAsyncDisposable
     {
         foreach (var mp in Measurepoints)
         {
-            var mea = measurement.ValueByType(mp.Index, mp.Type);
-            if (mea == null)
+            var measured = measurement.ValueByType(mp.Index, mp.Type);
+            if (measured == null)
             {
                 continue;
             }
 
-            mp.Value = mea.Value;
+            mp.Value = measured.Value;
             mp.CurrentValue = _unitConverter.GetWithUnit(mp.Value, mp.Type);
             // The difference is formed in the display unit, since Convert turns the stored value
             // into the same unit the user typed the reference in. A NaN reference makes the

@@ -37,7 +37,7 @@ public class ConnectionIndicatorViewModel : BaseViewModel, IAsyncDisposable
 		_devicesViewModel = devicesViewModel;
 		_devicesViewModel.PropertyChanged += DevicesViewModel_PropertyChanged;
 		// Polls the current SSID every second while soft AP settings are set.
-		_wifiMonitoringPeriodTask = new(TimeSpan.FromSeconds(1), UpdateIsSsid);
+		_wifiMonitoringPeriodTask = new(TimeSpan.FromSeconds(1), UpdateCurrentConnectedSsid);
 	}
 
 	public string? SoftApSsid => _softApSettings?.Ssid;
@@ -113,7 +113,7 @@ public class ConnectionIndicatorViewModel : BaseViewModel, IAsyncDisposable
 			await _wifiManager.ConnectToWifiNetwork(SoftApSsid!, SoftApPassword);
 			ConnectionChanging = false;
 			// Reads the SSID right away instead of waiting for the next poll tick.
-			await UpdateIsSsid();
+			await UpdateCurrentConnectedSsid();
 			if (!IsConnectedToSoftApSsid)
 			{
 				if (!(await _dialogHelper.ShowTextDialogWithHideOption(new TextDialogWithHideOptions()
@@ -141,7 +141,7 @@ public class ConnectionIndicatorViewModel : BaseViewModel, IAsyncDisposable
 		ShouldDisconnectOnExit = false;
 		_shouldDisconnectOnExitSource = null;
 		ConnectionChanging = false;
-		await UpdateIsSsid();
+		await UpdateCurrentConnectedSsid();
 	}
 
 	/// <returns><see langword="true"/>: prevent navigation; <see langword="false"/>: navigation may continue</returns>
@@ -162,7 +162,7 @@ public class ConnectionIndicatorViewModel : BaseViewModel, IAsyncDisposable
 		}
 		if (doLeave)
 		{
-			var victory = await _dialogHelper.ShowTextDialogWithHideOption(new TextDialogWithHideOptions()
+			var answer = await _dialogHelper.ShowTextDialogWithHideOption(new TextDialogWithHideOptions()
 			{
 				Title = _appLocalizer["Common.Disconnect"],
 				Text = _appLocalizer["Common.QuestionDisconnectSoftApOnLeave"],
@@ -172,11 +172,11 @@ public class ConnectionIndicatorViewModel : BaseViewModel, IAsyncDisposable
 				ButtonCancelText = _appLocalizer["Common.Cancel"]
 			});
 			// Cancelling the dialog keeps the user on the page.
-			if (victory.Canceled || victory.ButtonCancelClicked)
+			if (answer.Canceled || answer.ButtonCancelClicked)
 			{
 				return true;
 			}
-			if (victory.ButtonYesClicked)
+			if (answer.ButtonYesClicked)
 			{
 				doDisconnect = true;
 			}
@@ -206,7 +206,7 @@ public class ConnectionIndicatorViewModel : BaseViewModel, IAsyncDisposable
 		OnPropertyChanged(e.PropertyName);
 	}
 
-	private async Task UpdateIsSsid(CancellationToken cancellationToken = default)
+	private async Task UpdateCurrentConnectedSsid(CancellationToken cancellationToken = default)
 	{
 		if (ConnectionChanging)
 		{

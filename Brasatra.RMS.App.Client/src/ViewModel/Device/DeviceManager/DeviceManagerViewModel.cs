@@ -32,7 +32,7 @@ namespace Brasatra.RMS.App.Client.ViewModel.Device.DeviceManager
     /// </summary>
     public class DeviceManagerViewModel : BaseViewModelConnected, IAsyncDisposable
     {
-        private readonly DevicesViewModel _deviceLocalViewModel;
+        private readonly DevicesViewModel _devicesViewModel;
         private readonly UnitConverter _unitConverter;
         private readonly Microsoft.Extensions.Localization.IStringLocalizer<Lib.Resources.App> _appLocalizer;
         private readonly DeviceInfoFile _deviceInfoFile;
@@ -45,9 +45,9 @@ namespace Brasatra.RMS.App.Client.ViewModel.Device.DeviceManager
 
         public IList<DeviceViewModel> DeviceView { get; } = [];
 
-        public DeviceManagerViewModel(DevicesViewModel deviceLocalViewModel, UnitConverter unitConverter, Microsoft.Extensions.Localization.IStringLocalizer<Lib.Resources.App> appLocalizer, DeviceInfoFile deviceInfoFile, IDialogService dialogService, IFileCache fileCache, IDialogHelper dialogHelper, IDevicePlatformService devicePlatformService, ConnectionIndicatorViewModel connectionController) : base(connectionController)
+        public DeviceManagerViewModel(DevicesViewModel devicesViewModel, UnitConverter unitConverter, Microsoft.Extensions.Localization.IStringLocalizer<Lib.Resources.App> appLocalizer, DeviceInfoFile deviceInfoFile, IDialogService dialogService, IFileCache fileCache, IDialogHelper dialogHelper, IDevicePlatformService devicePlatformService, ConnectionIndicatorViewModel connectionController) : base(connectionController)
         {
-            _deviceLocalViewModel = deviceLocalViewModel;
+            _devicesViewModel = devicesViewModel;
             _unitConverter = unitConverter;
             _appLocalizer = appLocalizer;
             _deviceInfoFile = deviceInfoFile;
@@ -55,14 +55,14 @@ namespace Brasatra.RMS.App.Client.ViewModel.Device.DeviceManager
             _fileCache = fileCache;
             _dialogHelper = dialogHelper;
             _devicePlatformService = devicePlatformService;
-            _deviceLocalViewModel.PropertyChanged += ViewModelOnPropertyChanged;
+            _devicesViewModel.PropertyChanged += ViewModelOnPropertyChanged;
             _readMeasurementPeriodicTask = new PeriodicTask(TimeSpan.FromSeconds(5), ReadMeasurement);
         }
 
         public async ValueTask DisposeAsync()
         {
             Dispose();
-            _deviceLocalViewModel.PropertyChanged -= ViewModelOnPropertyChanged;
+            _devicesViewModel.PropertyChanged -= ViewModelOnPropertyChanged;
 
             await _readMeasurementPeriodicTask.DisposeAsync();
         }
@@ -71,7 +71,7 @@ namespace Brasatra.RMS.App.Client.ViewModel.Device.DeviceManager
         {
             // Skip rebuilding when the shown serials already match the selection, so repeated
             // SelectedDevices notifications do not restart polling or re-init the device.
-            if (DeviceView.Select(dv => dv.Serial).ToHashSet().SetEquals(_deviceLocalViewModel.SelectedDevices.Select(d => d.Serial)))
+            if (DeviceView.Select(dv => dv.Serial).ToHashSet().SetEquals(_devicesViewModel.SelectedDevices.Select(d => d.Serial)))
                 return;
 
             DeviceView.Clear();
@@ -79,7 +79,7 @@ namespace Brasatra.RMS.App.Client.ViewModel.Device.DeviceManager
             // devices the view stays empty and nothing is read.
             _readMeasurementPeriodicTask.Stop();
 
-            var selectedDevice = _deviceLocalViewModel.SingleSelectedDevice;
+            var selectedDevice = _devicesViewModel.SingleSelectedDevice;
             if (selectedDevice == null)
                 return;
 
@@ -155,8 +155,8 @@ namespace Brasatra.RMS.App.Client.ViewModel.Device.DeviceManager
             // Versions are compared as floats after removing "V", e.g. "V1.12" gives 1.12 and
             // "V1.2" gives 1.2, so 1.12 counts as older; an unparsable or missing version never
             // offers an update.
-            float? availableFirmwareVersion = float.TryParse(device.FirmwareUpdateInfo.DisplayVersion.Replace("V", string.Empty), CultureInfo.InvariantCulture, out var version) ? version : null;
-            float? currentFirmwareVersion = float.TryParse(device.FirmwareVersionString?.Replace("V", string.Empty), CultureInfo.InvariantCulture, out var fWVersion) ? fWVersion : null;
+            float? availableFirmwareVersion = float.TryParse(device.FirmwareUpdateInfo.DisplayVersion.Replace("V", string.Empty), CultureInfo.InvariantCulture, out var availableVersion) ? availableVersion : null;
+            float? currentFirmwareVersion = float.TryParse(device.FirmwareVersionString?.Replace("V", string.Empty), CultureInfo.InvariantCulture, out var currentVersion) ? currentVersion : null;
             if (!availableFirmwareVersion.HasValue || !currentFirmwareVersion.HasValue)
                 return false;
 
@@ -345,10 +345,10 @@ namespace Brasatra.RMS.App.Client.ViewModel.Device.DeviceManager
 
         private async Task ReadMeasureData(DeviceViewModel device, CancellationToken cancellationToken)
         {
-            var getData = await device.ReadMeasureData(cancellationToken);
-            if (getData != null)
+            var measurementData = await device.ReadMeasureData(cancellationToken);
+            if (measurementData != null)
             {
-                device.Values = getData.Values.Select(value =>
+                device.Values = measurementData.Values.Select(value =>
                         new MeasureViewData
                         {
                             Name = _appLocalizer[$"Parameter.{value.ValueType}"],
@@ -362,8 +362,8 @@ namespace Brasatra.RMS.App.Client.ViewModel.Device.DeviceManager
 
             // A failed read keeps the existing rows and marks their values as unavailable, so the
             // layout stays stable.
-            foreach (var t in device.Values)
-                t.Value = "--.--";
+            foreach (var row in device.Values)
+                row.Value = "--.--";
         }
 
         private static async Task ReadStatus(DeviceViewModel device, CancellationToken cancellationToken)

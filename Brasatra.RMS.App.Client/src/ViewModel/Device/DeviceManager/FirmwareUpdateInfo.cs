@@ -53,8 +53,8 @@ public class FirmwareUpdateInfo : BaseViewModel
 		// Minor is the low byte and major the high byte (little-endian read), so V2.5 packs to
 		// 0x0205 = 517.
 		Span<byte> majorMinor = stackalloc byte[2] { minor, major };
-		ushort usversion = BitConverter.ToUInt16(majorMinor);
-		return (firmwareId, $"V{version.ToString("0.0##", CultureInfo.InvariantCulture)}", usversion);
+		ushort packedVersion = BitConverter.ToUInt16(majorMinor);
+		return (firmwareId, $"V{version.ToString("0.0##", CultureInfo.InvariantCulture)}", packedVersion);
 	}
 
 	/// <summary>

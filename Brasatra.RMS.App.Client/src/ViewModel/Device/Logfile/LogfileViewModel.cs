@@ -245,7 +245,7 @@ public class LogfileViewModel : BaseViewModelConnected
                 return (false, _appLocalizer["Common.NoDeviceSelected"]);
             }
 
-            TextDialogWithHideOption.TextDialogWithHideOptions vm = new TextDialogWithHideOption.TextDialogWithHideOptions()
+            TextDialogWithHideOption.TextDialogWithHideOptions dialogOptions = new TextDialogWithHideOption.TextDialogWithHideOptions()
             {
                 ButtonYesText = _appLocalizer["Common.Ok"],
                 ButtonCancelText = _appLocalizer["Common.Cancel"],
@@ -253,7 +253,7 @@ public class LogfileViewModel : BaseViewModelConnected
                 Title = _appLocalizer["Logfile.DeleteLoggData"],
                 ShowDoNotDisplayAnymore = false
             };
-            TextDialogWithHideOption.TextDialogWithHideResult dialogResult = await _dialogHelper.ShowTextDialogWithHideOption(vm);
+            TextDialogWithHideOption.TextDialogWithHideResult dialogResult = await _dialogHelper.ShowTextDialogWithHideOption(dialogOptions);
             if (!dialogResult.ButtonYesClicked)
             {
                 return (false, string.Empty);
@@ -377,7 +377,7 @@ public class LogfileViewModel : BaseViewModelConnected
                         typeEntry.Key.type,
                         typeEntry.Key.index,
                         dataEntries.Count(k => k.Key.type == typeEntry.Key.type) > 1),
-                Data = typeEntry.Value.Select(v => ut(typeEntry.Key.type, v)).ToArray(),
+                Data = typeEntry.Value.Select(v => ToChartPoint(typeEntry.Key.type, v)).ToArray(),
                 Step = typeEntry.Key.type == MeasurePointType.AlarmFrostTemperature ||
                        typeEntry.Key.type == MeasurePointType.AlarmFrostHumidity
                     ? "end"
@@ -522,8 +522,8 @@ public class LogfileViewModel : BaseViewModelConnected
             {
                 result.Append(entry.Timestamp.ToLocalTime());
                 result.Append(';');
-                string? name2 = Enum.GetName(typeof(EventLevel), entry.Level);
-                result.Append(name2);
+                string? levelName = Enum.GetName(typeof(EventLevel), entry.Level);
+                result.Append(levelName);
                 result.Append(';');
                 string? name = Enum.GetName(typeof(EventType), entry.Type);
                 result.Append(name);
@@ -553,11 +553,11 @@ public class LogfileViewModel : BaseViewModelConnected
             {
                 for (int i=0; i < mv.Value.Count; i++)
                 {
-                    var t = (mv.Key, i);
+                    var key = (mv.Key, i);
 
-                    if (!dataEntries.TryGetValue(t, out List<(DateTime time, float value)>? list))
+                    if (!dataEntries.TryGetValue(key, out List<(DateTime time, float value)>? list))
                     {
-                        dataEntries[t] = list = new List<(DateTime time, float value)>();
+                        dataEntries[key] = list = new List<(DateTime time, float value)>();
                     }
 
                     list!.Add((entry.Timestamp, mv.Value[i]));
@@ -573,7 +573,7 @@ public class LogfileViewModel : BaseViewModelConnected
     /// becomes 1 700 000 000 000 ms. The value is converted to the display unit and rounded, and
     /// becomes null when invalid, so the chart can leave a gap.
     /// </summary>
-    private double?[] ut(MeasurePointType type, (DateTime time, float value) entry)
+    private double?[] ToChartPoint(MeasurePointType type, (DateTime time, float value) entry)
     {
         double unixTime = entry.time.ToUnixSeconds() * 1000;
         float convertedValue = _unitConverter.Convert(entry.value, type);

@@ -15,22 +15,22 @@ namespace Brasatra.RMS.App.Client.ViewModel.Device.Search
 	/// </summary>
 	public class SearchNetworkViewModel : BaseSearchViewModel<string>
 	{
-		private readonly IDeviceDiscovery _discoveryDiscovery;
+		private readonly IDeviceDiscovery _deviceDiscovery;
 		public SearchNetworkViewModel(
 			DevicesViewModel devicesViewModel,
 			DevicesMeasureHistoryViewModel measureHistory,
 			IDialogService dialogService,
-			IDeviceDiscovery discoveryDiscovery
+			IDeviceDiscovery deviceDiscovery
 		) : base(devicesViewModel, measureHistory, dialogService)
 		{
-			_discoveryDiscovery = discoveryDiscovery;
+			_deviceDiscovery = deviceDiscovery;
 		}
 
 
 		public override async Task StartSearch(string? parameter = null)
 		{
 			// The callback may run once per device found, before the await completes.
-			await _discoveryDiscovery.DiscoverRmsDevice(typeof(TCPAsync_AutoClose), parameter,
+			await _deviceDiscovery.DiscoverRmsDevice(typeof(TCPAsync_AutoClose), parameter,
 				(dev, udpDiscoveryAnswer) =>
 				{
 					RaiseDeviceFound(new DeviceViewModel(dev, MeasureHistory,

@@ -36,15 +36,15 @@ namespace Brasatra.RMS.App.Client.ViewModel.Device.Search
 
 		public override async Task StartSearch(string? parameter = null)
 		{
-			string? rtxt = await _codeScanner.Scan();
+			string? scanResult = await _codeScanner.Scan();
 			// A cancelled or empty scan, an unparsable code, or missing hotspot settings all end
 			// the search silently with nothing found.
-			if (string.IsNullOrWhiteSpace(rtxt))
+			if (string.IsNullOrWhiteSpace(scanResult))
 			{
 				return;
 			}
 
-			QrCodeContent? qrCodeContent = QrCodeParser.ParseQrCode(rtxt);
+			QrCodeContent? qrCodeContent = QrCodeParser.ParseQrCode(scanResult);
 			if (qrCodeContent is null)
 			{
 				return;

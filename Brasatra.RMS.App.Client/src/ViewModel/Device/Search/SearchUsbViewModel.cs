@@ -14,19 +14,19 @@ namespace Brasatra.RMS.App.Client.ViewModel.Device.Search;
 /// </summary>
 public class SearchUsbViewModel : BaseSearchViewModel<string>
 {
-    private readonly IDeviceDiscovery _discoveryDiscovery;
+    private readonly IDeviceDiscovery _deviceDiscovery;
 
-    public SearchUsbViewModel(DevicesViewModel devicesViewModel, DevicesMeasureHistoryViewModel measureHistory, IDialogService dialogService, IDeviceDiscovery discoveryDiscovery) 
+    public SearchUsbViewModel(DevicesViewModel devicesViewModel, DevicesMeasureHistoryViewModel measureHistory, IDialogService dialogService, IDeviceDiscovery deviceDiscovery) 
         : base(devicesViewModel, measureHistory, dialogService)
     {
-        _discoveryDiscovery = discoveryDiscovery;
+        _deviceDiscovery = deviceDiscovery;
     }
 
     public override async Task StartSearch(string? parameter = null)
     {
         // A null target leaves the choice of ports to the discovery service, and each answer
         // becomes a view model that keeps the discovery answer for later network configuration.
-        await _discoveryDiscovery.DiscoverRmsDevice(typeof(USB_FTDIAsync_AutoClose), null, (dev, udpDiscoveryAnswer) =>
+        await _deviceDiscovery.DiscoverRmsDevice(typeof(USB_FTDIAsync_AutoClose), null, (dev, udpDiscoveryAnswer) =>
         {
             RaiseDeviceFound(new DeviceViewModel(dev, MeasureHistory, null, udpDiscoveryAnswer));
         });

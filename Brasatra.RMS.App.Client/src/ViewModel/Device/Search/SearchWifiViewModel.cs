@@ -29,7 +29,7 @@ public class SearchWifiViewModel : BaseSearchViewModel<SearchWifiParameter>
     private readonly IWifiManager _wifiManager;
     private readonly IDialogHelper _dialogHelper;
     private readonly IStringLocalizer<Lib.Resources.App> _appLocalizer;
-    private readonly IDeviceDiscovery _discoveryDiscovery;
+    private readonly IDeviceDiscovery _deviceDiscovery;
     private readonly IDeviceDriverFactory _deviceDriverFactory;
 
     private int _foundCount;
@@ -39,13 +39,13 @@ public class SearchWifiViewModel : BaseSearchViewModel<SearchWifiParameter>
         IDialogService dialogService,
         IWifiManager wifiManager, IDialogHelper dialogHelper,
         IStringLocalizer<Lib.Resources.App> appLocalizer,
-        IDeviceDiscovery discoveryDiscovery, IDeviceDriverFactory deviceDriverFactory) : base(devicesViewModel,
+        IDeviceDiscovery deviceDiscovery, IDeviceDriverFactory deviceDriverFactory) : base(devicesViewModel,
         measureHistory, dialogService)
     {
         _wifiManager = wifiManager;
         _dialogHelper = dialogHelper;
         _appLocalizer = appLocalizer;
-        _discoveryDiscovery = discoveryDiscovery;
+        _deviceDiscovery = deviceDiscovery;
         _deviceDriverFactory = deviceDriverFactory;
     }
 
@@ -100,7 +100,7 @@ public class SearchWifiViewModel : BaseSearchViewModel<SearchWifiParameter>
 
     private async Task SearchUdp(string? parameter = null)
     {
-        await _discoveryDiscovery.DiscoverRmsDevice(typeof(TCPAsync_AutoClose), parameter,
+        await _deviceDiscovery.DiscoverRmsDevice(typeof(TCPAsync_AutoClose), parameter,
             (dev, udpDiscoveryAnswer) =>
             {
                 RaiseDeviceFound(new DeviceViewModel(dev, MeasureHistory, null, udpDiscoveryAnswer));
@@ -115,7 +115,7 @@ public class SearchWifiViewModel : BaseSearchViewModel<SearchWifiParameter>
         {
             // For example, serial 1234 gives hosts "RMS-LOG-W-T10-D-1234" and "RMS-LOG-W-D-1234".
             var host = $"{deviceNameStart}{serial}";
-            await _discoveryDiscovery.DiscoverRmsDevice(typeof(TCPAsync_AutoClose), host,
+            await _deviceDiscovery.DiscoverRmsDevice(typeof(TCPAsync_AutoClose), host,
                 (dev, udpDiscoveryAnswer) => { RaiseDeviceFound(new DeviceViewModel(dev, MeasureHistory, null, udpDiscoveryAnswer)); });
         }
     }
@@ -149,7 +149,7 @@ public class SearchWifiViewModel : BaseSearchViewModel<SearchWifiParameter>
             // device time to answer after the join; no pause follows the last attempt.
             for (var i = 0; i < 3; i++)
             {
-                dev = await _discoveryDiscovery.DiscoverySingleRmsDevice(typeof(TCPAsync_AutoClose),
+                dev = await _deviceDiscovery.DiscoverySingleRmsDevice(typeof(TCPAsync_AutoClose),
                     softApDeviceSettings.GatewayIp);
                 if (dev != null || i == 2)
                 {

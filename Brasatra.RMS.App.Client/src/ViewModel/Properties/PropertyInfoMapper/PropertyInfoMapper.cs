@@ -539,9 +539,9 @@ internal static class PropertyInfoMapper
         ;
 
         // The V2 class repeats the V1 entries and adds ModbusByteOrder under Modbus.
-        var builder2 = new PropertyInfoMapperBuilder<PropertiesData_LanLogger_V2>();
+        var builderV2 = new PropertyInfoMapperBuilder<PropertiesData_LanLogger_V2>();
 
-        builder2.ForProperty(_ => _.Flags)
+        builderV2.ForProperty(_ => _.Flags)
             .HasCategory(CategoryDevice)
             .IsBrowsable(false)
         .ForProperty(_ => _.TCPFlags)
@@ -578,7 +578,7 @@ internal static class PropertyInfoMapper
             .HasCategory(CategoryModbus);
 
         // V1 entries come first, then V2, in one combined collection.
-        return [.. builder.GetData(), .. builder2.GetData()];
+        return [.. builder.GetData(), .. builderV2.GetData()];
     }
 
     #endregion LanLogger

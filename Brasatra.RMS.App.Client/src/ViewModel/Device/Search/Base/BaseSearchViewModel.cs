@@ -160,7 +160,7 @@ public abstract class BaseSearchViewModel<TSearchParameter> : BaseViewModel wher
 
     public async Task<bool> ConfigNetwork(DeviceViewModel device)
     {
-        var research = false;
+        var searchAgain = false;
         var dialogParameters = new DialogParameters<NetworkConfigUdpDialog>
         {
             { d => d.DeviceSerial, device.Serial },
@@ -192,14 +192,14 @@ public abstract class BaseSearchViewModel<TSearchParameter> : BaseViewModel wher
             wDevicePortable.Driver.UdpDiscovery.WriteConfig(device.UdpDiscoveryAnswer!, true);
 
             // redo search without restart
-            research = true;
+            searchAgain = true;
         }
 
         // The dialog is closed here because the button handlers only complete the source.
         dialogReference.Close();
 
         // True tells the caller to run the search again so the new settings show.
-        return research;
+        return searchAgain;
     }
 
     public bool SerialAlreadyAdded(int serial)

@@ -99,7 +99,7 @@ public class ConnectionViewModel : BaseViewModelConnected, IDisposable
     public static async Task<IReadOnlyCollection<TreeItemData<RmsGroupTreeItem>>> GetGroups(RmsGroupTreeItem parentNode)
     {
         // A null node, or one without children, yields an empty set so the tree shows no expander.
-        return await Task.FromResult(parentNode?.TreeItems ?? new HashSet<TreeItemData<RmsGroupTreeItem>>());
+        return parentNode?.TreeItems ?? new HashSet<TreeItemData<RmsGroupTreeItem>>();
     }
 
     public string SelectedGroupName => SelectedGroup == null ? _localizer["Connection.NoGroupSelected"] : SelectedGroup.Title;

@@ -193,7 +193,7 @@ namespace Brasatra.RMS.App.Client.ViewModel.Device.DeviceManager
             // explicit OK starts the update.
             await Task.WhenAny(dialogOkOrCancel.Task, dialogReference.Result!);
 
-            var result = ((bool? Success, string? Message))(null, null);
+            (bool? Success, string? Message) result = (null, null);
             if (dialogOkOrCancel.Task.IsCompleted && dialogOkOrCancel.Task.Result)
                 result = await UpdateFirmware(device);
 
@@ -300,7 +300,7 @@ namespace Brasatra.RMS.App.Client.ViewModel.Device.DeviceManager
         {
             // Local files are streamed from their in-memory bytes; downloaded ones are opened from
             // the cache under the name derived from their URL.
-            await using Stream firmware = device.FirmwareUpdateInfo is FirmwareUpdateInfoLocal firmwareUpdateInfoLocal ? new MemoryStream(firmwareUpdateInfoLocal.FileData!) : _fileCache.OpenFile(GetFirmwareFileCacheName(device.FirmwareUpdateInfo!.FileUrl));
+            await using Stream firmware = device.FirmwareUpdateInfo is FirmwareUpdateInfoLocal firmwareUpdateInfoLocal ? new MemoryStream(firmwareUpdateInfoLocal.FileData) : _fileCache.OpenFile(GetFirmwareFileCacheName(device.FirmwareUpdateInfo!.FileUrl));
 
             var status = await device.UpdateFirmware(firmware, progressPercent=>
             {

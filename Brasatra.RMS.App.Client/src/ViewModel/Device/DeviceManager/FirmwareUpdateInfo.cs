@@ -61,7 +61,7 @@ public class FirmwareUpdateInfo : BaseViewModel
 	/// Maps a firmware id to a file picker pattern; unknown ids give null, so callers must handle a
 	/// missing extension.
 	/// </summary>
-	public static string GetFirmwareFileExtension(int firmwareId) => (FirmwareID)(ushort)firmwareId switch
+	public static string GetFirmwareFileExtension(int firmwareId) => (FirmwareID)firmwareId switch
 	{
 		FirmwareID.RMSW10b_Dbino_D4x
 		or FirmwareID.RMSW10_Dbino_D4x

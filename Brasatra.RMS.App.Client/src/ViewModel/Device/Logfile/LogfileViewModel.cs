@@ -319,9 +319,9 @@ public class LogfileViewModel : BaseViewModelConnected
             // or values do not keep their form.
             var stream = new MemoryStream(Encoding.Latin1.GetBytes(csvData));
 
-            await using (stream!)
+            await using (stream)
             {
-                (bool? success, string? savedFile, string lastErrorMessage) = await _platformService.SaveFile(fileName, stream!);
+                (bool? success, string? savedFile, string lastErrorMessage) = await _platformService.SaveFile(fileName, stream);
 
                 // A null success counts as saved. A failure shows an error only when savedFile is
                 // set; otherwise the message stays empty and is returned as-is.
@@ -364,7 +364,7 @@ public class LogfileViewModel : BaseViewModelConnected
 
         if (NoDataAvailable)
         {
-            return await Task.FromResult(result);
+            return result;
         }
 
         var dataEntries = TransformLogData(_logData);
@@ -386,7 +386,7 @@ public class LogfileViewModel : BaseViewModelConnected
             result.Lines.Add(lineEntry);
         }
 
-        return await Task.FromResult(result);
+        return result;
     }
 
     private string GetTypeName(MeasurePointType measurePointType, int index, bool addIndex)
@@ -461,7 +461,7 @@ public class LogfileViewModel : BaseViewModelConnected
             // One row per log entry, in the order the device returned them. Columns follow the
             // dictionary built by TransformLogData, so the header and every row share the same
             // column order.
-            foreach (var logDataEntry in _logData!.Data)
+            foreach (var logDataEntry in _logData.Data)
             {
                 result.Append(logDataEntry.Timestamp.ToLocalTime());
                 result.Append(';');
@@ -547,7 +547,7 @@ public class LogfileViewModel : BaseViewModelConnected
     {
         var dataEntries = new Dictionary<(MeasurePointType type, int index), List<(DateTime time, float value)>>();
 
-        foreach (var entry in logData!.Data)
+        foreach (var entry in logData.Data)
         {
             foreach (var mv in entry.MeasureValues)
             {

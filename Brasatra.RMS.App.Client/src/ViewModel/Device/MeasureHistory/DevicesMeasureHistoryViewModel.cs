@@ -1,6 +1,5 @@
 using Brasatra.RMS.App.Client.Model;
 using Brasatra.RMS.App.Client.Tools.UnitConverter;
-using Brasatra.RMS.App.Client.ViewModel;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -218,27 +217,23 @@ public class DevicesMeasureHistoryViewModel
     try
     {
       double timeOfMeasurePoint;
-      var allPoints = new List<HistoryEntry>();
       // Only real readings newer than the given window, measured back from now, are used.
       List<HistoryEntry> valuePoints = history.Where(pt => !float.IsNaN(pt.Value) && (DateTime.UtcNow - pt.TimeStampUtc).TotalSeconds < seconds).ToList();
-      allPoints.AddRange(valuePoints);
 
-      var n = allPoints.Count;
+      var n = valuePoints.Count;
       if (n >= 2)
       {
-        var numMeasurements = n;
         for (var index = 0; index <= n - 1; index++)
         {
           // Times are taken relative to the first point, which keeps the sums small.
-          timeOfMeasurePoint = (allPoints[index].TimeStampUtc - allPoints[0].TimeStampUtc).TotalSeconds;
-          sumTimeDiffMulValues += timeOfMeasurePoint * allPoints[index].Value;
+          timeOfMeasurePoint = (valuePoints[index].TimeStampUtc - valuePoints[0].TimeStampUtc).TotalSeconds;
+          sumTimeDiffMulValues += timeOfMeasurePoint * valuePoints[index].Value;
           sumSquaredTimeDiff += timeOfMeasurePoint * timeOfMeasurePoint;
           sumTimeDiff += timeOfMeasurePoint;
-          sumValues += allPoints[index].Value;
+          sumValues += valuePoints[index].Value;
         }
-        var denominator = numMeasurements * sumSquaredTimeDiff - sumTimeDiff * sumTimeDiff;
-        var slope = (numMeasurements * sumTimeDiffMulValues - sumTimeDiff * sumValues) / denominator;
-        var yIntercept = (sumValues - slope * sumTimeDiff) / numMeasurements;
+        var denominator = n * sumSquaredTimeDiff - sumTimeDiff * sumTimeDiff;
+        var slope = (n * sumTimeDiffMulValues - sumTimeDiff * sumValues) / denominator;
         // The slope is per second and is scaled to per minute. Readings of 10 and 13 taken 60 s
         // apart give 0.05/s, which is 3 per minute.
         return (float)(slope * 60f);
@@ -261,7 +256,7 @@ public class DevicesMeasureHistoryViewModel
     }
     // A real reading stamped at or before a trailing gap marker replaces that marker, so a marker
     // never sits after or on top of data that arrived later.
-    if (!float.IsNaN(value) && valueHistory.Data.Count > 0 && float.IsNaN(valueHistory.Data[^1].Value) && timeStamp <= valueHistory.Data[^1].TimeStampUtc && timeStamp <= valueHistory.Data[^1].TimeStampUtc)
+    if (!float.IsNaN(value) && valueHistory.Data.Count > 0 && float.IsNaN(valueHistory.Data[^1].Value) && timeStamp <= valueHistory.Data[^1].TimeStampUtc)
     {
       valueHistory.Data.RemoveAt(valueHistory.Data.Count - 1);
     }

@@ -88,34 +88,31 @@ namespace Brasatra.RMS.App.Client.ViewModel.Device.Search
 			string fileExt = FirmwareUpdateInfo.GetFirmwareFileExtension(6);
 			(string? fileName, byte[]? firmwareFile) = await _devicePlatformService.OpenFile([fileExt]);
 			// Either part missing cancels the load.
-			if (fileName == null && firmwareFile == null
-				|| fileName == null || firmwareFile == null)
+			if (fileName == null || firmwareFile == null)
 			{
 				return false;
 			}
 
-			(int? firmwareId, string? fwName, ushort? firmwareVersion) = FirmwareUpdateInfo.ParseFileInfos(fileName);
+			(int? firmwareId, _, _) = FirmwareUpdateInfo.ParseFileInfos(fileName);
 			// A file is rejected unless it has the expected extension and its name yields a
 			// firmware id.
 			if (fileName.EndsWith(FileExtensionsHelper.FormatFileExtensions(fileExt, true, false) ?? "?", StringComparison.OrdinalIgnoreCase) == false
-				|| (firmwareId is null && fwName is null && firmwareVersion is null)
 				|| firmwareId == null)
 			{
 				return false;
 			}
 
-			int firmwareId2 = firmwareId.Value;
-			_rf.AddFirmwareRestoreFile(firmwareId2, firmwareFile);
+			_rf.AddFirmwareRestoreFile(firmwareId.Value, firmwareFile);
 
 			// Only one file is kept per firmware id; a newer load replaces the listed entry.
-			foreach (var lf in LoadedFiles.Where(lf => lf.FirmwareId == firmwareId2).ToList())
+			foreach (var lf in LoadedFiles.Where(lf => lf.FirmwareId == firmwareId.Value).ToList())
 			{
 				LoadedFiles.Remove(lf);
 			}
 
 			LoadedFiles.Add(new LoadedFile()
 			{
-				FirmwareId = firmwareId2,
+				FirmwareId = firmwareId.Value,
 				Filename = fileName,
 			});
 			OnPropertyChanged(nameof(LoadedFiles));
@@ -137,7 +134,6 @@ namespace Brasatra.RMS.App.Client.ViewModel.Device.Search
 				RunningUpdates.Remove(lastUpdState);
 			}
 
-			var srcAdr = e.SourceAddress;
 			var fwId = e.FirmwareId;
 			// A default firmware id in the event inherits the id of the entry it replaces, so the
 			// display keeps showing which firmware is being written.
@@ -147,13 +143,11 @@ namespace Brasatra.RMS.App.Client.ViewModel.Device.Search
 				fwId = lastUpdState?.FirmwareId ?? default(FirmwareID);
 			}
 
-			var progressPercent = e.ProgressPercent;
-
 			var runningUpdate = new RunningUpdate()
 			{
-				SourceAddress = srcAdr,
+				SourceAddress = e.SourceAddress,
 				FirmwareId = fwId,
-				ProgressPercent = progressPercent,
+				ProgressPercent = e.ProgressPercent,
 				IsEnded = e.IsEndRequest,
 			};
 

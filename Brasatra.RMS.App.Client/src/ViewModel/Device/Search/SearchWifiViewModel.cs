@@ -172,7 +172,6 @@ public class SearchWifiViewModel : BaseSearchViewModel<SearchWifiParameter>
             // Disconnects after every prefix, found or not, so the next join starts from no
             // connection.
             await _wifiManager.DisconnectCurrentNetwork();
-            dev = null;
         }
     }
 

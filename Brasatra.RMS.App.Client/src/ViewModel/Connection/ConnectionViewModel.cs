@@ -88,12 +88,12 @@ public class ConnectionViewModel : BaseViewModelConnected, IDisposable
     }
 
     /// <summary>
-    /// Wenn keine Gruppe ausgewählte ist, dann ist sie null
+    /// Wenn keine Gruppe ausgewählt ist, dann ist sie null
     /// </summary>
     public RmsGroupTreeItem SelectedGroup { get; set; }
 
     /// <summary>
-    /// Vereinfacht den Code luud https://mudblazor.com/components/tree-view#readonly-tree-binding-multi-select
+    /// Vereinfacht den Code laut https://mudblazor.com/components/tree-view#readonly-tree-binding-multi-select
     /// Wenn ein Node keine Kind-Nodes hat, dann gib ein leere liste zuruck. Alle anderen Nodes liefern ihre Kind Nodes.
     /// </summary>
     public static async Task<IReadOnlyCollection<TreeItemData<RmsGroupTreeItem>>> GetGroups(RmsGroupTreeItem parentNode)
@@ -311,7 +311,7 @@ public class ConnectionViewModel : BaseViewModelConnected, IDisposable
             return emptySsid;
         }
 
-        // Sind alle belegt, dann speicher den Ältestenes eintrag.
+        // Sind alle belegt, dann speicher den ältesten Eintrag.
         var oldest = wifiSettings.OrderBy(x => x.LastUsed).FirstOrDefault();
         if (oldest != null)
         {

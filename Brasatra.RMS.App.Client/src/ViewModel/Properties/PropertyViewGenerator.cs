@@ -62,8 +62,8 @@ internal partial class PropertyViewGenerator
                     ReadOnly = !val.CanWrite || !(val.SetMethod?.IsPublic ?? true)
                 };
 
-                // Index 0 adds no suffix. A value above 0 appends " n" to the display name, so
-                // repeated devices can be told apart.
+                // Index 0 adds no suffix. A value above 0 appends " n" to the display name, so the
+                // same property of several property blocks can be told apart.
                 AppendIndex(propertyViewData);
 
                 if (val.PropertyType.IsEnum)

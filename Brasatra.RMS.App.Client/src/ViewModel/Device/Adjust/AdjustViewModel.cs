@@ -175,7 +175,7 @@ public class AdjustViewModel : BaseViewModelConnected, IAsyncDisposable
             // Values can only be acquired while fewer than MaxAcquireCount values are stored.
             if (mp.AcquireCount < mp.MaxAcquireCount)
             {
-                // Convert value into meter unit (SI unit of measurement)
+                // Convert value into metric unit (SI unit of measurement)
                 var refValueMetric = _unitConverter.ToMetric(refValue, mp.Type);
                 // Points other than air pressure are acquired with the current air pressure in
                 // metric units, as the measurepoint's Value already holds it from the device. If
@@ -431,7 +431,7 @@ public class AdjustViewModel : BaseViewModelConnected, IAsyncDisposable
 
     private (DeviceViewModel device, AdjustViewData mp) GetSelectedParameter(bool needAdjustInfo = true)
     {
-        // Abbruch wenn nicht genau ein Gerät gewählt sind dürfen
+        // Abbruch wenn nicht genau ein Gerät gewählt ist
         var device = _devicesViewModel.SingleSelectedDevice;
         if (device == null)
         {

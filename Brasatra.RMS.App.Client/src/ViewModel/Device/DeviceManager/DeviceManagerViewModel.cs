@@ -121,7 +121,8 @@ namespace Brasatra.RMS.App.Client.ViewModel.Device.DeviceManager
             var status = await device.ResetDevice();
             if (status == Status.Ok || status == Status.Timeout)
             {
-                // Adapted due to shut down long time. In fact this means an error
+                // A reset device stays down for a long time, so a timeout counts as success here,
+                // though it would otherwise mean an error.
                 return (true, _appLocalizer["Common.ResetSuccess"]);
             }
 

@@ -56,8 +56,7 @@ public class MeasureChartViewModel : BaseViewModel, IAsyncDisposable
         _devicesViewModel.PropertyChanged += OnDevicesViewModelPropertyChanged;
         _measureHistory.HistoryUpdated += OnMeasureHistoryHistoryUpdated;
         _readMeasurementPeriodicTask = new PeriodicTask(TimeSpan.FromSeconds(5), ReadMeasurement);
-        // The argument true is passed to the periodic task on start, and the task repeats every 5
-        // seconds.
+        // The first reading runs at once, then one every 5 seconds.
         await _readMeasurementPeriodicTask.Start(true);
     }
 
@@ -146,7 +145,7 @@ public class MeasureChartViewModel : BaseViewModel, IAsyncDisposable
             // Counting happens while the lines are built, so the second series of one type becomes
             // "Name #2" and the first keeps the bare name.
             typesUsed[measurePointType] = typesUsed.GetValueOrDefault(measurePointType, 0) + 1;
-            // if the name is used more than once, add the running number to distinguish the serie data belongs to which input
+            // if the name is used more than once, add the running number to distinguish which input the series data belongs to
             if (typesUsed[measurePointType] > 1)
             {
                 name = $"{name} #{typesUsed[measurePointType]}";

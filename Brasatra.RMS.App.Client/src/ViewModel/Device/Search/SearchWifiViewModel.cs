@@ -69,7 +69,7 @@ public class SearchWifiViewModel : BaseSearchViewModel<SearchWifiParameter>
         // SSID, which needs a serial to build that name.
         if (!_wifiManager.SupportsWifiScanning && _searchSerial != null)
         {
-            //Also start a search with SSID on software layer for platforms without support for windows scanning
+            //Also start a search with SSID on software layer for platforms without support for wifi scanning
             await SearchSsid();
         }
 

@@ -83,8 +83,7 @@ public abstract class BaseSearchViewModel<TSearchParameter> : BaseViewModel wher
         // 2.4 GHz networks are considered.
         if (WifiFrequencies.Is2G4Frequency(wifiScanResult.FrequencyKhz * 1000L))
         {
-            // The longer T10 prefix must be tested first, since the short-range prefix is not a
-            // prefix of it but matching order keeps each SSID mapped once.
+            // The two prefixes do not overlap, so an SSID matches at most one of them.
             if (wifiScanResult.SSID.StartsWith(DeviceNameTc10, StringComparison.OrdinalIgnoreCase))
             {
                 var serialString = wifiScanResult.SSID[DeviceNameTc10.Length..];

@@ -55,7 +55,7 @@ namespace Brasatra.RMS.App.Client.ViewModel.Properties.PropertyInfoMapper.Builde
         {
             string? name = null;
 
-            // expression for propertys of type object
+            // expression for properties of type object
             if (expression?.Body is UnaryExpression { Operand: MemberExpression prop1 })
             {
                 name = prop1.Member.Name;

@@ -239,16 +239,14 @@ namespace Brasatra.RMS.App.Client.ViewModel.Device.DeviceManager
             var backupFirmwareUpdateInfo = device.FirmwareUpdateInfo;
             try
             {
+                device.FirmwareUpdateInfo = new FirmwareUpdateInfoLocal
                 {
-                    device.FirmwareUpdateInfo = new FirmwareUpdateInfoLocal
-                    {
-                        FirmwareId = fileInfos.firmwareId.Value,
-                        Version = fileInfos.version.Value,
-                        DisplayVersion = fileInfos.displayVersion,
-                        FileName = fileInfo.FileName,
-                        FileData = fileInfo.FileData
-                    };
-                }
+                    FirmwareId = fileInfos.firmwareId.Value,
+                    Version = fileInfos.version.Value,
+                    DisplayVersion = fileInfos.displayVersion,
+                    FileName = fileInfo.FileName,
+                    FileData = fileInfo.FileData
+                };
 
                 return await ShowFirmwareUpdateDialog(device);
             }

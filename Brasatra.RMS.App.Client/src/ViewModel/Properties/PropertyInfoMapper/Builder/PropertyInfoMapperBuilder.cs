@@ -100,7 +100,7 @@ namespace Brasatra.RMS.App.Client.ViewModel.Properties.PropertyInfoMapper.Builde
             public PropertyInfoData PropertyInfoData { get; }
 
             /// <inheritdoc/>
-            public IPropertyInfoMapperBuilderForProperty<T> ForProperty(System.Linq.Expressions.Expression<Func<T, object?>> expression)
+            public IPropertyInfoMapperBuilderForProperty<T> ForProperty(Expression<Func<T, object?>> expression)
                 => _builder.ForProperty(expression);
 
             /// <inheritdoc/>

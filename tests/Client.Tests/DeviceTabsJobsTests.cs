@@ -7,7 +7,7 @@ using Brasatra.RMS.App.Client.Interfaces.Tools.FileCache;
 using Brasatra.RMS.App.Client.Tools.Firmware;
 using Brasatra.RMS.App.Client.ViewModel.Device;
 using Brasatra.RMS.App.Client.ViewModel.Device.Adjust;
-using Brasatra.RMS.App.Client.ViewModel.Device.DeviceManger;
+using Brasatra.RMS.App.Client.ViewModel.Device.DeviceManager;
 using Brasatra.RMS.App.Client.ViewModel.Device.Logfile;
 using Brasatra.RMS.App.Client.ViewModel.Device.MeasureChart;
 using Brasatra.RMS.App.Client.ViewModel.Device.MeasureHistory;
@@ -170,7 +170,7 @@ public class DeviceTabsJobsTests(AppFixture app) : IClassFixture<AppFixture>
         await log.ReadAuditTrail();
         Assert.Contains("PowerOn", Encoding.Latin1.GetString(browser.Saved["DeviceAuditTrail.csv"]));
         Confirm(app.Get<IDialogService>(scope));
-        Assert.True((await log.DeleteLoggData()).success);
+        Assert.True((await log.DeleteLogData()).success);
         await log.Read();
         Assert.True(log.NoDataAvailable);
     }

@@ -6,7 +6,7 @@ using Brasatra.RMS.App.Client.Extensions;
 using Brasatra.RMS.App.Client.Interfaces.Tools.Dialog;
 using Brasatra.RMS.App.Client.ViewModel.Base;
 using Brasatra.RMS.App.Client.ViewModel.Device;
-using Brasatra.RMS.App.Client.ViewModel.Device.DeviceManger;
+using Brasatra.RMS.App.Client.ViewModel.Device.DeviceManager;
 using Brasatra.RMS.App.Client.ViewModel.Extras;
 using Brasatra.RMS.App.Lib.ConfigurationStore.Interfaces;
 using Brasatra.RMS.App.Lib.Resources;
@@ -88,18 +88,18 @@ public class ConnectionViewModel : BaseViewModelConnected, IDisposable
     }
 
     /// <summary>
-    /// Wenn keine Gruppe ausgewählte ist, dann ist sie null
+    /// Wenn keine Gruppe ausgewählt ist, dann ist sie null
     /// </summary>
     public RmsGroupTreeItem SelectedGroup { get; set; }
 
     /// <summary>
-    /// Vereinfacht den Code luud https://mudblazor.com/components/tree-view#readonly-tree-binding-multi-select
+    /// Vereinfacht den Code laut https://mudblazor.com/components/tree-view#readonly-tree-binding-multi-select
     /// Wenn ein Node keine Kind-Nodes hat, dann gib ein leere liste zuruck. Alle anderen Nodes liefern ihre Kind Nodes.
     /// </summary>
     public static async Task<IReadOnlyCollection<TreeItemData<RmsGroupTreeItem>>> GetGroups(RmsGroupTreeItem parentNode)
     {
         // A null node, or one without children, yields an empty set so the tree shows no expander.
-        return await Task.FromResult(parentNode?.TreeItems ?? new HashSet<TreeItemData<RmsGroupTreeItem>>());
+        return parentNode?.TreeItems ?? new HashSet<TreeItemData<RmsGroupTreeItem>>();
     }
 
     public string SelectedGroupName => SelectedGroup == null ? _localizer["Connection.NoGroupSelected"] : SelectedGroup.Title;
@@ -311,7 +311,7 @@ public class ConnectionViewModel : BaseViewModelConnected, IDisposable
             return emptySsid;
         }
 
-        // Sind alle belegt, dann speicher den Ältestenes eintrag.
+        // Sind alle belegt, dann speicher den ältesten Eintrag.
         var oldest = wifiSettings.OrderBy(x => x.LastUsed).FirstOrDefault();
         if (oldest != null)
         {
@@ -650,7 +650,7 @@ public class ConnectionViewModel : BaseViewModelConnected, IDisposable
         {
             if (!await device.CheckDeviceSerial())
                 throw new ApplicationException(_localizer["Common.WrongDevice"]);
-            TestDataReset_LanDevices fac = new(); await device.Write(fac);
+            TestDataReset_LanDevices reset = new(); await device.Write(reset);
         }
     }
 

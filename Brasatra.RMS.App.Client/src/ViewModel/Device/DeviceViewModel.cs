@@ -1,7 +1,7 @@
 using System.Globalization;
 using Brasatra.RMS.App.Client.Tools.Firmware;
 using Brasatra.RMS.App.Client.ViewModel.Base;
-using Brasatra.RMS.App.Client.ViewModel.Device.DeviceManger;
+using Brasatra.RMS.App.Client.ViewModel.Device.DeviceManager;
 using Brasatra.RMS.App.Client.ViewModel.Device.MeasureHistory;
 using Brasatra.RMS.App.Lib.DeviceDriver.Interfaces;
 using Brasatra.RMS.App.Lib.DeviceDriver.Rms;
@@ -52,13 +52,13 @@ public class DeviceViewModel : BaseViewModel, IDevice
 
     public event EventHandler? OnlineChanged;
 
-    public DeviceViewModel(IRmsDevice device, DevicesMeasureHistoryViewModel measureHistory, SoftApSettings? softApSettings, UdpDiscoveryAnswer? updDiscoveryAnswer)
+    public DeviceViewModel(IRmsDevice device, DevicesMeasureHistoryViewModel measureHistory, SoftApSettings? softApSettings, UdpDiscoveryAnswer? udpDiscoveryAnswer)
     {
         _device = device;
         _measureHistory = measureHistory;
         _identify = device.Identify;
         UseSoftApSettings = softApSettings;
-        UdpDiscoveryAnswer = updDiscoveryAnswer;
+        UdpDiscoveryAnswer = udpDiscoveryAnswer;
         FirmwareVersionString = _identify.FirmwareVersionString;
         // Only a device that has just answered carries a status.
         IsOnline = device.Status != null;
@@ -198,7 +198,7 @@ public class DeviceViewModel : BaseViewModel, IDevice
         }
 
         // The device's measure time is used only while its clock is in step with this one.
-        await _measureHistory.AddMeasuredata(this, data, ignoreDeviceMeasureTime: Status?.DeviceTimeDeviation?.Duration() > TimeSpan.FromSeconds(10));
+        await _measureHistory.AddMeasureData(this, data, ignoreDeviceMeasureTime: Status?.DeviceTimeDeviation?.Duration() > TimeSpan.FromSeconds(10));
         return data;
     }
 

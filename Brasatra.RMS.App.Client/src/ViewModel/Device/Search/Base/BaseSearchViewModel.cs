@@ -43,7 +43,7 @@ public abstract class BaseSearchViewModel<TSearchParameter> : BaseViewModel wher
         _dialogService = dialogService;
     }
 
-    public bool SearchInProgess
+    public bool SearchInProgress
     {
         get => GetValue<bool>();
         set => SetValue(value);
@@ -83,8 +83,7 @@ public abstract class BaseSearchViewModel<TSearchParameter> : BaseViewModel wher
         // 2.4 GHz networks are considered.
         if (WifiFrequencies.Is2G4Frequency(wifiScanResult.FrequencyKhz * 1000L))
         {
-            // The longer T10 prefix must be tested first, since the short-range prefix is not a
-            // prefix of it but matching order keeps each SSID mapped once.
+            // The two prefixes do not overlap, so an SSID matches at most one of them.
             if (wifiScanResult.SSID.StartsWith(DeviceNameTc10, StringComparison.OrdinalIgnoreCase))
             {
                 var serialString = wifiScanResult.SSID[DeviceNameTc10.Length..];
@@ -160,7 +159,7 @@ public abstract class BaseSearchViewModel<TSearchParameter> : BaseViewModel wher
 
     public async Task<bool> ConfigNetwork(DeviceViewModel device)
     {
-        var research = false;
+        var searchAgain = false;
         var dialogParameters = new DialogParameters<NetworkConfigUdpDialog>
         {
             { d => d.DeviceSerial, device.Serial },
@@ -192,14 +191,14 @@ public abstract class BaseSearchViewModel<TSearchParameter> : BaseViewModel wher
             wDevicePortable.Driver.UdpDiscovery.WriteConfig(device.UdpDiscoveryAnswer!, true);
 
             // redo search without restart
-            research = true;
+            searchAgain = true;
         }
 
         // The dialog is closed here because the button handlers only complete the source.
         dialogReference.Close();
 
         // True tells the caller to run the search again so the new settings show.
-        return research;
+        return searchAgain;
     }
 
     public bool SerialAlreadyAdded(int serial)

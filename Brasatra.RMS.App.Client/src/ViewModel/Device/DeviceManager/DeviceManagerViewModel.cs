@@ -23,7 +23,7 @@ using Brasatra.RMS.Utilities.TPL;
 using wDevicePortable.Driver.Measurement;
 using static wDevicePortable.PortDriver.RoModbusProtocoll;
 
-namespace Brasatra.RMS.App.Client.ViewModel.Device.DeviceManger
+namespace Brasatra.RMS.App.Client.ViewModel.Device.DeviceManager
 {
     /// <summary>
     /// Manages a single selected device: shows it in DeviceView, polls its measurements and status
@@ -32,7 +32,7 @@ namespace Brasatra.RMS.App.Client.ViewModel.Device.DeviceManger
     /// </summary>
     public class DeviceManagerViewModel : BaseViewModelConnected, IAsyncDisposable
     {
-        private readonly DevicesViewModel _deviceLocalViewModel;
+        private readonly DevicesViewModel _devicesViewModel;
         private readonly UnitConverter _unitConverter;
         private readonly Microsoft.Extensions.Localization.IStringLocalizer<Lib.Resources.App> _appLocalizer;
         private readonly DeviceInfoFile _deviceInfoFile;
@@ -45,9 +45,9 @@ namespace Brasatra.RMS.App.Client.ViewModel.Device.DeviceManger
 
         public IList<DeviceViewModel> DeviceView { get; } = [];
 
-        public DeviceManagerViewModel(DevicesViewModel deviceLocalViewModel, UnitConverter unitConverter, Microsoft.Extensions.Localization.IStringLocalizer<Lib.Resources.App> appLocalizer, DeviceInfoFile deviceInfoFile, IDialogService dialogService, IFileCache fileCache, IDialogHelper dialogHelper, IDevicePlatformService devicePlatformService, ConnectionIndicatorViewModel connectionController) : base(connectionController)
+        public DeviceManagerViewModel(DevicesViewModel devicesViewModel, UnitConverter unitConverter, Microsoft.Extensions.Localization.IStringLocalizer<Lib.Resources.App> appLocalizer, DeviceInfoFile deviceInfoFile, IDialogService dialogService, IFileCache fileCache, IDialogHelper dialogHelper, IDevicePlatformService devicePlatformService, ConnectionIndicatorViewModel connectionController) : base(connectionController)
         {
-            _deviceLocalViewModel = deviceLocalViewModel;
+            _devicesViewModel = devicesViewModel;
             _unitConverter = unitConverter;
             _appLocalizer = appLocalizer;
             _deviceInfoFile = deviceInfoFile;
@@ -55,14 +55,14 @@ namespace Brasatra.RMS.App.Client.ViewModel.Device.DeviceManger
             _fileCache = fileCache;
             _dialogHelper = dialogHelper;
             _devicePlatformService = devicePlatformService;
-            _deviceLocalViewModel.PropertyChanged += ViewModelOnPropertyChanged;
+            _devicesViewModel.PropertyChanged += ViewModelOnPropertyChanged;
             _readMeasurementPeriodicTask = new PeriodicTask(TimeSpan.FromSeconds(5), ReadMeasurement);
         }
 
         public async ValueTask DisposeAsync()
         {
             Dispose();
-            _deviceLocalViewModel.PropertyChanged -= ViewModelOnPropertyChanged;
+            _devicesViewModel.PropertyChanged -= ViewModelOnPropertyChanged;
 
             await _readMeasurementPeriodicTask.DisposeAsync();
         }
@@ -71,7 +71,7 @@ namespace Brasatra.RMS.App.Client.ViewModel.Device.DeviceManger
         {
             // Skip rebuilding when the shown serials already match the selection, so repeated
             // SelectedDevices notifications do not restart polling or re-init the device.
-            if (DeviceView.Select(dv => dv.Serial).ToHashSet().SetEquals(_deviceLocalViewModel.SelectedDevices.Select(d => d.Serial)))
+            if (DeviceView.Select(dv => dv.Serial).ToHashSet().SetEquals(_devicesViewModel.SelectedDevices.Select(d => d.Serial)))
                 return;
 
             DeviceView.Clear();
@@ -79,7 +79,7 @@ namespace Brasatra.RMS.App.Client.ViewModel.Device.DeviceManger
             // devices the view stays empty and nothing is read.
             _readMeasurementPeriodicTask.Stop();
 
-            var selectedDevice = _deviceLocalViewModel.SingleSelectedDevice;
+            var selectedDevice = _devicesViewModel.SingleSelectedDevice;
             if (selectedDevice == null)
                 return;
 
@@ -121,7 +121,8 @@ namespace Brasatra.RMS.App.Client.ViewModel.Device.DeviceManger
             var status = await device.ResetDevice();
             if (status == Status.Ok || status == Status.Timeout)
             {
-                // Adapted due to shut down long time. In fact this means an error
+                // A reset device stays down for a long time, so a timeout counts as success here,
+                // though it would otherwise mean an error.
                 return (true, _appLocalizer["Common.ResetSuccess"]);
             }
 
@@ -155,8 +156,8 @@ namespace Brasatra.RMS.App.Client.ViewModel.Device.DeviceManger
             // Versions are compared as floats after removing "V", e.g. "V1.12" gives 1.12 and
             // "V1.2" gives 1.2, so 1.12 counts as older; an unparsable or missing version never
             // offers an update.
-            float? availableFirmwareVersion = float.TryParse(device.FirmwareUpdateInfo.DisplayVersion.Replace("V", string.Empty), CultureInfo.InvariantCulture, out var version) ? version : null;
-            float? currentFirmwareVersion = float.TryParse(device.FirmwareVersionString?.Replace("V", string.Empty), CultureInfo.InvariantCulture, out var fWVersion) ? fWVersion : null;
+            float? availableFirmwareVersion = float.TryParse(device.FirmwareUpdateInfo.DisplayVersion.Replace("V", string.Empty), CultureInfo.InvariantCulture, out var availableVersion) ? availableVersion : null;
+            float? currentFirmwareVersion = float.TryParse(device.FirmwareVersionString?.Replace("V", string.Empty), CultureInfo.InvariantCulture, out var currentVersion) ? currentVersion : null;
             if (!availableFirmwareVersion.HasValue || !currentFirmwareVersion.HasValue)
                 return false;
 
@@ -193,7 +194,7 @@ namespace Brasatra.RMS.App.Client.ViewModel.Device.DeviceManger
             // explicit OK starts the update.
             await Task.WhenAny(dialogOkOrCancel.Task, dialogReference.Result!);
 
-            var result = ((bool? Success, string? Message))(null, null);
+            (bool? Success, string? Message) result = (null, null);
             if (dialogOkOrCancel.Task.IsCompleted && dialogOkOrCancel.Task.Result)
                 result = await UpdateFirmware(device);
 
@@ -238,16 +239,14 @@ namespace Brasatra.RMS.App.Client.ViewModel.Device.DeviceManger
             var backupFirmwareUpdateInfo = device.FirmwareUpdateInfo;
             try
             {
+                device.FirmwareUpdateInfo = new FirmwareUpdateInfoLocal
                 {
-                    device.FirmwareUpdateInfo = new FirmwareUpdateInfoLocal
-                    {
-                        FirmwareId = fileInfos.firmwareId.Value,
-                        Version = fileInfos.version.Value,
-                        DisplayVersion = fileInfos.displayVersion,
-                        FileName = fileInfo.FileName,
-                        FileData = fileInfo.FileData
-                    };
-                }
+                    FirmwareId = fileInfos.firmwareId.Value,
+                    Version = fileInfos.version.Value,
+                    DisplayVersion = fileInfos.displayVersion,
+                    FileName = fileInfo.FileName,
+                    FileData = fileInfo.FileData
+                };
 
                 return await ShowFirmwareUpdateDialog(device);
             }
@@ -300,7 +299,7 @@ namespace Brasatra.RMS.App.Client.ViewModel.Device.DeviceManger
         {
             // Local files are streamed from their in-memory bytes; downloaded ones are opened from
             // the cache under the name derived from their URL.
-            await using Stream firmware = device.FirmwareUpdateInfo is FirmwareUpdateInfoLocal firmwareUpdateInfoLocal ? new MemoryStream(firmwareUpdateInfoLocal.FileData!) : _fileCache.OpenFile(GetFirmwareFileCacheName(device.FirmwareUpdateInfo!.FileUrl));
+            await using Stream firmware = device.FirmwareUpdateInfo is FirmwareUpdateInfoLocal firmwareUpdateInfoLocal ? new MemoryStream(firmwareUpdateInfoLocal.FileData) : _fileCache.OpenFile(GetFirmwareFileCacheName(device.FirmwareUpdateInfo!.FileUrl));
 
             var status = await device.UpdateFirmware(firmware, progressPercent=>
             {
@@ -345,10 +344,10 @@ namespace Brasatra.RMS.App.Client.ViewModel.Device.DeviceManger
 
         private async Task ReadMeasureData(DeviceViewModel device, CancellationToken cancellationToken)
         {
-            var getData = await device.ReadMeasureData(cancellationToken);
-            if (getData != null)
+            var measurementData = await device.ReadMeasureData(cancellationToken);
+            if (measurementData != null)
             {
-                device.Values = getData.Values.Select(value =>
+                device.Values = measurementData.Values.Select(value =>
                         new MeasureViewData
                         {
                             Name = _appLocalizer[$"Parameter.{value.ValueType}"],
@@ -362,8 +361,8 @@ namespace Brasatra.RMS.App.Client.ViewModel.Device.DeviceManger
 
             // A failed read keeps the existing rows and marks their values as unavailable, so the
             // layout stays stable.
-            foreach (var t in device.Values)
-                t.Value = "--.--";
+            foreach (var row in device.Values)
+                row.Value = "--.--";
         }
 
         private static async Task ReadStatus(DeviceViewModel device, CancellationToken cancellationToken)

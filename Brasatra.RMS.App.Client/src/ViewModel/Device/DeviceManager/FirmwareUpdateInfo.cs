@@ -3,7 +3,7 @@ using Brasatra.RMS.App.Client.ViewModel.Base;
 using Brasatra.RMS.Utilities.Extensions;
 using wDevicePortable.Driver.Enums;
 
-namespace Brasatra.RMS.App.Client.ViewModel.Device.DeviceManger;
+namespace Brasatra.RMS.App.Client.ViewModel.Device.DeviceManager;
 public class FirmwareUpdateInfo : BaseViewModel
 {
 	public int FirmwareId { get; set; }
@@ -53,15 +53,15 @@ public class FirmwareUpdateInfo : BaseViewModel
 		// Minor is the low byte and major the high byte (little-endian read), so V2.5 packs to
 		// 0x0205 = 517.
 		Span<byte> majorMinor = stackalloc byte[2] { minor, major };
-		ushort usversion = BitConverter.ToUInt16(majorMinor);
-		return (firmwareId, $"V{version.ToString("0.0##", CultureInfo.InvariantCulture)}", usversion);
+		ushort packedVersion = BitConverter.ToUInt16(majorMinor);
+		return (firmwareId, $"V{version.ToString("0.0##", CultureInfo.InvariantCulture)}", packedVersion);
 	}
 
 	/// <summary>
 	/// Maps a firmware id to a file picker pattern; unknown ids give null, so callers must handle a
 	/// missing extension.
 	/// </summary>
-	public static string GetFirmwareFileExtension(int firmwareId) => (FirmwareID)(ushort)firmwareId switch
+	public static string GetFirmwareFileExtension(int firmwareId) => (FirmwareID)firmwareId switch
 	{
 		FirmwareID.RMSW10b_Dbino_D4x
 		or FirmwareID.RMSW10_Dbino_D4x

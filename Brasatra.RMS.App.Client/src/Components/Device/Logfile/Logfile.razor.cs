@@ -54,7 +54,7 @@ public partial class Logfile : BaseViewModelComponent<LogfileViewModel>
         }
     }
 
-    private async Task DeleteLoggData()
+    private async Task DeleteLogData()
     {
         var (isSuccess, messageToDisplay) = await this.ViewModel.DeleteLogData();
         // Unlike SaveFile, the message is shown even when empty.
